@@ -1,0 +1,37 @@
+using SysaVo.Models;
+using System.Collections.Generic;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+
+namespace SysaVo.Controls
+{
+    public partial class CustomTab : Grid
+    {
+        /// <summary>
+        /// The inner collection view binds here through x:Reference to this control.
+        /// </summary>
+        public static readonly BindableProperty ItemsSourceProperty =
+            BindableProperty.Create(nameof(ItemsSource), typeof(IList<TabItem>), typeof(CustomTab), null, BindingMode.TwoWay);
+        public IList<TabItem> ItemsSource
+        {
+            get => (IList<TabItem>)GetValue(ItemsSourceProperty);
+            set => SetValue(ItemsSourceProperty, value);
+        }
+
+        /// <summary>
+        /// Two-way, so a tab tapped in the inner collection view, which binds to this property, is
+        /// written back to the page's binding.
+        /// </summary>
+        public static readonly BindableProperty SelectedItemProperty =
+            BindableProperty.Create(nameof(SelectedItem), typeof(TabItem), typeof(CustomTab), null, BindingMode.TwoWay);
+        public TabItem SelectedItem
+        {
+            get => (TabItem)GetValue(SelectedItemProperty);
+            set => SetValue(SelectedItemProperty, value);
+        }
+        public CustomTab()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace SysaVo.Controls
+{
+    /// <summary>
+    /// Adds nothing to Grid; only the separate type sets it apart.
+    /// </summary>
+    public class KeyboardView : Grid
+    {
+        public KeyboardView()
+        {
+        }
+    }
+}

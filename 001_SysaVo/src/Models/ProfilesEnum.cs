@@ -1,0 +1,14 @@
+namespace SysaVo.Models
+{
+    /// <summary>
+    /// No member is 0 or 5, so the default value matches no profile.
+    /// </summary>
+    public enum ProfilesEnum
+    {
+        ProprietarioAnuncios = 6,
+        ProprietarioContratos = 1,
+        Inquilino = 2,
+        Fiador = 4,
+        Beneficiario = 3
+    }
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace SysaVo.Resources.Colors
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DaldaFen : ResourceDictionary
+    {
+        public DaldaFen()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace SysaVo.Resources
+{
+    [Xamarin.Forms.Xaml.XamlFilePathAttribute("Resources/Styles.xaml")]
+    public partial class Styles : ResourceDictionary
+    {
+        public Styles()
+        {
+            // Loads the styles from the XAML; without it the dictionary stays empty.
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using SysaVo.Enums;
+using SysaVo.Helpers;
+using SysaVo.ViewModels.Home;
+using Syncfusion.SfCarousel.XForms;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace SysaVo.Views.Home
+{
+    public partial class HomePage : BasePage
+    {
+        public HomePage()
+        {
+            // Builds the XAML layout first, so its controls exist before the view model is
+            // attached.
+            InitializeComponent();
+            ViewModel = new HomeViewModel();
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using Syncfusion.XForms.Buttons;
+using CarouselView.FormsPlugin.Abstractions;
+using SysaVo.Services;
+using SysaVo.ViewModels.Realtor;
+
+namespace SysaVo.Views.Realtor
+{
+    [Xamarin.Forms.Xaml.XamlFilePath("Views/Realtor/RealStateSignPage.xaml")]
+    public partial class RealStateSignPage : BasePage
+    {
+        /// <summary>
+        /// Each page instance gets its own new view model.
+        /// </summary>
+        public RealStateSignPage()
+        {
+            InitializeComponent();
+            // Assigned after InitializeComponent so the XAML bindings attach to this view model
+            // once the controls exist.
+            this.BindingContext = new RealStateSignViewModel();
+        }
+    }
+}

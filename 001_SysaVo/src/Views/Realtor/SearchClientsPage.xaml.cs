@@ -1,0 +1,19 @@
+using SysaVo.ViewModels.Realtor;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace SysaVo.Views.Realtor
+{
+	public partial class SearchClientsPage : BasePage
+    {
+		/// <summary>
+		/// Creates its own view model, so each page instance has fresh search state.
+		/// </summary>
+		public SearchClientsPage ()
+		{
+			InitializeComponent ();
+			// Set after InitializeComponent so XAML bindings resolve against this view model.
+			BindingContext = new SearchClientsViewModel();
+		}
+	}
+}

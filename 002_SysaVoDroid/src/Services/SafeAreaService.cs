@@ -1,0 +1,18 @@
+using SysaVo.Services;
+
+namespace SysaVo.Droid.Services
+{
+    class SafeAreaService : ISafeAreaService
+    {
+        /// <summary>
+        /// Always reports 0 and sets both AppShell safe areas to 0 on Android, whatever the value
+        /// of bottom.
+        /// </summary>
+        public int GetHeight(bool bottom)
+        {
+            AppShell.BottomSafeArea = 0;
+            AppShell.TopSafeArea = 0;
+            return 0;
+        }
+    }
+}
