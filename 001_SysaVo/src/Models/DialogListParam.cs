@@ -12,6 +12,7 @@ namespace SysaVo.Models
         LeadsDetailsActions, GalleryDownload,
         MyProperties, Captation, PropertiesOrder,
         CustomerServiceFilter, CustomerServiceCloseMotive, Temperature,
-        ScheduleWarnings1st, ScheduleWarnings2nd
+        ScheduleWarnings1st, ScheduleWarnings2nd,
+        ActionOptions = CustomerServiceSchedule
     }
 }

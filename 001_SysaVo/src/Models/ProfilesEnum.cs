@@ -9,6 +9,14 @@ namespace SysaVo.Models
         ProprietarioContratos = 1,
         Inquilino = 2,
         Fiador = 4,
-        Beneficiario = 3
+        Beneficiario = 3,
+        Proprietario = ProprietarioContratos,
+        Dependente = 7,
+        Imobiliaria = 8,
+        Landlord = ProprietarioContratos,
+        Tenant = Inquilino,
+        Authorized = Beneficiario,
+        Supplier = Fiador,
+        Auditor = 9
     }
 }

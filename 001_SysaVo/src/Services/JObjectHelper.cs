@@ -17,7 +17,7 @@ namespace SysaVo.Services
                    (jToken.Type == JTokenType.String && jToken.ToString() == String.Empty) ||
                    (jToken.Type == JTokenType.Null);
         }
-        public static bool GetVisibility(JToken jToken)
+        public static bool GetVisibility(this JToken jToken)
         {
             // The literal text "null" also counts as hidden, as well as blank or whitespace-only
             // text.
@@ -105,7 +105,7 @@ namespace SysaVo.Services
             }
             return string.Empty;
         }
-        public static string DateTimeParser(JToken jToken)
+        public static string DateTimeParser(this JToken jToken)
         {
             if (jToken != null && !string.IsNullOrWhiteSpace(jToken.ToString()))
             {
