@@ -4,22 +4,17 @@ using Xamarin.Forms;
 namespace SysaVo.Views
 {
     /// <summary>
-    /// Base of every page: holds the page's view model as its BindingContext and hands the
-    /// page's lifecycle on to it. Init runs once, before the first ViewAppeared.
+    /// Base of every page: its view model is its BindingContext, and the page's lifecycle is
+    /// handed on to it. Init runs once, before the first ViewAppeared.
     /// </summary>
     public class BasePage : ContentPage
     {
         bool initialized;
-        IBaseViewModel viewModel;
 
         public IBaseViewModel ViewModel
         {
-            get => viewModel;
-            set
-            {
-                viewModel = value;
-                BindingContext = value;
-            }
+            get => BindingContext as IBaseViewModel;
+            set => BindingContext = value;
         }
 
         protected override void OnAppearing()
