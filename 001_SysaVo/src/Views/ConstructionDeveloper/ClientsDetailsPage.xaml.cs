@@ -1,4 +1,4 @@
-using SysaVo.ViewModels.ConstructionDeveloper;
+using SysaVo.ViewModels.Realtor;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

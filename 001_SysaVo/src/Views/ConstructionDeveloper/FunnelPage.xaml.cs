@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SysaVo.Views.ConstructionDeveloper
 {
-    [XamlFilePath("Views/ConstructionDeveloper/FunnelPage.xaml")]
     public partial class FunnelPage : BasePage
     {
         /// <summary>
