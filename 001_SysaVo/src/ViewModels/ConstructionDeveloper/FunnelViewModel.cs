@@ -5,7 +5,6 @@ using SysaVo.Views.ConstructionDeveloper;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 using Xamarin.Forms;
 
 namespace SysaVo.ViewModels.ConstructionDeveloper
@@ -73,12 +72,9 @@ namespace SysaVo.ViewModels.ConstructionDeveloper
         {
             await RunTaskAsync(async () =>
             {
-                var funnelTask = ApiRequest.GetLeadsFunnel(User, Building);
-                var disabledTask = ApiRequest.GetLeadsFunnelDisabled(User, Building);
-                await Task.WhenAll(funnelTask, disabledTask);
-
-                var stages = ToStages(funnelTask.Result);
-                var disabledStages = ToStages(disabledTask.Result);
+                // One after the other: ApiRequest's calls share one request object.
+                var stages = ToStages(await ApiRequest.GetLeadsFunnel(User, Building));
+                var disabledStages = ToStages(await ApiRequest.GetLeadsFunnelDisabled(User, Building));
 
                 Colors = stages.Select(StageColor).ToList();
                 DisabledColors = disabledStages.Select(StageColor).ToList();

@@ -97,7 +97,7 @@ namespace SysaVo.ViewModels.ConstructionDeveloper
                 JArray temperatures = null;
                 foreach (JObject item in releaseList.OfType<JObject>())
                 {
-                    if (double.TryParse($"{item["avaliacao"]}", NumberStyles.Any, CultureInfo.InvariantCulture, out double rating))
+                    if (item["avaliacao"]?.Type == JTokenType.String && double.TryParse((string)item["avaliacao"], NumberStyles.Float, CultureInfo.InvariantCulture, out double rating))
                         item["avaliacao"] = rating;
                     item["avaliacao_"] = JObjectHelper.GetVisibilityFilterZero(item["avaliacao"]);
 

@@ -35,7 +35,7 @@ namespace SysaVo.ViewModels.ConstructionDeveloper
                 if (result == null)
                     return;
 
-                if (double.TryParse($"{result["avaliacao"]}", NumberStyles.Any, CultureInfo.InvariantCulture, out double rating))
+                if (result["avaliacao"]?.Type == JTokenType.String && double.TryParse((string)result["avaliacao"], NumberStyles.Float, CultureInfo.InvariantCulture, out double rating))
                     result["avaliacao"] = rating;
                 result["avaliacao_"] = JObjectHelper.GetVisibilityFilterZero(result["avaliacao"]);
                 // No photo falls back to the avatar (TargetNullValue).

@@ -36,7 +36,7 @@ namespace SysaVo.ViewModels.ConstructionDeveloper
 
                 foreach (JObject item in apiResult.OfType<JObject>())
                 {
-                    if (double.TryParse($"{item["avaliacao"]}", NumberStyles.Any, CultureInfo.InvariantCulture, out double rating))
+                    if (item["avaliacao"]?.Type == JTokenType.String && double.TryParse((string)item["avaliacao"], NumberStyles.Float, CultureInfo.InvariantCulture, out double rating))
                         item["avaliacao"] = rating;
                     item["avaliacao_"] = JObjectHelper.GetVisibilityFilterZero(item["avaliacao"]);
                     // No photo falls back to the avatar (TargetNullValue).
