@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SysaVo.Resources
 {
-    [Xamarin.Forms.Xaml.XamlFilePathAttribute("Resources/Styles.xaml")]
     public partial class Styles : ResourceDictionary
     {
         public Styles()

@@ -9,13 +9,8 @@ using System.Resources;
 
 namespace SysaVo.Resources
 {
-    [XamlFilePath("Resources/Styles.xaml")]
     public partial class Styles : ResourceDictionary
     {
-        private void __InitComponentRuntime()
-        {
-            Xamarin.Forms.Xaml.Extensions.LoadFromXaml<Styles>(this, typeof(Styles));
-        }
     }
 
     [ContentProperty("Text")]

@@ -1,5 +1,4 @@
 using SysaVo.Models;
-using SysaVo.Utils;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -69,7 +69,7 @@ namespace SysaVo.Views.Home
 
             // Loop is off and snapping is MandatorySingle, so each swipe stops on exactly one
             // photo and the last photo does not wrap back to the first.
-            var carousel = new CarouselView
+            var carousel = new Xamarin.Forms.CarouselView
             {
                 HeightRequest = 176,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,

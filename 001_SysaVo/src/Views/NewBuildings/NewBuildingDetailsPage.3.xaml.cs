@@ -56,7 +56,7 @@ namespace SysaVo.Views.NewBuildings
 
             // Loop is off so swiping stops at the first and last photo, and MandatorySingle
             // snapping moves exactly one photo per swipe.
-            var photoCarousel = new CarouselView
+            var photoCarousel = new Xamarin.Forms.CarouselView
             {
                 HeightRequest = 200,
                 Loop = false,

@@ -44,7 +44,7 @@ namespace SysaVo.Views.Properties
 
             IndicatorViewPropDetails = new IndicatorView();
 
-            var galleryCarousel = new CarouselView
+            var galleryCarousel = new Xamarin.Forms.CarouselView
             {
                 HeightRequest = 280,
                 IndicatorView = IndicatorViewPropDetails
