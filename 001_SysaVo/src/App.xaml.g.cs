@@ -4,7 +4,6 @@ namespace SysaVo {
     using Xamarin.Forms.Xaml;
     
     
-    [Xamarin.Forms.Xaml.XamlFilePathAttribute("App.xaml")]
     public partial class App : Xamarin.Forms.Application {
         public static int ScreenHeight { get; set; }
 

@@ -35,7 +35,7 @@ namespace SysaVo.Droid.Controls
                 // FindViewById returns null if a platform lacks this id, and the call that follows
                 // then throws.
                 int plateId = searchView.Context.Resources.GetIdentifier("android:id/search_plate", null, null);
-                View plateView = searchView.FindViewById(plateId);
+                Android.Views.View plateView = searchView.FindViewById(plateId);
                 plateView.SetBackgroundColor(Android.Graphics.Color.Transparent);
 
                 int searchIconId = searchView.Context.Resources.GetIdentifier("android:id/search_mag_icon", null, null);

@@ -1,7 +1,6 @@
 using System;
 using Android.OS;
 using Android.Views;
-using Google.Android.Material.BottomNavigation;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 

@@ -6,7 +6,6 @@ using Android.Content;
 using Android.Util;
 
 using Firebase.Messaging;
-using Java.Util;
 
 using Newtonsoft.Json.Linq;
 
@@ -17,6 +16,7 @@ using SysaVo.Services;
 using SysaVo.Models;
 using CommunityToolkit.Mvvm.Messaging;
 using SysaVo.Messages;
+using Log = Android.Util.Log;
 
 namespace SysaVo.Droid.Services
 {

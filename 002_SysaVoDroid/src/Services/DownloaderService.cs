@@ -8,7 +8,7 @@ using Android.OS;
 using Android.Provider;
 using SysaVo.Services;
 
-
+[assembly: Xamarin.Forms.Dependency(typeof(SysaVo.Droid.Services.DownloaderService))]
 namespace SysaVo.Droid.Services
 {
     /// <summary>

@@ -7,6 +7,7 @@ using SysaVo.Services;
 
 // Implementa o método que busca o token do Firebase
 
+[assembly: Xamarin.Forms.Dependency(typeof(SysaVo.Droid.Services.FirebaseTokenService))]
 namespace SysaVo.Droid.Services
 {
     public class FirebaseTokenService : IFirebaseTokenService

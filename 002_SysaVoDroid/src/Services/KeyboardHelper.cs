@@ -7,6 +7,7 @@ using Android.Views;
 using Android.Widget;
 using SysaVo.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(SysaVo.Droid.Services.KeyboardHelper))]
 namespace SysaVo.Droid.Services
 {
     public class KeyboardHelper : IKeyboardHelper

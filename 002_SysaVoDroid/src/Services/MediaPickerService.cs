@@ -12,6 +12,7 @@ using Xamarin.Forms;
 using SysaVo.Services;
 using SysaVo.Models;
 
+[assembly: Xamarin.Forms.Dependency(typeof(SysaVo.Droid.Services.MediaPickerService))]
 namespace SysaVo.Droid.Services
 {
     /// <summary>

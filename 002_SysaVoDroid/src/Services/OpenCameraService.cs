@@ -2,6 +2,7 @@ using Android.App;
 using Android.Content;
 using SysaVo.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(SysaVo.Droid.Services.OpenCameraService))]
 namespace SysaVo.Droid.Services
 {
     // Abrir Câmera nativa do aparelho

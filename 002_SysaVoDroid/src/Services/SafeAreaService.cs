@@ -1,5 +1,6 @@
 using SysaVo.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(SysaVo.Droid.Services.SafeAreaService))]
 namespace SysaVo.Droid.Services
 {
     class SafeAreaService : ISafeAreaService

@@ -4,6 +4,7 @@ using Android.Views;
 using Android.Widget;
 using SysaVo.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(SysaVo.Droid.Services.ScreenOrientationService))]
 namespace SysaVo.Droid.Services
 {
     /// <summary>

@@ -1,6 +1,6 @@
-using Android.AccessibilityServices;
 using SysaVo.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(SysaVo.Droid.Services.StatusBarColorService))]
 namespace SysaVo.Droid.Services
 {
     class StatusBarColorService : IStatusBarColorService

@@ -3,13 +3,12 @@ using Android.Content.Res;
 using Android.Graphics;
 using Android.OS;
 using Android.Runtime;
-using Android.Text;
 using Android.Views;
 using Android.Widget;
 using SysaVo.Droid.Services;
 using SysaVo.Services;
 
-
+[assembly: Xamarin.Forms.Dependency(typeof(SysaVo.Droid.Services.StatusBarService))]
 namespace SysaVo.Droid.Services
 {
     class StatusBarService : IStatusBarService

@@ -3,12 +3,11 @@ using Android.Content.Res;
 using Android.Graphics;
 using Android.OS;
 using Android.Runtime;
-using Android.Text;
 using Android.Views;
 using Android.Widget;
 using SysaVo.Services;
 
-
+[assembly: Xamarin.Forms.Dependency(typeof(SysaVo.Droid.Services.TabBarService))]
 namespace SysaVo.Droid.Services
 {
     class TabBarService : ITabBarService

@@ -4,7 +4,6 @@ using Android.App;
 using Android.Content;
 using Android.Net;
 using Android.Provider;
-using Android.Telephony;
 using SysaVo.Services;
 using Android.Content.PM;
 

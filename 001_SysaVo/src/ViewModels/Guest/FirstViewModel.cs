@@ -1,5 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using SysaVo.Graphql;
 using SysaVo.Services;
 using SysaVo.Views.Home;
 using Xamarin.Forms;

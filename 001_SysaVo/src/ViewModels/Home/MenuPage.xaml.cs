@@ -159,7 +159,7 @@ namespace SysaVo.ViewModels.Home
                     UnreadNotificationsCount = await Models.PushNotification.GetUnreadCountAsync();
 
                     // get IP
-                    _ = ApiRequest.GetExternalIp();
+                    ApiRequest.GetExternalIp();
 
                     // reload appData
                     appdata = await ApiRequest.GetAppData();
@@ -212,7 +212,7 @@ namespace SysaVo.ViewModels.Home
                     }
 
                     // occurrences
-                    JObject listOcorrencias = await ApiRequest.ListOccurrence(User);
+                    JObject listOcorrencias = await ApiRequest.ListOccurrence(User, null, 0);
 
                     if (listOcorrencias != null)
                     {

@@ -9,6 +9,11 @@ namespace SysaVo.Views.Home
 {
     public partial class MenuPage : BasePage
     {
+        CustomCollectionView ListOptionsAccess;
+        CustomCollectionView ListAccess;
+        CustomCollectionView ListOptionsUser;
+        Frame HasNotificaation;
+
         /// <summary>
         /// Children added later to a grid cell draw on top: the avatar image covers its
         /// placeholder, and the loading overlay covers the refresh content in row 2.
@@ -226,10 +231,7 @@ namespace SysaVo.Views.Home
             };
             Grid.SetRow(pendenciesView, 0);
             pendenciesView.SetBinding(ItemsView.ItemsSourceProperty, "FinancialPendencies");
-            var pendencyLoader = new FinancialPendencyTemplate { root = this };
-            var pendencyTemplate = new DataTemplate(pendencyLoader.LoadDataTemplate);
-            pendencyLoader.parentValues = new object[] { pendencyTemplate, pendenciesView, pendenciesStack, contentStack, scrollView, refreshView, rootGrid, this };
-            pendenciesView.ItemTemplate = pendencyTemplate;
+            pendenciesView.ItemTemplate = CreatePendencyTemplate();
             pendenciesStack.Children.Add(pendenciesView);
             contentStack.Children.Add(pendenciesStack);
 
@@ -310,10 +312,7 @@ namespace SysaVo.Views.Home
             };
             Grid.SetRow(occurrencesView, 0);
             occurrencesView.SetBinding(ItemsView.ItemsSourceProperty, "Occurrences");
-            var occurrenceLoader = new OccurrenceTemplate { root = this };
-            var occurrenceTemplate = new DataTemplate(occurrenceLoader.LoadDataTemplate);
-            occurrenceLoader.parentValues = new object[] { occurrenceTemplate, occurrencesView, occurrencesStack, contentStack, scrollView, refreshView, rootGrid, this };
-            occurrencesView.ItemTemplate = occurrenceTemplate;
+            occurrencesView.ItemTemplate = CreateOccurrenceTemplate();
             occurrencesStack.Children.Add(occurrencesView);
             contentStack.Children.Add(occurrencesStack);
 
@@ -334,10 +333,7 @@ namespace SysaVo.Views.Home
             ListOptionsAccess.SetBinding(VisualElement.IsVisibleProperty, "ShowMainMenu");
             ListOptionsAccess.SetBinding(ItemsView.ItemsSourceProperty, "MainMenuList");
             ListOptionsAccess.SetBinding(SelectableItemsView.SelectedItemProperty, "SelectedMenuItem");
-            var mainMenuLoader = new MainMenuTemplate { root = this };
-            var mainMenuTemplate = new DataTemplate(mainMenuLoader.LoadDataTemplate);
-            mainMenuLoader.parentValues = new object[] { mainMenuTemplate, ListOptionsAccess, mainMenuFrame, contentStack, scrollView, refreshView, rootGrid, this };
-            ListOptionsAccess.ItemTemplate = mainMenuTemplate;
+            ListOptionsAccess.ItemTemplate = new DataTemplate(new MenuItemTemplate().LoadDataTemplate);
             mainMenuFrame.Content = ListOptionsAccess;
             contentStack.Children.Add(mainMenuFrame);
 
@@ -356,10 +352,7 @@ namespace SysaVo.Views.Home
             };
             ListAccess.SetBinding(ItemsView.ItemsSourceProperty, "SecondMenuList");
             ListAccess.SetBinding(SelectableItemsView.SelectedItemProperty, "SelectedMenuItem2");
-            var secondMenuLoader = new SecondMenuTemplate { root = this };
-            var secondMenuTemplate = new DataTemplate(secondMenuLoader.LoadDataTemplate);
-            secondMenuLoader.parentValues = new object[] { secondMenuTemplate, ListAccess, secondMenuFrame, contentStack, scrollView, refreshView, rootGrid, this };
-            ListAccess.ItemTemplate = secondMenuTemplate;
+            ListAccess.ItemTemplate = new DataTemplate(new MenuItemTemplate().LoadDataTemplate);
             secondMenuFrame.Content = ListAccess;
             contentStack.Children.Add(secondMenuFrame);
 
@@ -378,10 +371,7 @@ namespace SysaVo.Views.Home
             };
             ListOptionsUser.SetBinding(ItemsView.ItemsSourceProperty, "ThirdMenuList");
             ListOptionsUser.SetBinding(SelectableItemsView.SelectedItemProperty, "SelectedMenuItem3");
-            var thirdMenuLoader = new ThirdMenuTemplate { root = this };
-            var thirdMenuTemplate = new DataTemplate(thirdMenuLoader.LoadDataTemplate);
-            thirdMenuLoader.parentValues = new object[] { thirdMenuTemplate, ListOptionsUser, userMenuFrame, contentStack, scrollView, refreshView, rootGrid, this };
-            ListOptionsUser.ItemTemplate = thirdMenuTemplate;
+            ListOptionsUser.ItemTemplate = new DataTemplate(new MenuItemTemplate().LoadDataTemplate);
             userMenuFrame.Content = ListOptionsUser;
             contentStack.Children.Add(userMenuFrame);
 
@@ -473,6 +463,47 @@ namespace SysaVo.Views.Home
             rootGrid.Children.Add(loadingGrid);
 
             Content = rootGrid;
+        }
+
+        /// <summary>
+        /// One card of the occurrences row: subject and expected return date; a tap opens the
+        /// occurrence.
+        /// </summary>
+        private DataTemplate CreateOccurrenceTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var frame = new Frame { Margin = new Thickness(16, 0, 0, 0) };
+                frame.SetBinding(VisualElement.WidthRequestProperty, "[size]");
+                var content = new Grid
+                {
+                    ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Star }, new ColumnDefinition { Width = GridLength.Auto } }
+                };
+                var tap = new TapGestureRecognizer();
+                tap.SetBinding(TapGestureRecognizer.CommandProperty,
+                    new Binding("OpenOccurrenceCommand", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(ViewModels.Home.MenuViewModel))));
+                tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+                content.GestureRecognizers.Add(tap);
+
+                var info = new StackLayout { VerticalOptions = LayoutOptions.Center, Margin = new Thickness(16, 0, 0, 0), Spacing = 0 };
+                var subject = new Label { FontFamily = "WorkSans-Bold", HorizontalOptions = LayoutOptions.Start, MaxLines = 2, LineBreakMode = LineBreakMode.TailTruncation };
+                subject.SetAppThemeColor(Label.TextColorProperty, GetStaticResource<Color>("LightTextColor"), GetStaticResource<Color>("DarkTextColor"));
+                subject.SetBinding(Label.TextProperty, "[assunto]");
+                info.Children.Add(subject);
+                var returnDate = new Span { FontFamily = "WorkSans-Bold", TextColor = GetStaticResource<Color>("GreenAux") };
+                returnDate.SetBinding(Span.TextProperty, new Binding("[data_proxima_acao]", converter: GetStaticResource<IValueConverter>("DateToTextConverter")));
+                var text = new FormattedString();
+                text.Spans.Add(new Span { FontFamily = "WorkSans-Light", Text = "Previsão de retorno: " });
+                text.Spans.Add(returnDate);
+                info.Children.Add(new Label { Style = GetStaticResource<Style>("Small"), HorizontalOptions = LayoutOptions.Start, FormattedText = text });
+                content.Children.Add(info);
+
+                var arrow = new Image { Source = "arrowdetails.png", Margin = new Thickness(0, 0, 16, 0), VerticalOptions = LayoutOptions.Center };
+                Grid.SetColumn(arrow, 1);
+                content.Children.Add(arrow);
+                frame.Content = content;
+                return new Grid { Children = { frame } };
+            });
         }
 
         private T GetStaticResource<T>(string key)

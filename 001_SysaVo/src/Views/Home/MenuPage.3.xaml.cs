@@ -1,29 +1,13 @@
-using SysaVo.Constants;
-using SysaVo.Controllers.Common;
 using SysaVo.Controls;
-using SysaVo.Models.Financeiro.Parcelamento;
 using SysaVo.Resources;
-using SysaVo.Resources.Layout;
-using SysaVo.Utils.Calculators;
 using SysaVo.ViewModels.Home;
-using Syncfusion.SfChart.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace SysaVo.Views.Home
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MenuPage : BasePage
     {
-        public MenuPage()
-        {
-            InitializeComponent();
-
-            // The view model receives this page's navigation stack, so it can push or pop pages on
-            // the stack that belongs to this page.
-            BindingContext = new MenuViewModel(this.Navigation);
-        }
-
         /// <summary>
         /// A key defined on the page takes precedence over one with the same key in the application
         /// resources. If neither has the key, the application dictionary indexer throws.
