@@ -1,10 +1,18 @@
+using CommunityToolkit.Mvvm.ComponentModel;
+
 namespace SysaVo.ViewModels.User
 {
     /// <summary>
-    /// Adds nothing beyond the shared commands, session state and display values.
+    /// Holds the two phone fields the form binds; the form sends nothing yet.
     /// </summary>
-    public class CreateUserViewModel : BaseViewModel
+    public partial class CreateUserViewModel : BaseViewModel
     {
+        [ObservableProperty]
+        string phoneNumber;
+
+        [ObservableProperty]
+        string phoneNumber5;
+
         public CreateUserViewModel()
         {
         }

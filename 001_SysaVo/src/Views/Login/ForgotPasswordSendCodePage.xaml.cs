@@ -8,7 +8,7 @@ namespace SysaVo.Views.Login
         {
             InitializeComponent();
 
-            // The layout binds User[sms_ativo] to show or hide SMS.
+            // The layout binds Account[sms_ativo] to show or hide SMS.
             ViewModel = new ViewModels.Login.ForgotPasswordSendCodeViewModel(jObject);
         }
     }

@@ -11,7 +11,7 @@ namespace SysaVo.Views.Login
         public ForgotPasswordSentPage(JObject jObject) 
         {
             InitializeComponent();
-            // XAML binds User[sms], User[email], Masked and LoginCommand on this view model.
+            // XAML binds Sent[sms], Sent[email], Masked and LoginCommand on this view model.
             BindingContext = new ForgotPasswordSentViewModel(jObject);
         }
     }
