@@ -18,6 +18,14 @@ namespace SysaVo.Views.Dialog
             UpdateCollectionViewHeight(ListOptions);
         }
 
+        /// <summary>
+        /// Same dialog, for callers that name the list by its DialogListParam.
+        /// </summary>
+        public CustomDialogOptions(DialogListParam listParam, int selectedId, List<DialogLists> dialogList = null)
+            : this((int)listParam, selectedId, dialogList)
+        {
+        }
+
         private void UpdateCollectionViewHeight(CollectionView collectionView)
         {
             // If ItemsSource is not an IList, the count falls back to 0 and the list collapses to

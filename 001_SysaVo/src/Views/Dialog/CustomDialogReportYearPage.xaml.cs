@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SysaVo.Views.Dialog
 {
-    [XamlFilePath("Views/Dialog/CustomDialogReportYearPage.xaml")]
     public partial class CustomDialogReportYearPage : SysaVo.Views.BasePage
     {
         public CustomDialogReportYearPage(string url)
