@@ -5,9 +5,6 @@ namespace SysaVo.Views.Filter
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
-    using Syncfusion.XForms.Buttons;
-    using Xamarin.CommunityToolkit.Effects;
-    using CarouselView.FormsPlugin.Abstractions;
 
     using Essentials = Xamarin.Essentials;
 

@@ -1,7 +1,4 @@
-using SysaVo.Config;
-using SysaVo.Constants;
 using SysaVo.Models;
-using SysaVo.Resources.I18N;
 using SysaVo.ViewModels.Filter;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -26,6 +23,12 @@ namespace SysaVo.Views.Filter
 
             // Start and end range entries are wired to the same pair of handlers, so the spacer
             // height depends only on the last focus event raised.
+            // Rooms, garage, furnished and exchange share the chip template of FilterPage.3.
+            DormsChips.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            GarageChips.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            FurnitureChips.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            ExchangeChips.ItemTemplate = new DataTemplate(LoadDataTemplate);
+
             StartRange.Focused += OnEntryFocused;
             StartRange.Unfocused += OnEntryUnfocused;
             EndRange.Focused += OnEntryFocused;
