@@ -54,7 +54,8 @@ namespace SysaVo.ViewModels.Documents
                 list ??= new JArray();
                 foreach (var item in list)
                 {
-                    // The format falls back to the file's extension, and a byte count is shown as KB/MB.
+                    // The format falls back to the file's extension, a byte count is shown as KB/MB
+                    // and the date as dd/MM/yyyy.
                     if (!JObjectHelper.GetVisibility(item["formato"]) && JObjectHelper.GetVisibility(item["url"]))
                     {
                         item["formato"] = JObjectHelper.GetFileExtension(item["url"]);
@@ -62,6 +63,10 @@ namespace SysaVo.ViewModels.Documents
                     if (item["tamanho"] != null && (item["tamanho"].Type == JTokenType.Integer || item["tamanho"].Type == JTokenType.Float))
                     {
                         item["tamanho"] = JObjectHelper.GetFileSize(item["tamanho"]);
+                    }
+                    if (DateTime.TryParse($"{item["data"]}", out var date))
+                    {
+                        item["data"] = date.ToString("dd/MM/yyyy");
                     }
                 }
 

@@ -96,7 +96,7 @@ namespace SysaVo.ViewModels.Filter
                         break;
                     case ListOptionsEnum.Type:
                         items = await ApiRequest.PropertiesTypes();
-                        groupKey = "tipo_mae_nome";
+                        groupKey = "tipo_mae";
                         title = "Tipos";
                         break;
                     case ListOptionsEnum.City:
@@ -115,7 +115,8 @@ namespace SysaVo.ViewModels.Filter
                         {
                             Id = $"{item["id"]}",
                             Text = $"{item["nome"]}",
-                            IdParent = param == ListOptionsEnum.Type ? $"{item["tipo_mae"]}" : null
+                            // A type's parent id goes to the search as id_tipo_mae[].
+                            IdParent = param == ListOptionsEnum.Type ? $"{item["id_tipo_mae"]}" : null
                         };
                         option.IsChecked = Find(option) != null;
                         options.Add(option);

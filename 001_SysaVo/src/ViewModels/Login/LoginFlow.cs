@@ -2,6 +2,7 @@ using Newtonsoft.Json.Linq;
 using SysaVo.Services;
 using SysaVo.Views.Login;
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
@@ -36,12 +37,13 @@ namespace SysaVo.ViewModels.Login
 
             ApiRequest.SaveOnline(user);
 
-            // Staff accounts carry "usuario"; their functions turn on the Logs tab, and an active
-            // agent gets the agent tab.
-            if (JObjectHelper.GetVisibility(user["usuario"]) && JObjectHelper.GetVisibility(user["usuario"]["id"]))
+            // Staff accounts carry "usuario" with a non-zero id; their functions turn on the
+            // Logs tab, and an active agent gets the agent tab.
+            if (JObjectHelper.GetVisibility(user["usuario"]) && JObjectHelper.GetVisibilityFilterZero(user["usuario"]["id"]))
             {
                 var functions = await ApiRequest.GetUserFunctions(user);
-                SessionService.SetLogItem(functions != null && IsTrue(functions["logs"]));
+                var names = functions?["funcoes"] as JArray;
+                SessionService.SetLogItem(names != null && names.Any(f => $"{f}" == "logs"));
                 if (AppShell.RequestsItem != null)
                     AppShell.SetRequestsItem();
 
@@ -69,7 +71,14 @@ namespace SysaVo.ViewModels.Login
                 return;
             }
 
+            // The login pages are dropped from the start section, so a later logout does not
+            // land on them again.
+            var loginSection = Shell.Current.CurrentItem?.CurrentItem;
             await Shell.Current.GoToAsync("//MenuPage");
+            if (loginSection != null && loginSection.Navigation.NavigationStack.Count > 1)
+            {
+                await loginSection.Navigation.PopToRootAsync(false);
+            }
         }
 
         public static async Task<bool> IsTermsPendingAsync(JObject user)

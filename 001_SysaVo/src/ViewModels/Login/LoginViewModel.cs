@@ -21,7 +21,8 @@ namespace SysaVo.ViewModels.Login
         }
 
         /// <summary>
-        /// A known CPF/CNPJ goes on to the password, an unknown one to the sign-up form.
+        /// An account with a password goes on to the password, any other CPF/CNPJ to the sign-up
+        /// form.
         /// </summary>
         async void Login()
         {
@@ -41,7 +42,9 @@ namespace SysaVo.ViewModels.Login
 
                 loginData["cpf_cnpj"] = digits;
 
-                if (JObjectHelper.GetVisibility(loginData["id"]))
+                // "cadastrado": the account exists and has a password; a client registered by an
+                // agent has none yet and completes the sign-up form.
+                if (LoginFlow.IsTrue(loginData["cadastrado"]))
                 {
                     await Shell.Current.Navigation.PushAsync(new PasswordPage(loginData));
                 }
