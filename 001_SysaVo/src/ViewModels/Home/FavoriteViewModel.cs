@@ -1,8 +1,6 @@
-using CarouselView.FormsPlugin.Abstractions;
 using CommunityToolkit.Mvvm.ComponentModel;
 using SysaVo.Models;
 using SysaVo.Services;
-using SysaVo.Views.Auth;
 using SysaVo.Views.Properties;
 using Newtonsoft.Json.Linq;
 using System;

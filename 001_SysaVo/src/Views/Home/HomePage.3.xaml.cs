@@ -4,14 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace SysaVo.Views.Home
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : BasePage
     {
-        public HomePage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the view for one listing card. Every binding path is relative to the listing
         /// item, except the guest flag and the favourite command.
@@ -82,7 +76,7 @@ namespace SysaVo.Views.Home
                     SnapPointsType = SnapPointsType.MandatorySingle,
                     SnapPointsAlignment = SnapPointsAlignment.Start
                 },
-                ItemTemplate = new DataTemplate(CreateThumbItemView)
+                ItemTemplate = CreateImageItemTemplate()
             };
             // Visibility and items use different keys, "[thumbs_]" and "[thumbs]". Indexer paths
             // mean each listing is bound as a keyed collection.

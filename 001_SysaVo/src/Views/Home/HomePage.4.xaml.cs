@@ -6,14 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace SysaVo.Views.Home
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : BasePage
     {
-        public HomePage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateImageItemTemplate()
         {
             return new DataTemplate(() =>

@@ -1,7 +1,4 @@
-using SysaVo.Enums;
-using SysaVo.Helpers;
 using SysaVo.ViewModels.Home;
-using Syncfusion.SfCarousel.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -15,6 +12,8 @@ namespace SysaVo.Views.Home
             // attached.
             InitializeComponent();
             ViewModel = new HomeViewModel();
+            // The listing card is built in code (HomePage.3).
+            PropertiesCollection.ItemTemplate = new DataTemplate(CreatePropertyItemView);
         }
     }
 }
