@@ -1,7 +1,5 @@
-using SysaVo.CustomPopup;
 using SysaVo.Models;
-using SysaVo.ViewModels;
-using SysaVo.ViewModels.Popups;
+using SysaVo.ViewModels.Properties;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
@@ -9,13 +7,15 @@ using Xamarin.Forms.Xaml;
 
 namespace SysaVo.Views.Properties
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PropertyDetailsPage : BasePage
     {
 
-        public PropertyDetailsPage(object param) : base(param)
+        public PropertyDetailsPage(JObject property)
         {
             InitializeComponent();
+            BindingContext = new PropertyDetailsViewModel(property);
+            // The feature groups are built in code.
+            BindableLayout.SetItemTemplate(CategoriesList, CreateCategoryTemplate());
         }
 
         private DataTemplate CreateCategoryTemplate()
@@ -85,7 +85,7 @@ namespace SysaVo.Views.Properties
                 };
                 // Both colours are read once, when the template builds a chip. The app theme then
                 // picks between them and switches as the theme changes.
-                background.SetOnAppThemeChanged(VisualElement.BackgroundColorProperty,
+                background.SetOnAppTheme(VisualElement.BackgroundColorProperty,
                     FindResource("LightBackgroundShape"),
                     FindResource("DarkBackgroundShape"));
                 grid.Children.Add(background);
