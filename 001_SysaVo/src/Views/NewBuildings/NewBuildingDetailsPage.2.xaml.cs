@@ -141,7 +141,7 @@ namespace SysaVo.Views.NewBuildings
             };
             galleryLayout.SetBinding(BindableLayout.ItemsSourceProperty, "Galleries");
             galleryLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
-            BindableLayout.SetItemTemplate(galleryLayout, new DataTemplate(CreateGalleryItem));
+            BindableLayout.SetItemTemplate(galleryLayout, new DataTemplate(CreateBuildingItem));
             mainStack.Children.Add(galleryLayout);
 
             // Video
@@ -207,7 +207,7 @@ namespace SysaVo.Views.NewBuildings
                 Direction = FlexDirection.Column
             };
             itemsLayout.SetBinding(BindableLayout.ItemsSourceProperty, "ItemsList");
-            BindableLayout.SetItemTemplate(itemsLayout, new DataTemplate(CreateListItem));
+            BindableLayout.SetItemTemplate(itemsLayout, CategoryItemTemplate);
             mainStack.Children.Add(itemsLayout);
 
             // Construction stages
@@ -248,7 +248,7 @@ namespace SysaVo.Views.NewBuildings
             {
                 HorizontalItemSpacing = 16
             };
-            stagesView.ItemTemplate = new DataTemplate(CreateStageItem);
+            stagesView.ItemTemplate = new DataTemplate(CreateHeader);
             stagesStack.Children.Add(stagesView);
 
             mainStack.Children.Add(stagesStack);
@@ -328,6 +328,7 @@ namespace SysaVo.Views.NewBuildings
             var locationButton = new Button();
             Grid.SetRowSpan(locationButton, 1);
             locationButton.BackgroundColor = Color.Transparent;
+            locationButton.SetBinding(Button.CommandProperty, "OpenMapCommand");
             locationGrid.Children.Add(locationButton);
 
             locationStack.Children.Add(locationGrid);

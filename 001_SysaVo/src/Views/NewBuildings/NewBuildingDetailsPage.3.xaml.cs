@@ -1,19 +1,12 @@
 using SysaVo.Models;
-using SysaVo.ViewModels.New_Buildings;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace SysaVo.Views.NewBuildings
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NewBuildingDetailsPage : BasePage
     {
-        public NewBuildingDetailsPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds one entry: the name on row 0, and the carousel with its dots overlaid on row 1.
         /// </summary>
@@ -67,7 +60,7 @@ namespace SysaVo.Views.NewBuildings
                     SnapPointsType = SnapPointsType.MandatorySingle,
                     SnapPointsAlignment = SnapPointsAlignment.Center
                 },
-                ItemTemplate = new DataTemplate(CreatePhotoItem)
+                ItemTemplate = GalleryItemTemplate
             };
             Grid.SetRow(photoCarousel, 1);
             // Same indexer binding, reading the photo list from the "fotos" key of the entry.

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SysaVo.Views.NewBuildings
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NewBuildingDetailsPage : BasePage
     {
         /// <summary>
@@ -63,7 +62,7 @@ namespace SysaVo.Views.NewBuildings
             description.SetBinding(Label.TextProperty, "[descricao]");
             // Looked up when an item is built, so the page resources must contain
             // "Custom_light_16" by then or the indexer throws.
-            description.Style = (Style) Resources["Custom_light_16"];
+            description.Style = (Style) Application.Current.Resources["Custom_light_16"];
 
             var aboutStackLayout = new StackLayout
             {

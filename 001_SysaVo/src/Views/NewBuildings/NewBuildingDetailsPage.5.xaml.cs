@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using Xamarin.Forms.Markup;
 
 namespace SysaVo.Views.NewBuildings
 {
@@ -33,7 +32,7 @@ namespace SysaVo.Views.NewBuildings
 							Spacing = 0,
 							Children =
 							{
-								new Label
+								Bind(new Label
 								{
 									// These casts throw if the "Medium" or "Primary" resource key
 									// is missing from application resources.
@@ -41,7 +40,7 @@ namespace SysaVo.Views.NewBuildings
 									FontFamily = "WorkSans-Bold",
 									TextColor = (Color)Application.Current.Resources["Primary"],
 									HorizontalOptions = LayoutOptions.Center
-								}.Bind(Label.TextProperty, "[porcentagem]", stringFormat: "{0}%"),
+								}, "[porcentagem]", "{0}%"),
 
 							new Label
 							{
@@ -54,13 +53,19 @@ namespace SysaVo.Views.NewBuildings
 							}
 						}
 					},
-					new Label
+					Bind(new Label
 					{
 						Style = (Style)Application.Current.Resources["Base"],
 						FontFamily = "WorkSans-Light",
 						HorizontalOptions = LayoutOptions.Center,
-					}.Bind(Label.TextProperty, "[nome]"),
+					}, "[nome]"),
 				}
 			};
+
+		private static Label Bind(Label label, string path, string stringFormat = null)
+		{
+			label.SetBinding(Label.TextProperty, new Binding(path, stringFormat: stringFormat));
+			return label;
+		}
 	}
 }

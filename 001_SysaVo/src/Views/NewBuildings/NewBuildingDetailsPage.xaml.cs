@@ -20,12 +20,12 @@ public partial class NewBuildingDetailsPage : BasePage
     {
         base.OnAppearing();
         // Paired with OnDisappearing, which restores the status bar style when leaving.
-        DependencyService.Get<IStatusBarColorService>().ChangeStatusBarColor(true);
+        DependencyService.Get<IStatusBarColorService>()?.ChangeStatusBarColor(true);
     }
 
     protected override void OnDisappearing()
     {
         base.OnDisappearing();
-        DependencyService.Get<IStatusBarColorService>().ChangeStatusBarColor(false);
+        DependencyService.Get<IStatusBarColorService>()?.ChangeStatusBarColor(false);
     }
 }

@@ -8,10 +8,10 @@ namespace SysaVo.Views.NewBuildings
 {
     public partial class NewBuildingGalleryPage : BasePage
     {
-        public NewBuildingGalleryPage(JArray jArray)
+        public NewBuildingGalleryPage(JArray jArray, int position = 0)
         {
             InitializeComponent();
-            BindingContext = new NewBuildingGalleryViewModel(jArray);
+            BindingContext = new NewBuildingGalleryViewModel(jArray, position);
         }
 
         protected override void OnAppearing()
@@ -20,7 +20,7 @@ namespace SysaVo.Views.NewBuildings
 
             var screenOrientation = DependencyService.Get<IScreenOrientationService>();
 
-            screenOrientation.EnableRotation();
+            screenOrientation?.EnableRotation();
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace SysaVo.Views.NewBuildings
 
             var screenOrientation = DependencyService.Get<IScreenOrientationService>();
 
-            screenOrientation.DisableRotation();
+            screenOrientation?.DisableRotation();
         }
 
         /// <summary>
