@@ -108,7 +108,8 @@ namespace SysaVo.ViewModels.Home
 
         private void CheckRequestsTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            GetList();
+            // Elapsed runs on a pool thread; the list is bound to the page.
+            Device.BeginInvokeOnMainThread(GetList);
         }
 
         #endregion

@@ -1,8 +1,5 @@
 using SysaVo.Models;
-using SysaVo.ViewModels.Consents;
 using SysaVo.ViewModels.Home;
-using SysaVo.Views.Consents;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
