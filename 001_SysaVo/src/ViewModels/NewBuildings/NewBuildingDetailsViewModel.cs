@@ -143,7 +143,7 @@ namespace SysaVo.ViewModels.NewBuildings
         private async void Gallery(JObject photo)
         {
             var gallery = Galleries.OfType<JObject>()
-                .FirstOrDefault(g => g["fotos"] is JArray photos && photos.Contains(photo));
+                .FirstOrDefault(g => g["fotos"] is JArray list && list.Contains(photo));
             if (gallery == null)
             {
                 return;
