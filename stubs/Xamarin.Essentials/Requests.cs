@@ -49,6 +49,22 @@ namespace Xamarin.Essentials
             Platform.Request("Share", request.File?.FullPath);
             return Task.CompletedTask;
         }
+
+        /// <summary>The detail is the shared text, then the link when there is one.</summary>
+        public static Task RequestAsync(ShareTextRequest request)
+        {
+            Platform.Request("Share", string.IsNullOrEmpty(request.Uri) ? request.Text : $"{request.Text} {request.Uri}");
+            return Task.CompletedTask;
+        }
+    }
+
+    public class ShareTextRequest
+    {
+        public string Title { get; set; }
+
+        public string Text { get; set; }
+
+        public string Uri { get; set; }
     }
 
     public class ShareFileRequest

@@ -197,30 +197,24 @@ namespace SysaVo.ViewModels.NewBuildings
 
         private async void OpenMap()
         {
-            if (!TryCoordinate(Release["lati"], out double latitude) || !TryCoordinate(Release["longi"], out double longitude))
+            if (!JObjectHelper.GetVisibility(Release["cidade"]))
             {
                 return;
             }
 
             try
             {
-                await Map.OpenAsync(latitude, longitude, new MapLaunchOptions { Name = $"{Release["nome_edificio"]}" });
+                await Map.OpenAsync(new Placemark
+                {
+                    Locality = $"{Release["cidade"]}",
+                    PostalCode = $"{Release["cep"]}",
+                    CountryName = "Brasil"
+                });
             }
             catch (Exception e)
             {
                 Console.WriteLine(e);
             }
-        }
-
-        /// <summary>
-        /// Coordinates come as numbers or as text with a dot, e.g. "-23.5505".
-        /// </summary>
-        private static bool TryCoordinate(JToken token, out double value)
-        {
-            value = 0;
-            var culture = System.Globalization.CultureInfo.InvariantCulture;
-            return token is JValue jValue && jValue.Value != null &&
-                   double.TryParse(Convert.ToString(jValue.Value, culture), System.Globalization.NumberStyles.Float, culture, out value);
         }
     }
 }
