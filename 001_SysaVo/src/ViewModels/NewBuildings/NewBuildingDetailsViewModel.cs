@@ -130,7 +130,7 @@ namespace SysaVo.ViewModels.NewBuildings
         /// </summary>
         private static void PrepareRelease(JObject release)
         {
-            if (!JObjectHelper.GetVisibility(release["endereco_completo"]))
+            if (!JObjectHelper.GetVisibility(release["endereco_completo"]) && JObjectHelper.GetVisibility(release["endereco"]))
             {
                 release["endereco_completo"] = JObjectHelper.FullAddress(release["endereco"], release["numero"], null, null,
                     release["bairro"], release["cidade"], release["estado"]);
