@@ -171,18 +171,29 @@ namespace SysaVo.ViewModels.Home
                 page++;
                 var list = await ApiRequest.ListSearchProperties(page, 0, 0, 0, 0, filter, SearchText, rent, 4, requestsPerPage);
 
-                // A short page is the last one.
-                if (list == null || list.Count < requestsPerPage)
+                if (list != null)
+                {
+                    // One row carries the number of listings found, the others are listings.
+                    var totalRow = list.FirstOrDefault(p => p.ContainsKey("total_imoveis"));
+                    if (totalRow != null)
+                    {
+                        TotalItems = (int)totalRow["total_imoveis"];
+                    }
+                    var properties = list.Where(p => p.ContainsKey("id")).ToList();
+                    Properties.AddRange(properties.Select(PrepareProperty).ToList());
+
+                    // A short page is the last one.
+                    lastPage = properties.Count < requestsPerPage || (totalRow != null && Properties.Count >= TotalItems);
+                    if (totalRow == null)
+                    {
+                        TotalItems = Properties.Count;
+                    }
+                }
+                else
                 {
                     lastPage = true;
                 }
 
-                if (list != null)
-                {
-                    Properties.AddRange(list.Where(p => p.ContainsKey("id")).Select(PrepareProperty).ToList());
-                }
-
-                TotalItems = Properties.Count;
                 HasProperties = Properties.Count > 0;
             });
         }

@@ -164,16 +164,13 @@ namespace SysaVo.ViewModels.Properties
             }
             Photos = photos;
 
+            // The video: one link, or several separated by commas.
             var videos = new List<WebViewSource>();
-            if (prop["videos"] is JArray videoList)
+            foreach (var url in $"{prop["video"]}".Split(','))
             {
-                foreach (var video in videoList)
+                if (!string.IsNullOrWhiteSpace(url))
                 {
-                    var url = video.Type == JTokenType.Object ? $"{video["url"]}" : $"{video}";
-                    if (!string.IsNullOrWhiteSpace(url))
-                    {
-                        videos.Add(new UrlWebViewSource { Url = url });
-                    }
+                    videos.Add(new UrlWebViewSource { Url = url.Trim() });
                 }
             }
             Videos = videos;
