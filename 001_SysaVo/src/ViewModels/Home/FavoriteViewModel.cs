@@ -228,7 +228,8 @@ namespace SysaVo.ViewModels.Home
                     break;
             }
             var index = FavoritesList.IndexOf(FavoritesList.Where(p => p["id"] == property["id"]).FirstOrDefault());
-            FavoritesList[index] = property;
+            // A copy in the same place redraws the card; the same object would not.
+            FavoritesList[index] = property.DeepClone();
         }
         private void SelectImage(JObject image)
         {
