@@ -57,7 +57,7 @@ namespace SysaVo.ViewModels.Realtor
                     break;
 
                 case 7:
-                    await Shell.Current.Navigation.PushAsync(new OrderDataPage(Service));
+                    await Shell.Current.Navigation.PushAsync(new OrderDataPage(Service, false));
                     break;
 
                 case 8:

@@ -13,8 +13,8 @@ using Xamarin.CommunityToolkit.Extensions;
 
 namespace SysaVo.ViewModels.Realtor
 {
-    [QueryProperty(nameof(PopupId), nameof(PopupResultId))]
-    [QueryProperty(nameof(PopupText), nameof(PopupResultText))]
+    [QueryProperty(nameof(PopupId), "PopupResultId")]
+    [QueryProperty(nameof(PopupText), "PopupResultText")]
     [QueryProperty(nameof(PopupSender), nameof(PopupSender))]
     public partial class NewScheduleNotificationViewModel : BaseViewModel
     {

@@ -68,6 +68,31 @@ namespace SysaVo.ViewModels.Realtor
         public Command OptionsCommand { get; }
         public Command FilterCommand { get; }
 
+        public ServiceCalendarViewModel()
+        {
+            CustomerServiceList = new RangeObservableCollection<JObject>();
+            CalendarEvents = new CalendarEventCollection();
+            ServiceCalendarFilter = new ServiceCalendarFilter();
+
+            // The first load covers the current month with the same margins as MonthChanged.
+            var today = DateTime.Today;
+            _selectedDate = today;
+            StartDate = new DateTime(today.Year, today.Month, 1).AddDays(-10);
+            EndDate = new DateTime(today.Year, today.Month, 28).AddDays(12);
+
+            ShowListCommand = new Command(ShowList);
+            OptionsCommand = new Command(Options);
+            FilterCommand = new Command(Filter);
+            RefreshCommand = new Command(Refresh);
+
+            MessagingCenter.Subscribe<object>(this, "UpdateServiceCalendar", UpdateCalendar);
+
+            SessionService.SetListCalendar("calendar");
+        }
+
+        private static Color PrimaryColor =>
+            Application.Current != null && Application.Current.Resources.TryGetValue("Primary", out var color) && color is Color c ? c : Color.Accent;
+
         private void Refresh()
         {
             if (!IsLoaded || IsBusy) { return; }
@@ -150,7 +175,7 @@ namespace SysaVo.ViewModels.Realtor
                 if (JObjectHelper.GetVisibility(serviceN["cliente_nome"]))
                 {
                     // Keeps the text before the first space.
-                    serviceN["cliente_pnome"] = serviceN["cliente_nome"].ToString().Split(" ")[0];
+                    serviceN["cliente_pnome"] = serviceN["cliente_nome"].ToString().Split(' ')[0];
                 }
 
                 // Bloqueando valores caso visualizar_dados == false
@@ -172,7 +197,7 @@ namespace SysaVo.ViewModels.Realtor
                 {
                     StartTime = ((DateTime)serviceN["datetime"]).Date,
                     EndTime = ((DateTime)serviceN["datetime"]).Date,
-                    Color = (Color)Application.Current.Resources["Primary"],
+                    Color = PrimaryColor,
                 });
 
                 Console.WriteLine(serviceN.ToString());
@@ -197,7 +222,7 @@ namespace SysaVo.ViewModels.Realtor
                 {
                     StartTime = ((DateTime)departmentN["datetime"]).Date,
                     EndTime = ((DateTime)departmentN["datetime"]).Date,
-                    Color = (Color)Application.Current.Resources["Primary"],
+                    Color = PrimaryColor,
                 });
                 monthSchedulesList.Add((JObject)departmentN);
             }
@@ -219,7 +244,7 @@ namespace SysaVo.ViewModels.Realtor
                 {
                     StartTime = ((DateTime)schedulesN["datetime"]).Date,
                     EndTime = ((DateTime)schedulesN["datetime"]).Date,
-                    Color = (Color)Application.Current.Resources["Primary"],
+                    Color = PrimaryColor,
                 });
 
                 monthSchedulesList.Add((JObject)schedulesN);
@@ -247,7 +272,7 @@ namespace SysaVo.ViewModels.Realtor
                 {
                     StartTime = ((DateTime)preServiceN["datetime"]).Date,
                     EndTime = ((DateTime)preServiceN["datetime"]).Date,
-                    Color = (Color)Application.Current.Resources["Primary"],
+                    Color = PrimaryColor,
                 });
 
                 monthSchedulesList.Add((JObject)preServiceN);

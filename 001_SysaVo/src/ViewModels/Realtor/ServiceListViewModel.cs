@@ -11,12 +11,11 @@ using Xamarin.Forms;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SQLite;
-using Syncfusion.XForms.Buttons;
 using CommunityToolkit.Mvvm.ComponentModel;
 
 namespace SysaVo.ViewModels.Realtor
 {
-    [QueryProperty(nameof(PopupId), nameof(PopupResultId))]
+    [QueryProperty(nameof(PopupId), "PopupResultId")]
     [QueryProperty(nameof(PopupSender), nameof(PopupSender))]
     public partial class ServiceListViewModel : BaseViewModel
     {
@@ -113,7 +112,7 @@ namespace SysaVo.ViewModels.Realtor
                         if (JObjectHelper.GetVisibility(item["cliente_nome"]))
                         {
                             // First word of the name, e.g. "Ana Souza" gives "Ana".
-                            item["cliente_pnome"] = item["cliente_nome"].ToString().Split(" ")[0];
+                            item["cliente_pnome"] = item["cliente_nome"].ToString().Split(' ')[0];
                         }
 
                         item["dormitorios_"] = JObjectHelper.GetVisibilityFilterZero(item["dormitorios"]);

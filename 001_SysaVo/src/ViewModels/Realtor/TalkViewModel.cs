@@ -3,7 +3,6 @@ using SysaVo.Models;
 using SysaVo.Services;
 using SysaVo.Views.Dialog;
 using SysaVo.Views.Realtor;
-using Syncfusion.XForms.Buttons;
 using System;
 using Xamarin.Forms;
 using Newtonsoft.Json;
@@ -11,7 +10,7 @@ using Newtonsoft.Json.Linq;
 
 namespace SysaVo.ViewModels.Realtor
 {
-    [QueryProperty(nameof(Open), nameof(PopupResultId))]
+    [QueryProperty(nameof(Open), "PopupResultId")]
     [QueryProperty(nameof(PopupSender), nameof(PopupSender))]
     public partial class TalkViewModel : BaseViewModel
     {

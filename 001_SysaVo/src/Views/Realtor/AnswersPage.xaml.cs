@@ -1,6 +1,5 @@
 using SysaVo.ViewModels;
 using SysaVo.ViewModels.Realtor;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

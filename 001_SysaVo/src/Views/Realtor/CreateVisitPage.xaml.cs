@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamarin.CommunityToolkit;
 using SysaVo.ViewModels.Realtor;
 
 namespace SysaVo.Views.Realtor

@@ -1,11 +1,8 @@
 using System.Linq;
 
 using SysaVo.Controls;
-using SysaVo.Helpers;
 using SysaVo.ViewModels.Realtor;
-using CarouselView.FormsPlugin.Abstractions;
 using Newtonsoft.Json.Linq;
-using Syncfusion.XForms.Buttons;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.StyleSheets;

@@ -1,5 +1,4 @@
 using SysaVo.ViewModels.Realtor;
-using Plugin.Media.Abstractions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using SysaVo.Helpers;
 using SysaVo.Resources;
 using SysaVo.ViewModels;
 using SysaVo.ViewModels.Realtor;

@@ -1,7 +1,6 @@
 using SysaVo.Models;
 using SysaVo.ViewModels.SelectingServices;
 using Newtonsoft.Json.Linq;
-using Syncfusion.SfCarousel.XForms;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;

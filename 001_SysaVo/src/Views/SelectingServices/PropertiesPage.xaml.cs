@@ -1,7 +1,6 @@
 using SysaVo.ViewModels.SelectingServices;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
