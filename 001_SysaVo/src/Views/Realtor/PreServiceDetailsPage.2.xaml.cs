@@ -2,7 +2,6 @@ namespace SysaVo.Views.Realtor
 {
     using SysaVo.ViewModels.Realtor;
     using System.CodeDom.Compiler;
-    using Xamarin.CommunityToolkit.Extensions;
     using Xamarin.Forms;
     using Xamarin.Forms.Internals;
     using Xamarin.Forms.Xaml;
@@ -10,22 +9,6 @@ namespace SysaVo.Views.Realtor
     
     public partial class PreServiceDetailsPage : BasePage
     {
-        
-        [GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private ImageButton ArrowBack;
-        
-        [GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private FlexLayout ReleasesCollection;
-        
-        [GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private SysaVo.Controls.CustomEditor TextOccurrence;
-        
-        private void __InitComponentRuntime() {
-            Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(PreServiceDetailsPage));
-            ArrowBack = this.FindByName<ImageButton>("ArrowBack");
-            ReleasesCollection = this.FindByName<FlexLayout>("ReleasesCollection");
-            TextOccurrence = this.FindByName<SysaVo.Controls.CustomEditor>("TextOccurrence");
-        }
         
         private DataTemplate CreateReleaseTemplate() {
             return new DataTemplate(() =>

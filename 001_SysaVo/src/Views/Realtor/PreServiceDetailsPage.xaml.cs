@@ -12,6 +12,7 @@ namespace SysaVo.Views.Realtor
         public PreServiceDetailsPage(JObject preService)
         {
             this.InitializeComponent();
+            BindableLayout.SetItemTemplate(ReleasesCollection, CreateReleaseTemplate());
 
             // Set after InitializeComponent so the loaded XAML exists before bindings receive
             // data.

@@ -11,34 +11,6 @@ public partial class ServiceDetailsPage : BasePage
     private CustomCollectionView ReleasesCollection;
     private CustomEditor TextOccurrence;
 
-    public ServiceDetailsPage()
-    {
-        InitializeComponent();
-    }
-    
-    protected override void OnAppearing()
-    {
-        // Runs only when the binding context is a ServiceDetailsViewModel and the page is built;
-        // the back icon then comes from the view model's file name.
-        if (BindingContext is ServiceDetailsViewModel servicesViewModel)
-            if (ArrowBack != null)
-            {
-                ArrowBack.Source = ImageSource.FromFile(servicesViewModel.ArrowBackImage);
-
-                if (TextOccurrence != null)
-                {
-                    // Empty text gets a placeholder; other text gets a check-mark prefix once,
-                    // since StartsWith blocks adding it again.
-                    if (TextOccurrence.Text == "")
-                        TextOccurrence.Placeholder = "Escreva o que tem que ajustar";
-                    else if (!TextOccurrence.Text.StartsWith("(&#10003;)"))
-                        TextOccurrence.Text = "(&#10003;) " + TextOccurrence.Text;
-                }
-            }
-
-        base.OnAppearing();
-    }
-
     private T GetResource<T>(string key)
     {
         if (Resources != null && Resources.TryGetValue(key, out object value))
@@ -287,7 +259,7 @@ public partial class ServiceDetailsPage : BasePage
             HeightRequest = 36
         };
         propertiesLayout.SetBinding(BindableLayout.ItemsSourceProperty, "Properties");
-        BindableLayout.SetItemTemplate(propertiesLayout, new DataTemplate(LoadPropertyTemplate));
+        BindableLayout.SetItemTemplate(propertiesLayout, LoadDataTemplate());
         detailsStack.Children.Add(propertiesLayout);
 
         var detailsScroll = new ScrollView
@@ -340,7 +312,7 @@ public partial class ServiceDetailsPage : BasePage
             VerticalOptions = LayoutOptions.FillAndExpand,
             Opacity = 0,
             ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Vertical) { ItemSpacing = 0 },
-            ItemTemplate = new DataTemplate(LoadReleaseTemplate)
+            ItemTemplate = CreateMessageTemplate()
         };
         ReleasesCollection.SetBinding(ItemsView.ItemsSourceProperty, "Releases");
         refreshView.Content = ReleasesCollection;

@@ -1,7 +1,5 @@
-using SysaVo.DependencyService;
 using SysaVo.Models;
 using SysaVo.ViewModels.Realtor;
-using Plugin.Media.Abstractions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

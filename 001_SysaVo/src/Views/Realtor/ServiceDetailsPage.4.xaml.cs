@@ -6,11 +6,6 @@ namespace SysaVo.Views.Realtor
 {
     public partial class ServiceDetailsPage : BasePage
     {
-        public ServiceDetailsPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Looks a key up in the page's resources first, then in the application's. Returns null
         /// when neither has it, so a caller that casts the result to a value type such as Color
