@@ -1,5 +1,8 @@
 using System.Threading.Tasks;
+using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using Newtonsoft.Json.Linq;
+using SysaVo.Services;
 using SysaVo.Views.Realtor;
 using Xamarin.Forms;
 
@@ -7,8 +10,53 @@ namespace SysaVo.ViewModels.Realtor
 {
     public partial class CreateVisitViewModel : BaseViewModel
     {
+        /// <summary>
+        /// How the client heard of the property; exactly one is flagged "selected".
+        /// </summary>
+        [ObservableProperty]
+        private JArray mediaTypes;
+
+        [ObservableProperty]
+        private JObject selectedMediaType;
+
         public CreateVisitViewModel()
         {
+        }
+
+        public override async void Init()
+        {
+            await RunTaskAsync(async () =>
+            {
+                var mediaTypes = await ApiRequest.CustomerServiceMediaTypes(User);
+                if (mediaTypes != null)
+                {
+                    foreach (var mediaType in mediaTypes)
+                    {
+                        mediaType["selected"] = false;
+                    }
+                    MediaTypes = mediaTypes;
+                }
+            });
+        }
+
+        [RelayCommand]
+        private void SelectMediaType(JObject mediaType)
+        {
+            if (mediaType == null || MediaTypes == null)
+                return;
+            for (var i = 0; i < MediaTypes.Count; i++)
+            {
+                var item = (JObject)MediaTypes[i];
+                bool selected = $"{item["id"]}" == $"{mediaType["id"]}";
+                if ((item.Value<bool?>("selected") ?? false) != selected)
+                {
+                    item["selected"] = selected;
+                    // Writing the item back into its slot lets the chips redraw.
+                    MediaTypes[i] = item.DeepClone();
+                }
+            }
+            SelectedMediaType = mediaType;
+            OnPropertyChanged(nameof(MediaTypes));
         }
 
         [RelayCommand]

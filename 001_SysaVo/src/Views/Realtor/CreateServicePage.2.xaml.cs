@@ -1,5 +1,4 @@
 using SysaVo.Controls;
-using Plugin.Media.Abstractions;
 using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.Forms;
 using Xamarin.Forms.Shapes;
@@ -7,46 +6,23 @@ using Xamarin.Forms.Xaml;
 
 namespace SysaVo.Views.Realtor
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CreateServicePage : BasePage
     {
         bool firstAppear = true;
-        bool firstLayout = true;
 
         CreateServicePage BaseView;
         ImageButton ArrowBack;
         CustomEntry EntryCPFCNPJ;
 
-        public CreateServicePage()
-        {
-            InitializeComponent();
-        }
-
         protected override void OnAppearing()
         {
-            // The first appearance only focuses the tax ID entry and returns, so the background is
-            // not reset then. Later appearances restore the themed "GrayWhite" color.
+            base.OnAppearing();
+            // The first appearance focuses the tax ID entry.
             if (firstAppear)
             {
                 firstAppear = false;
                 EntryCPFCNPJ.Focus();
-                return;
             }
-
-            BaseView.BackgroundColor = (Color)Application.Current.Resources["GrayWhite"];
-        }
-
-        protected override void OnSizeAllocated(double width, double height)
-        {
-            base.OnSizeAllocated(width, height);
-
-            // Only the first size allocation applies the dark background. Later layout passes,
-            // such as rotation or the keyboard resizing the page, leave the color alone.
-            if (!firstLayout)
-                return;
-
-            firstLayout = false;
-            BaseView.BackgroundColor = Color.FromHex("#0B1215");
         }
 
         void InitializeComponent()
@@ -130,11 +106,7 @@ namespace SysaVo.Views.Realtor
                 JustifyContent = FlexJustify.Start
             };
             mediaTypes.SetBinding(BindableLayout.ItemsSourceProperty, "MediaTypes");
-            var mediaTypeTemplate = new MediaTypeTemplate();
-            var mediaTypeItemTemplate = new DataTemplate(mediaTypeTemplate.LoadDataTemplate);
-            mediaTypeTemplate.parentValues = new object[] { mediaTypeItemTemplate, mediaTypes, content, scroll, keyboardView, this };
-            mediaTypeTemplate.root = this;
-            BindableLayout.SetItemTemplate(mediaTypes, mediaTypeItemTemplate);
+            BindableLayout.SetItemTemplate(mediaTypes, new DataTemplate(LoadDataTemplate));
             content.Children.Add(mediaTypes);
 
             content.Children.Add(new Label
@@ -252,11 +224,7 @@ namespace SysaVo.Views.Realtor
                 Direction = FlexDirection.Column
             };
             selectedProperties.SetBinding(BindableLayout.ItemsSourceProperty, "SelectedProperties");
-            var selectedPropertyTemplate = new SelectedPropertyTemplate();
-            var selectedPropertyItemTemplate = new DataTemplate(selectedPropertyTemplate.LoadDataTemplate);
-            selectedPropertyTemplate.parentValues = new object[] { selectedPropertyItemTemplate, selectedProperties, content, scroll, keyboardView, this };
-            selectedPropertyTemplate.root = this;
-            BindableLayout.SetItemTemplate(selectedProperties, selectedPropertyItemTemplate);
+            BindableLayout.SetItemTemplate(selectedProperties, CreatePropertyItemTemplate());
             content.Children.Add(selectedProperties);
 
             scroll.Content = content;

@@ -97,7 +97,7 @@ namespace SysaVo.Views.Realtor
 				};
 				Grid.SetColumn(removeButton, 2);
 				removeButton.SetBinding(ImageButton.CommandProperty,
-					new Binding("BindingContext.RemovePropertyCommand", source: FindByName("BaseView")));
+					new Binding("BindingContext.RemovePropertyCommand", source: BaseView));
 				removeButton.SetBinding(ImageButton.CommandParameterProperty, new Binding("."));
 
 				// The middle column takes the leftover width, which lets the single-line title

@@ -2,7 +2,6 @@ using SysaVo.Controls;
 using SysaVo.ViewModels.SelectingServices;
 using SysaVo.Views.Properties;
 using System.Threading.Tasks;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using static Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page;
 
@@ -13,35 +12,6 @@ namespace SysaVo.Views.SelectingServices
         private PropertiesPage BaseView;
         private ImageButton ArrowBack;
         private Frame frameAnimation;
-
-        public PropertiesPage()
-        {
-            InitializeComponent();
-            On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
-        }
-
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-            Animate();
-        }
-
-        protected override void OnParentSet()
-        {
-            base.OnParentSet();
-            // Every binding built below, such as BackCommand and PropertiesList, resolves against
-            // the parent's context, not a view model of its own.
-            BindingContext = Parent.BindingContext;
-        }
-
-        private async void Animate()
-        {
-            AbsoluteLayout.SetLayoutBounds(frameAnimation, new Rectangle(0, 0, frameAnimation.Width, frameAnimation.Height));
-            // Scale and fade run together, so the frame is hidden only after the longer 500 ms
-            // scale finishes.
-            await Task.WhenAll(frameAnimation.ScaleTo(2, length: 500), frameAnimation.FadeTo(0, length: 400));
-            frameAnimation.IsVisible = false;
-        }
 
         private object FindResource(string key)
         {

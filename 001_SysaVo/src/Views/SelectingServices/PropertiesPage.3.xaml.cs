@@ -1,21 +1,12 @@
 using FFImageLoading.Forms;
 using SysaVo.Controls;
-using SysaVo.Views.CustomViews;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace SysaVo.Views.SelectingServices
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PropertiesPage : BasePage
     {
-        BaseView baseView;
-
-        public PropertiesPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds each tile's view; the factory runs once per created row.
         /// </summary>
@@ -48,7 +39,7 @@ namespace SysaVo.Views.SelectingServices
                 // The command is resolved from the element named "BaseView", not from the row,
                 // because each row's binding context is its item and has no SelectImageCommand.
                 tap.SetBinding(TapGestureRecognizer.CommandProperty,
-                    new Binding("BindingContext.SelectImageCommand", source: this.FindByName("BaseView")));
+                    new Binding("BindingContext.SelectImageCommand", source: this));
                 // The parameter binding "." passes the whole row's binding context, not only its
                 // image, so the command receives the same item the "[image]" indexer reads from.
                 tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
