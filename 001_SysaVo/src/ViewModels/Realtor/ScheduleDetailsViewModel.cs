@@ -88,6 +88,8 @@ namespace SysaVo.ViewModels.Realtor
         {
             await RunNavTaskAsync(async () =>
             {
+                // The details are a modal; it is closed first so the form opens in the page stack.
+                await Shell.Current.Navigation.PopModalAsync();
                 await Shell.Current.Navigation.PushAsync(new Views.Realtor.NewSchedulePage(ScheduleDetails));
             });
         }
