@@ -337,7 +337,7 @@ namespace SysaVo.ViewModels.SelectingServices
                 // The chosen order comes back through the PopupResultId and PopupSender query
                 // properties and is handled in OnPopupSenderChanged.
                 await Shell.Current.Navigation.PushModalAsync(new CustomDialogOptions(
-                        DialogListParam.PropertiesOrder,
+                        (int)DialogListParam.PropertiesOrder,
                         IdSort
                     ));
                 navigating = false;
