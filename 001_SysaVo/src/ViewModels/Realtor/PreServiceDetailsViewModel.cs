@@ -32,6 +32,9 @@ namespace SysaVo.ViewModels.Realtor
         public PreServiceDetailsViewModel(JObject preService)
         {
             PreService = preService ?? new JObject();
+            // Calendar items carry their own id; the details call reads id_pre_aten.
+            if (!JObjectHelper.GetVisibility(PreService["id_pre_aten"]) && JObjectHelper.GetVisibility(PreService["id"]))
+                PreService["id_pre_aten"] = PreService["id"];
             IsClosed = $"{PreService["flag_pendente"]}" == "0";
             AddReleaseCommand = new Command(AddRelease);
         }
