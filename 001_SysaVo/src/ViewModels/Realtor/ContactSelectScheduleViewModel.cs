@@ -30,8 +30,8 @@ namespace SysaVo.ViewModels.Realtor
                     {
                         Id = $"{x["id"]}",
                         Name = $"{x["nome"]}",
-                        Sector = JObjectHelper.GetVisibility(x["departamento"]) ? $"{x["departamento"]}" : "Outros",
-                        Username = $"{x["login"]}",
+                        Sector = JObjectHelper.GetVisibility(x["setor"]) ? $"{x["setor"]}" : "Outros",
+                        Username = $"{x["usuario"]}",
                         Picture = JObjectHelper.GetVisibility(x["foto"]) && !$"{x["foto"]}".StartsWith("http") ? ApiRequest.CustomerServiceAdminUserPicture(x["foto"]) : $"{x["foto"]}"
                     });
                     Users = new ObservableCollection<UserGroup>(list

@@ -158,8 +158,8 @@ namespace SysaVo.ViewModels.Realtor
                 // is stored as a date; its option id is the number of hours before the start.
                 schedule["id_agendamento"] = Schedule["id"];
                 schedule["descricao"] = Schedule["descricao"];
-                schedule["data_sms_1"] = HoursBefore(Schedule["data_mao"], Schedule["data_sms"]);
-                schedule["data_sms_2"] = HoursBefore(Schedule["data_mao"], Schedule["data_sms2"]);
+                schedule["data_sms_1"] = JObjectHelper.GetVisibility(Schedule["data_sms_1"]) ? Schedule["data_sms_1"] : HoursBefore(Schedule["data_mao"], Schedule["data_sms"]);
+                schedule["data_sms_2"] = JObjectHelper.GetVisibility(Schedule["data_sms_2"]) ? Schedule["data_sms_2"] : HoursBefore(Schedule["data_mao"], Schedule["data_sms2"]);
             }
 
             await RunNavTaskAsync(async () =>

@@ -123,17 +123,23 @@ namespace SysaVo.ViewModels.Realtor
             merged.Merge(details);
             var kind = $"{merged["locacao_venda"]}";
             merged["tipo_lve"] = kind == "L" ? "Locação" : kind == "V" ? "Comprar" : kind == "E" ? "Empreendimento" : "";
-            merged["tempe_nome_"] = JObjectHelper.GetVisibility(merged["tempe_nome"]);
+
+            if (!JObjectHelper.GetVisibility(merged["temperatura_nome"]))
+                merged["temperatura_nome"] = "Temperatura";
 
             Permissions = merged["permissoes"] as JObject;
             Properties = merged["imoveis"] as JArray;
             IsClosed = $"{merged["aberta_fechada"]}" == "FECHADA";
 
+            await LoadTemperatures();
             var list = (merged["releases"] as JArray ?? new JArray()).OfType<JObject>().ToList();
             foreach (var release in list)
             {
                 release["avaliacao_"] = JObjectHelper.GetVisibilityFilterZero(release["avaliacao"]);
-                release["temperatura_nome_"] = JObjectHelper.GetVisibility(release["temperatura_nome"]);
+                // A release carries the name of the temperature set with it ("temp").
+                release["temperatura_nome"] = release["temp"];
+                release["temperatura_cor"] = temperatures.FirstOrDefault(t => t.Text == $"{release["temp"]}")?.Color;
+                release["temperatura_nome_"] = JObjectHelper.GetVisibility(release["temp"]);
                 release["data"] = JObjectHelper.DateTimeParser(release["data"]);
             }
             merged.Remove("releases");
@@ -236,18 +242,25 @@ namespace SysaVo.ViewModels.Realtor
                 return;
             await RunNavTaskAsync(async () =>
             {
+                await LoadTemperatures();
                 if (temperatures.Count == 0)
-                {
-                    var list = await ApiRequest.CustomerServiceRealtorTemperatures();
-                    if (list == null)
-                        return;
-                    temperatures = list.OfType<JObject>()
-                        .Select(x => new DialogLists { Id = x.Value<int>("id"), Text = $"{x["nome"]}", Color = $"{x["cor"]}", Icon = "" })
-                        .ToList();
-                }
+                    return;
                 int selected = Service.Value<int?>("id_temperatura") ?? -1;
                 await Shell.Current.Navigation.PushModalAsync(new CustomDialogOptions((int)DialogListParam.Temperature, selected, temperatures));
             });
+        }
+
+        private async Task LoadTemperatures()
+        {
+            if (temperatures.Count > 0)
+                return;
+            var list = await ApiRequest.CustomerServiceRealtorTemperatures();
+            if (list != null)
+            {
+                temperatures = list.OfType<JObject>()
+                    .Select(x => new DialogLists { Id = x.Value<int>("id"), Text = $"{x["nome"]}", Color = $"{x["cor"]}", Icon = "" })
+                    .ToList();
+            }
         }
 
         private async void SetTemperature(int id)

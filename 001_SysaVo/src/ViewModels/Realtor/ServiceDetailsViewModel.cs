@@ -69,12 +69,11 @@ namespace SysaVo.ViewModels.Realtor
             await RunTaskAsync(async () =>
             {
                 var details = await ApiRequest.CustomerServiceUserDetails(User, Service);
-                if (details != null)
+                if (details?["atendimento"] is JObject current)
                 {
                     var merged = (JObject)Service.DeepClone();
-                    merged.Merge(details);
+                    merged.Merge(current);
                     PrepareService(merged);
-                    Properties = merged["imoveis"] as JArray;
                     IsClosed = IsClosedService(merged);
                     Service = merged;
                 }
@@ -106,6 +105,9 @@ namespace SysaVo.ViewModels.Realtor
             if (result == null)
                 return;
 
+            if (result["imoveis"] is JArray properties)
+                Properties = properties;
+
             var list = (result["releases"] as JArray ?? new JArray()).OfType<JObject>().ToList();
             foreach (var release in list)
             {
@@ -113,6 +115,7 @@ namespace SysaVo.ViewModels.Realtor
                 release["sender"] = $"{release["origem"]}" == ((int)SourceEnum.Cliente).ToString();
                 release["avaliado_"] = JObjectHelper.GetVisibilityFilterZero(release["avaliado"]);
                 release["avaliacao_"] = JObjectHelper.GetVisibilityFilterZero(release["avaliacao"]);
+                // temp marks a message not yet taken by the server.
                 release["temp"] = false;
                 release["data"] = JObjectHelper.DateTimeParser(release["data"]);
             }
@@ -233,7 +236,7 @@ namespace SysaVo.ViewModels.Realtor
                 {
                     ["tipo_acesso"] = (int)SourceEnum.Cliente,
                     ["id_cliente"] = User?["id"],
-                    ["id_usuario_avaliado"] = release["usuario_id"],
+                    ["id_usuario_avaliado"] = release["id_usuario"],
                     ["id_unidade"] = release["id_unidade"] ?? Service["id_unidade"],
                     ["id_departamento"] = release["id_departamento"] ?? Service["id_departamento"],
                     ["flag_ocorrencia_fechada"] = IsClosed ? 1 : 0,
