@@ -94,7 +94,16 @@ namespace SysaVo.ViewModels.Realtor
         partial void OnStartDateChanged(DateTime value)
         {
             if (value.TimeOfDay != StartTime)
+            {
                 StartDate = value.Date + StartTime;
+                return;
+            }
+            // A start moved past the end takes the end along, one hour later.
+            if (EndDate != default && EndDate < value)
+            {
+                EndTime = value.AddHours(1).TimeOfDay;
+                EndDate = value.AddHours(1);
+            }
         }
 
         partial void OnStartTimeChanged(TimeSpan value)
