@@ -168,6 +168,29 @@ namespace SysaVo.ViewModels.Properties
 
         private async void OpenBankSlip()
         {
+            var payment = new JObject
+            {
+                ["url_boleto"] = this.Installment["parc_url_bol"],
+                ["url_pix_copia_cola"] = this.Installment["parc_pix_copia_cola"],
+                ["regra_senha"] = this.Installment["parc_regra_senha"],
+                ["pix_"] = JObjectHelper.GetVisibility(this.Installment["parc_pix_copia_cola"])
+            };
+
+            // Without a PIX code or a password rule there is nothing to choose: the slip opens.
+            if (!(bool)payment["pix_"] && !JObjectHelper.GetVisibility(payment["regra_senha"]))
+            {
+                this.BankSlip();
+                return;
+            }
+
+            await RunNavTaskAsync(async () =>
+            {
+                await Shell.Current.Navigation.PushModalAsync(new CustomDialogPayment(payment));
+            });
+        }
+
+        private async void BankSlip()
+        {
             try
             {
                 // Any failure to open the slip, including a missing URL, ends silently.
@@ -177,6 +200,41 @@ namespace SysaVo.ViewModels.Properties
             {
                 return;
             }
+        }
+
+        private async void Pix()
+        {
+            await Clipboard.SetTextAsync(this.Installment["parc_pix_copia_cola"].ToString());
+            await Shell.Current.DisplayToastAsync("Código PIX copiado", 3000);
+        }
+
+        /// <summary>
+        /// The payment dialog returns its choice with the BankSlipPix sender: 0 opens the slip,
+        /// 1 copies the PIX code.
+        /// </summary>
+        partial void OnPopupSenderChanged(string value)
+        {
+            if (string.IsNullOrEmpty(value))
+                return;
+
+            Enum.TryParse(value, out DialogListParam dialogListParam);
+
+            if (dialogListParam == DialogListParam.BankSlipPix)
+            {
+                switch (this.PopupId)
+                {
+                    case 0:
+                        this.BankSlip();
+                        break;
+
+                    case 1:
+                        this.Pix();
+                        break;
+                }
+            }
+
+            // Lets the same sender trigger this again next time.
+            this.PopupSender = string.Empty;
         }
 
         private async void Reports()

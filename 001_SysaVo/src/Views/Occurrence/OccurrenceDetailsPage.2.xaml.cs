@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SysaVo.Views.Occurrence
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OccurrenceDetailsPage : BasePage
     {
         private OccurrenceDetailsPage BaseView;

@@ -1,4 +1,3 @@
-using SysaVo.Interfaces;
 using SysaVo.ViewModels.Occurrence;
 using System.Linq;
 using Xamarin.Forms;
@@ -142,7 +141,7 @@ namespace SysaVo.Views.Occurrence
                 // be read from the page element named "BaseView". If that element is renamed, the
                 // button silently binds to nothing.
                 reviewButton.SetBinding(Button.CommandProperty,
-                    new Binding("BindingContext.ReviewCommand", source: root.FindByName<object>("BaseView")));
+                    new Binding("BindingContext.ReviewCommand", source: root));
                 // "." passes the whole message item to ReviewCommand, so the command decides what
                 // to review from the item itself.
                 reviewButton.SetBinding(Button.CommandParameterProperty, ".");

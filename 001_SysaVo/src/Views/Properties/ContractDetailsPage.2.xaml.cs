@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SysaVo.Views.Properties
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ContractDetailsPage : BasePage
     {
         public ContractDetailsPage()

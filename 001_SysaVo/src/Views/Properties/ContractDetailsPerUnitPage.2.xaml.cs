@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SysaVo.Views.Properties
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ContractDetailsPerUnitPage : BasePage
     {
         private DataTemplate CreateInstallmentTemplate()

@@ -11,6 +11,7 @@ namespace SysaVo.Views.Properties
         public ContractDetailsPerUnitPage(JObject jObject, int profile)
         {
             InitializeComponent();
+            InstallmentsList.ItemTemplate = InstallmentTemplate(profile);
 
             // Set after InitializeComponent so the XAML bindings resolve against this view model
             // once the controls exist.

@@ -1,9 +1,7 @@
 using System;
 using Xamarin.Forms;
-using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Essentials;
-using SysaVo.Services.ContractService;
 
 namespace SysaVo.Views.Properties
 {

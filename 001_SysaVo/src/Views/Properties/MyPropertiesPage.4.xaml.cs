@@ -1,4 +1,3 @@
-using SysaVo.Helpers;
 using SysaVo.ViewModels.Properties;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -6,28 +5,19 @@ using SysaVo.ViewModels;
 
 namespace SysaVo.Views.Properties
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyPropertiesPage : BasePage
     {
         
 		MyPropertiesViewModel MyPropertiesViewModel { get; set; }
 
-        public MyPropertiesPage()
+        private object LoadPropertyItem()
         {
-            InitializeComponent();
-			BindingContext = MyPropertiesViewModel = new MyPropertiesViewModel();
-
-			// Rows are built in code rather than XAML; each one binds by string indexer ("[key]"),
-			// so the item must expose an indexer with these keys, and a missing key leaves its
-			// target at the default value.
-			MyCollectionView.ItemTemplate = new DataTemplate(() =>
-			{
 				StackLayout BaseView = new StackLayout { Spacing = 16, Orientation = StackOrientation.Vertical };
 				TapGestureRecognizer tapGesture = new TapGestureRecognizer();
 				// The command is looked up on the row's inherited BindingContext path from
 				// BaseView, so it resolves against whatever context BaseView ends up with; the
 				// parameter is the row item itself.
-				tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.ExpandCommand", source: BaseView));
+				tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.ExpandCommand", source: this));
 				tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
 				BaseView.GestureRecognizers.Add(tapGesture);
 				Grid g1 = new Grid { ColumnSpacing = 8, ColumnDefinitions = { new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) }, new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) } } };
@@ -128,7 +118,6 @@ namespace SysaVo.Views.Properties
 				});
 
 				return BaseView;
-			});
         }
     }
 }
