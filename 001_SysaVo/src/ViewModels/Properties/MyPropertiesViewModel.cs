@@ -133,6 +133,7 @@ namespace SysaVo.ViewModels.Properties
             switch (ParameterProfile)
             {
                 case (int)ProfilesEnum.Imobiliaria:
+                case (int)ProfilesEnum.ProprietarioAnuncios:
                     ShowExpander = true;
                     ShowReportsMenu = true;
                     break;
@@ -207,7 +208,7 @@ namespace SysaVo.ViewModels.Properties
                 try
                 {
                     await Task.Delay(20);
-                    if (ParameterProfile == (int)ProfilesEnum.Imobiliaria)
+                    if (ParameterProfile is (int)ProfilesEnum.Imobiliaria or (int)ProfilesEnum.ProprietarioAnuncios)
                     {
                         Title = "Anúncios";
                         // The offset is page * 15, so page 2 asks for items starting at 30.
@@ -516,7 +517,7 @@ namespace SysaVo.ViewModels.Properties
                                 // The client type is appended with '&', so the URL from the server
                                 // must already carry a query string. Realtor and owner use 2,
                                 // tenant uses 1, other profiles add nothing.
-                                if (ParameterProfile == (int)ProfilesEnum.Imobiliaria || ParameterProfile == (int)ProfilesEnum.Proprietario)
+                                if (ParameterProfile is (int)ProfilesEnum.Imobiliaria or (int)ProfilesEnum.ProprietarioAnuncios or (int)ProfilesEnum.Proprietario)
                                 {
                                     clientType = "&tipo_cli=2";
                                 }
@@ -564,7 +565,7 @@ namespace SysaVo.ViewModels.Properties
                                 if (!string.IsNullOrEmpty(UrlDimobRealtor))
                                 {
                                     string clientType = "";
-                                    if (ParameterProfile == (int)ProfilesEnum.Imobiliaria || ParameterProfile == (int)ProfilesEnum.Proprietario)
+                                    if (ParameterProfile is (int)ProfilesEnum.Imobiliaria or (int)ProfilesEnum.ProprietarioAnuncios or (int)ProfilesEnum.Proprietario)
                                     {
                                         clientType = "&tipo_cli=2";
                                     }
