@@ -44,9 +44,9 @@ namespace SysaVo.ViewModels.Occurrence
             LoadMoreCommand = new Command(LoadMore);
             CreateOccurrenceCommand = new Command(CreateOccurrence);
 
-            WeakReferenceMessenger.Default.Register<UpdateOccurrencesMessage>(this, (recipient, message) =>
+            WeakReferenceMessenger.Default.Register<OccurrenceViewModel, UpdateOccurrencesMessage>(this, (recipient, message) =>
             {
-                Device.BeginInvokeOnMainThread(Reload);
+                Device.BeginInvokeOnMainThread(recipient.Reload);
             });
         }
 
@@ -57,6 +57,9 @@ namespace SysaVo.ViewModels.Occurrence
 
         public override async void Reload()
         {
+            if (IsBusy)
+                return;
+
             page = 0;
             lastPage = false;
             Occurrences.Clear();
