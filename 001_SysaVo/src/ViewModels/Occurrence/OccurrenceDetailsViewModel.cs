@@ -86,12 +86,16 @@ namespace SysaVo.ViewModels.Occurrence
             OccurrenceDetails = details;
 
             var list = new ObservableCollection<JObject>();
-            foreach (JObject release in ret["lancamentos"] as JArray ?? new JArray())
+            foreach (JObject release in (ret["releases"] ?? ret["lancamentos"]) as JArray ?? new JArray())
             {
-                // A release with no staff author was written by the client.
-                release["sender"] ??= !JObjectHelper.GetVisibility(release["usuario_criou"]);
+                // Origin 1 is the client; without an origin, a release with no staff author is
+                // the client's.
+                release["sender"] ??= release["origem"] != null
+                    ? $"{release["origem"]}" == "1"
+                    : !JObjectHelper.GetVisibility(release["usuario_criou"]);
                 release["avaliacao_"] = JObjectHelper.GetVisibilityFilterZero(release["avaliacao"]);
-                release["avaliado_"] = JObjectHelper.GetVisibilityFilterZero(release["avaliado"]);
+                // A release the client has rated carries its rating.
+                release["avaliado_"] = JObjectHelper.GetVisibilityFilterZero(release["avaliado"] ?? release["avaliacao"]);
                 foreach (JObject file in release["arquivos"] as JArray ?? new JArray())
                 {
                     if (!JObjectHelper.GetVisibility(file["formato"]))
@@ -212,7 +216,7 @@ namespace SysaVo.ViewModels.Occurrence
         private async void Review(JObject release)
         {
             // Only a staff release not yet rated can be rated.
-            if (release == null || JObjectHelper.GetVisibilityFilterZero(release["avaliado"]))
+            if (release == null || (bool)release["avaliado_"])
                 return;
 
             await RunNavTaskAsync(async () =>

@@ -32,7 +32,8 @@ namespace SysaVo.ViewModels.Occurrence
 
         private readonly int profile;
 
-        private int page = 0;
+        // Pages are numbered from 1.
+        private int page = 1;
 
         private bool lastPage = false;
 
@@ -60,7 +61,7 @@ namespace SysaVo.ViewModels.Occurrence
             if (IsBusy)
                 return;
 
-            page = 0;
+            page = 1;
             lastPage = false;
             Occurrences.Clear();
             await RunTaskAsync(Load);
@@ -92,7 +93,8 @@ namespace SysaVo.ViewModels.Occurrence
                     Occurrences.Add(occurrence);
                 }
 
-                TotalOccurrences = JObjectHelper.GetVisibility(ret["total_ocorrencias"]) ? $"{ret["total_ocorrencias"]}" : $"{Occurrences.Count}";
+                var total = ret["total"] ?? ret["total_ocorrencias"];
+                TotalOccurrences = JObjectHelper.GetVisibility(total) ? $"{total}" : $"{Occurrences.Count}";
             }
             else
             {

@@ -22,7 +22,8 @@ namespace SysaVo.ViewModels.Properties
         [ObservableProperty]
         bool hasActions = true;
 
-        private int page = 0;
+        // Pages are numbered from 1.
+        private int page = 1;
 
         private bool lastPage = false;
 

@@ -59,6 +59,10 @@ namespace SysaVo.ViewModels.Properties
                 }
 
                 Gallery = details["fotos"] as JArray ?? new JArray();
+                foreach (JObject photo in Gallery)
+                {
+                    photo["img"] ??= photo["foto"];
+                }
                 ItemsList = details["caracteristicas"] as JArray ?? new JArray();
                 HasImage = Gallery.Count > 0;
                 PropertyDetails = details;
