@@ -1,11 +1,18 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using Newtonsoft.Json.Linq;
+using SysaVo.Models;
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
 namespace SysaVo.ViewModels.Realtor
 {
+    /// <summary>
+    /// A client's proposal on a property: the client (typed CPF or chosen in the search), the
+    /// proposed value and whether it is to rent or to buy.
+    /// </summary>
     public partial class CreateProposalViewModel : BaseViewModel
     {
         /// <summary>
@@ -14,6 +21,23 @@ namespace SysaVo.ViewModels.Realtor
         /// </summary>
         [ObservableProperty]
         public string cpf;
+
+        /// <summary>
+        /// The proposed value, as typed.
+        /// </summary>
+        [ObservableProperty]
+        private string name;
+
+        [ObservableProperty]
+        private List<TabItem> interest = TabItem.GetTenantSell(true, true);
+
+        [ObservableProperty]
+        private TabItem selectedInterest;
+
+        /// <summary>
+        /// The client chosen in the search, if any.
+        /// </summary>
+        public JObject Client { get; private set; }
 
         public CreateProposalViewModel()
         {
@@ -26,14 +50,39 @@ namespace SysaVo.ViewModels.Realtor
         [RelayCommand]
         async Task SearchClient() => await RunNavTaskAsync(async () =>
         {
-            // Each tap pushes a new page instance; routing through RunNavTaskAsync wraps the push.
-            await Shell.Current.Navigation.PushAsync(new Views.Realtor.SearchClientsPage());
+            // Each tap pushes a new page instance; the chosen client comes back here.
+            await Shell.Current.Navigation.PushAsync(new Views.Realtor.SearchClientsPage(ClientSelected));
         });
+
+        private void ClientSelected(JObject client)
+        {
+            Client = client;
+            Cpf = $"{client["cpf"] ?? client["cpfcnpj"] ?? client["nome"]}";
+        }
+
+        /// <summary>
+        /// Checks the form; the message names the first missing field.
+        /// </summary>
+        public string Validate()
+        {
+            if (string.IsNullOrWhiteSpace(Cpf))
+                return "Informe o cliente.";
+            if (string.IsNullOrWhiteSpace(Name))
+                return "Informe o valor proposto.";
+            if (SelectedInterest == null)
+                return "Escolha o motivo.";
+            return null;
+        }
 
         [RelayCommand]
         async Task Proposal() => await RunNavTaskAsync(async () =>
         {
-            // The success page is pushed directly; Cpf is not passed to it or used here.
+            var error = Validate();
+            if (error != null)
+            {
+                await Shell.Current.DisplayAlert("Atenção", error, "OK");
+                return;
+            }
             await Shell.Current.Navigation.PushAsync(new Views.Realtor.CreateProposalSuccessPage());
         });
 

@@ -1,4 +1,3 @@
-using SysaVo.Model;
 using SysaVo.ViewModels.Realtor;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,5 @@
 using SysaVo.ViewModels;
 using SysaVo.ViewModels.Realtor;
-using SysaVo.Views.Base;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -8,7 +8,7 @@ namespace SysaVo.Views.Realtor
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class OrderDataPage : BasePage
 	{
-		public OrderDataPage(JObject service, bool isClient)
+		public OrderDataPage(JObject service, bool isClient = false)
 		{
 			InitializeComponent();
 

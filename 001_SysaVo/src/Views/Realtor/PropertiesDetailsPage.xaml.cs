@@ -1,10 +1,26 @@
 using Xamarin.Forms;
 using FFImageLoading.Forms;
+using Newtonsoft.Json.Linq;
+using SysaVo.ViewModels.Realtor;
 
 namespace SysaVo.Views.Realtor
 {
     public partial class PropertiesDetailsPage : BasePage
     {
+        /// <summary>
+        /// selecting: opened from the property selection of a service, so the page offers
+        /// "Selecionar" instead of the realtor's options.
+        /// </summary>
+        public PropertiesDetailsPage(JObject property, bool selecting)
+        {
+            InitializeComponent();
+            GalleryView.ItemTemplate = GalleryImageTemplate;
+            BindableLayout.SetItemTemplate(FeaturesView, DescriptionRowTemplate);
+            BindableLayout.SetItemTemplate(ToursView, WebView360Template);
+            BindableLayout.SetItemTemplate(CategoriesView, CreateCategoryTemplate());
+            ViewModel = new PropertiesDetailsViewModel(property, selecting);
+        }
+
         /// <summary>
         /// The template properties are expression-bodied, so every read builds a new DataTemplate
         /// instance.

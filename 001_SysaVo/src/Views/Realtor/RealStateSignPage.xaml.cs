@@ -1,11 +1,8 @@
-using Syncfusion.XForms.Buttons;
-using CarouselView.FormsPlugin.Abstractions;
 using SysaVo.Services;
 using SysaVo.ViewModels.Realtor;
 
 namespace SysaVo.Views.Realtor
 {
-    [Xamarin.Forms.Xaml.XamlFilePath("Views/Realtor/RealStateSignPage.xaml")]
     public partial class RealStateSignPage : BasePage
     {
         /// <summary>
@@ -14,6 +11,7 @@ namespace SysaVo.Views.Realtor
         public RealStateSignPage()
         {
             InitializeComponent();
+            SignsList.ItemTemplate = CreateSignItemTemplate();
             // Assigned after InitializeComponent so the XAML bindings attach to this view model
             // once the controls exist.
             this.BindingContext = new RealStateSignViewModel();

@@ -1,42 +1,10 @@
-using System;
 using FFImageLoading.Forms;
-using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 
 namespace SysaVo.Views.Realtor
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RealtorPropertiesPage : BasePage
     {
-        /// <summary>
-        /// Constructor
-        /// </summary>
-        public RealtorPropertiesPage()
-        {
-            InitializeComponent();
-        }
-
-        private void MapFrame_Tapped(object sender, EventArgs e)
-        {
-            var map = (Frame)sender;
-            var place = (PropertyModel)map.BindingContext;
-            var address = place.Address;
-
-            // Latitude and longitude are joined with '+' into one search path, so the map searches
-            // for the coordinates rather than the street address.
-            Launcher.OpenAsync(new System.Uri($"https://www.google.com/maps/search/{place.Lat}+{place.Long}"));
-        }
-
-        protected override void OnAppearing()
-        {
-            // The view model is told the page appeared only when it is a RealtorPropertiesPageVM.
-            if (BindingContext != null && BindingContext is RealtorPropertiesPageVM)
-            {
-                ((RealtorPropertiesPageVM)BindingContext).OnAppearing();
-            }
-        }
-
         private DataTemplate CreateImageTemplate()
         {
             return new DataTemplate(() =>

@@ -1,26 +1,17 @@
 using SysaVo.Controls;
 using SysaVo.Models;
-using SysaVo.Repositories.Interfaces;
-using SysaVo.Services.Authentication.Interfaces;
-using SysaVo.Services.Event.Interfaces;
-using SysaVo.Utils;
 using SysaVo.Views;
 using SysaVo.Views.Realtor;
 using System;
-using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
 namespace SysaVo.Views.Realtor
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchClientsPage : BasePage
     {
-		public SearchClientsPage()
-        {
-			InitializeComponent();
-        }
+        private ImageButton ArrowBack;
 
         /// <summary>
         /// Builds the page in code on a seven-row grid: header, caption, filter chips, search box,
@@ -102,9 +93,9 @@ namespace SysaVo.Views.Realtor
                 Margin = new Thickness(16, 16, 16, 0)
             };
             Grid.SetRow(filters, 2);
-            filters.Children.Add(CreateFilterOption("Nome"));
-            filters.Children.Add(CreateFilterOption("CPF"));
-            filters.Children.Add(CreateFilterOption("Telefone"));
+            filters.Children.Add(CreateFilterOption("Nome", "IsNameFilter"));
+            filters.Children.Add(CreateFilterOption("CPF", "IsCpfFilter"));
+            filters.Children.Add(CreateFilterOption("Telefone", "IsPhoneFilter"));
             layout.Children.Add(filters);
 
             // Search box
@@ -128,7 +119,9 @@ namespace SysaVo.Views.Realtor
 
             // Results count
             var resultsText = new FormattedString();
-            resultsText.Spans.Add(new Span { Text = "590" });
+            var totalSpan = new Span();
+            totalSpan.SetBinding(Span.TextProperty, "Total");
+            resultsText.Spans.Add(totalSpan);
             resultsText.Spans.Add(new Span { Text = " resultados" });
 
             var resultsLabel = new Label
@@ -150,9 +143,11 @@ namespace SysaVo.Views.Realtor
                 ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Vertical) { ItemSpacing = 16 }
             };
             Grid.SetRow(clientsView, 5);
+            clientsView.SetBinding(ItemsView.ItemsSourceProperty, "ClientsList");
+            clientsView.SetBinding(ItemsView.RemainingItemsThresholdReachedCommandProperty, "LoadMoreCommand");
 
             var itemTemplate = new DataTemplate();
-            var itemTemplateLoader = new ClientItemTemplate
+            var itemTemplateLoader = new bk
             {
                 parentValues = new object[] { itemTemplate, clientsView, layout, this },
                 root = this
@@ -185,7 +180,7 @@ namespace SysaVo.Views.Realtor
         /// selection state together, and the command gets no parameter telling which chip was
         /// tapped.
         /// </summary>
-        private Grid CreateFilterOption(string text)
+        private Grid CreateFilterOption(string text, string statusPath)
         {
             var option = new Grid
             {
@@ -207,7 +202,7 @@ namespace SysaVo.Views.Realtor
             // Each chip stacks two backgrounds in one cell and shows exactly one, with the
             // inverted StatusFilter binding on this one and the plain binding on the other.
             unselectedBackground.SetBinding(VisualElement.IsVisibleProperty,
-                new Binding("StatusFilter", converter: (IValueConverter)FindResource("InverterConverter")));
+                new Binding(statusPath, converter: (IValueConverter)FindResource("InverterConverter")));
             unselectedBackground.SetAppThemeColor(VisualElement.BackgroundColorProperty,
                 (Color)FindResource("LightBorder"), (Color)FindResource("Gray300"));
             option.Children.Add(unselectedBackground);
@@ -219,7 +214,7 @@ namespace SysaVo.Views.Realtor
                 VerticalOptions = LayoutOptions.Center
             };
             Grid.SetRow(selectedBackground, 0);
-            selectedBackground.SetBinding(VisualElement.IsVisibleProperty, "StatusFilter");
+            selectedBackground.SetBinding(VisualElement.IsVisibleProperty, statusPath);
             selectedBackground.SetAppThemeColor(VisualElement.BackgroundColorProperty,
                 (Color)FindResource("GreenLighter"), (Color)FindResource("GreenDarker"));
             option.Children.Add(selectedBackground);
@@ -266,6 +261,7 @@ namespace SysaVo.Views.Realtor
             };
             Grid.SetColumnSpan(filterButton, 1);
             filterButton.SetBinding(Button.CommandProperty, "FilterCommand");
+            filterButton.CommandParameter = text;
             option.Children.Add(filterButton);
 
             return option;

@@ -7,6 +7,9 @@ namespace SysaVo.Views.Realtor
     {
         private sealed partial class bk
         {
+            internal object[] parentValues;
+            internal SearchClientsPage root;
+
             /// <summary>
             /// Builds one client result card; each call returns a fresh tree, so no view is shared
             /// between items. Resources are looked up on every call and a missing key throws.
@@ -92,17 +95,17 @@ namespace SysaVo.Views.Realtor
                 Label label = new Label
                 {
                     TextColor = (Color)Application.Current.Resources["TabColor"],
-                    FontFamily = "WorkSans-Medium",
-                    Text = "João Silva"
+                    FontFamily = "WorkSans-Medium"
                 };
+                label.SetBinding(Label.TextProperty, "[nome]");
                 stackLayout2.Children.Add(label);
 
                 Label label2 = new Label
                 {
                     TextColor = (Color)Application.Current.Resources["TabColor"],
-                    FontFamily = "WorkSans-Light",
-                    Text = "joao.silva@mail.example"
+                    FontFamily = "WorkSans-Light"
                 };
+                label2.SetBinding(Label.TextProperty, "[email]");
                 // Style is assigned after the initializer, so any setters in the style that cover
                 // the same properties win over the color and font set above.
                 label2.Style = (Style)Application.Current.Resources["ExtraSmall"];
@@ -126,6 +129,8 @@ namespace SysaVo.Views.Realtor
                 Button button = new Button();
                 button.SetValue(Grid.ColumnProperty, 2);
                 button.Style = (Style)Application.Current.Resources["ButtonTransparent"];
+                button.SetBinding(Button.CommandProperty, new Binding("BindingContext.SelectClientCommand", source: root));
+                button.SetBinding(Button.CommandParameterProperty, ".");
                 customerPreview.Children.Add(button);
 
                 stackLayout.Children.Add(customerPreview);

@@ -9,11 +9,11 @@ namespace SysaVo.Views.Realtor
 		/// <summary>
 		/// Creates its own view model, so each page instance has fresh search state.
 		/// </summary>
-		public SearchClientsPage ()
+		public SearchClientsPage (System.Action<Newtonsoft.Json.Linq.JObject> clientSelected = null)
 		{
 			InitializeComponent ();
 			// Set after InitializeComponent so XAML bindings resolve against this view model.
-			BindingContext = new SearchClientsViewModel();
+			BindingContext = new SearchClientsViewModel(clientSelected);
 		}
 	}
 }

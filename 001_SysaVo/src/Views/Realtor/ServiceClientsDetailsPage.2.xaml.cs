@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using Syncfusion.SfCarousel.XForms;
-using SysaVo.Methods;
 using SysaVo.Services;
 using SysaVo.Models;
 using SysaVo.Views;
@@ -13,5 +12,11 @@ namespace SysaVo.Views.Realtor
 {
     public partial class ServiceClientsDetailsPage : BasePage
     {
+        private ImageButton ArrowBack;
+
+        public ServiceClientsDetailsPage()
+        {
+            InitializeComponent();
+        }
     }
 }
