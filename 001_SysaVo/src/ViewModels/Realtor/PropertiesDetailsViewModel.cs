@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Messaging;
 using Newtonsoft.Json.Linq;
@@ -38,8 +39,11 @@ namespace SysaVo.ViewModels.Realtor
         [ObservableProperty]
         private JArray categories = new JArray();
 
+        /// <summary>
+        /// One web source per 360° tour address.
+        /// </summary>
         [ObservableProperty]
-        private JArray tours = new JArray();
+        private List<WebViewSource> tours = new List<WebViewSource>();
 
         [ObservableProperty]
         private bool showPhotos;
@@ -161,16 +165,16 @@ namespace SysaVo.ViewModels.Realtor
             Categories = details["caracteristicas"] as JArray ?? new JArray();
 
             // tour_360 holds one address or a list of them.
-            var tours = new JArray();
+            var tours = new List<WebViewSource>();
             if (details["tour_360"] is JArray list)
             {
                 foreach (var url in list)
                     if (url.GetVisibility())
-                        tours.Add($"{url}");
+                        tours.Add(new UrlWebViewSource { Url = $"{url}" });
             }
             else if (details["tour_360"].GetVisibility())
             {
-                tours.Add($"{details["tour_360"]}");
+                tours.Add(new UrlWebViewSource { Url = $"{details["tour_360"]}" });
             }
             Tours = tours;
             Show360 = tours.Count > 0;
