@@ -119,7 +119,7 @@ namespace SysaVo.ViewModels.Realtor
                 details["id"] = property["id"];
             details["tipo"] = details["tipo"].GetVisibility() ? details["tipo"] : $"{details["tipo_mae"]} {details["tipo_imovel"]}".Trim();
             if (!details["endereco_completo"].GetVisibility())
-                details["endereco_completo"] = JObjectHelper.FullAddress(details["endereco"], details["numero"], details["complemento"],
+                details["endereco_completo"] = JObjectHelper.FullAddress(details["endereco"] ?? "", details["numero"], details["complemento"],
                     details["unidade"], details["bairro_nome"], details["cidade"], details["estado"]);
             details["aluguel_"] = JObjectHelper.GetVisibilityFilterZero(details["valor_aluguel"]);
             details["venda_"] = JObjectHelper.GetVisibilityFilterZero(details["valor"]);

@@ -110,7 +110,7 @@ namespace SysaVo.ViewModels.Realtor
         {
             item["id_c_"] = $"{item["id_c"]}" != $"{item["id"]}";
             item["tipo"] = $"{item["tipo_mae"]} {item["tipo_imovel"]}";
-            item["endereco_completo"] = JObjectHelper.FullAddress(item["endereco"], item["numero"], item["complemento"],
+            item["endereco_completo"] = JObjectHelper.FullAddress(item["endereco"] ?? "", item["numero"], item["complemento"],
                 item["unidade"], item["bairro_nome"], item["cidade"], item["estado"]);
 
             // The most specific area wins: útil, then terreno, then construída, then total.
