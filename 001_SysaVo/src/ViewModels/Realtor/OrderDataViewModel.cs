@@ -118,7 +118,7 @@ namespace SysaVo.ViewModels.Realtor
                 Dorms = $"{data["dormitorios"]}";
                 Garages = $"{data["garagens"]}";
                 Area = $"{data["metragem"]}";
-                MaxValue = $"{(Rent ? data["valor_aluguel"] : data["valor_venda"])}";
+                MaxValue = Money(Rent ? data["valor_aluguel"] : data["valor_venda"]);
                 Variation = $"{data["percentual_variacao"]}";
                 Requirements = $"{data["exigencias"]}";
                 Notes = $"{data["observacoes"]}";
@@ -140,6 +140,15 @@ namespace SysaVo.ViewModels.Realtor
             return $"{token}".Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
                 .Select(id => new ListOption { Id = id.Trim(), Text = id.Trim(), IsChecked = true })
                 .ToList();
+        }
+
+        /// <summary>
+        /// A value of zero shows as an empty field.
+        /// </summary>
+        private static string Money(JToken value)
+        {
+            var text = $"{value}";
+            return text.Trim('0', '.', ',') == "" ? "" : text;
         }
 
         private static string OptionsText(List<ListOption> options)

@@ -91,8 +91,9 @@ namespace SysaVo.ViewModels.Realtor
                 var signs = result["placas"] as JArray ?? new JArray();
                 foreach (var sign in signs)
                 {
-                    // A sign is for rent when it has a rent situation, otherwise for sale.
-                    sign["rent_"] = sign["sit_cod_loc"].GetVisibility();
+                    // The sign's type says rent ("Aluga...") or sale; without it, a rent situation does.
+                    var type = $"{sign["placa_tipo"]}";
+                    sign["rent_"] = type != "" ? type.StartsWith("Aluga") : sign["sit_cod_loc"].GetVisibility();
                     sign["valor_final"] = JObjectHelper.DecimalFormat(sign["valor_final"]);
                     SignList.Add(sign);
                 }

@@ -34,9 +34,10 @@ namespace SysaVo.ViewModels.Realtor
                 if (details == null)
                     return;
 
-                details["usuario_foto"] = details["usuario_foto"].GetVisibility()
-                    ? ApiRequest.CustomerServiceAdminUserPicture(details["usuario_foto"])
-                    : null;
+                // The photo comes as an address or as a file name of the staff photos.
+                var photo = $"{details["usuario_foto"]}";
+                details["usuario_foto"] = photo == "" ? null
+                    : photo.StartsWith("http") ? photo : ApiRequest.CustomerServiceAdminUserPicture(photo);
                 details["creci_"] = details["creci"].GetVisibility();
                 details["texto_corretor_site_"] = details["texto_corretor_site"].GetVisibility();
                 details["avaliacao_"] = JObjectHelper.GetVisibilityFilterZero(details["avaliacao"]);

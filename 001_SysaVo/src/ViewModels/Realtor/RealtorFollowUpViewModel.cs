@@ -24,7 +24,7 @@ namespace SysaVo.ViewModels.Realtor
             await RunTaskAsync(async () =>
             {
                 JObject result = await ApiRequest.PropertyFollowUp(User, property);
-                var items = result?["follow_up"] as JArray ?? new JArray();
+                var items = result?["itens"] as JArray ?? new JArray();
                 foreach (var item in items)
                 {
                     var date = JObjectHelper.DateParser(item["data"]);

@@ -7,6 +7,8 @@ namespace SysaVo.Views.Realtor
     {
         public ClientsPage()
         {
+            // The service-order badges of each card are built in code; the XAML names the template.
+            Resources = new ResourceDictionary { { "ServiceOrderTemplate", new DataTemplate(LoadDataTemplate) } };
             // Must run before setting BindingContext so XAML-declared bindings exist to receive
             // it.
             InitializeComponent();
