@@ -416,7 +416,7 @@ quit                stop";
                         return "the list is disabled";
                     ((IListViewController)list).NotifyRowTapped(line.ItemIndex, line.Cell);
                     return $"selected [{line.Number}]";
-                case CarouselView carousel:
+                case Xamarin.Forms.CarouselView carousel:
                     carousel.Position = line.ItemIndex;
                     return $"showing [{line.Number}]";
                 case SelectableItemsView selectable:

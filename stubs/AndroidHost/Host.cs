@@ -164,6 +164,24 @@ namespace AndroidHost
             WaitIdle(CommandTimeout);
         }
 
+        /// <summary>Closes every activity of the app and starts its launcher activity again, as a user reopening it.</summary>
+        public void Restart()
+        {
+            OnMain(() =>
+            {
+                List<Activity> open;
+                lock (activities)
+                    open = activities.ToList();
+                open.Reverse();
+                foreach (var activity in open)
+                    Destroy(activity);
+                shownPage = null;
+                Launch(new Intent(Android.App.Application.Context, LauncherActivity()) { Action = "android.intent.action.MAIN" });
+                return "";
+            });
+            WaitIdle(CommandTimeout);
+        }
+
         /// <summary>The current screen as numbered lines.</summary>
         public string Screen() => OnMain(Render);
 

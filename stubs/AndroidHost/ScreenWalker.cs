@@ -323,7 +323,7 @@ namespace AndroidHost
             var seen = new HashSet<object>(ItemComparer.Instance);
 
             int count = grouped ? source.Sum(g => (g as IEnumerable)?.Cast<object>().Count() ?? 0) : source.Count;
-            string kind = items is CarouselView carousel ? $"carousel (item {carousel.Position + 1} of {count})" : $"list ({count} items)";
+            string kind = items is Xamarin.Forms.CarouselView carousel ? $"carousel (item {carousel.Position + 1} of {count})" : $"list ({count} items)";
             Add(new Line { Kind = "list", Text = kind + ":", Element = items, Depth = depth }, group);
 
             if (structured != null)

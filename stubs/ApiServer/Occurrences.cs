@@ -50,7 +50,7 @@ public static class Occurrences
             ["tipo"] = Store.Db["tipos_acesso"]?[$"{o["tipo_acesso"]}"] ?? "", ["tipo_acesso"] = o["tipo_acesso"], ["status"] = o["status"],
             ["encerrada"] = Closed(o), ["flag_fechou"] = Closed(o) ? "1" : "0", ["desc_data"] = Closed(o) ? "Encerrada em" : "Aberta em",
             ["data"] = Closed(o) ? o["data_encerramento"] ?? o["data"] : o["data"], ["criacao"] = o["data"],
-            ["data_proxima_acao"] = Closed(o) ? "" : o["data_proxima_acao"] ?? "", ["descricao"] = o["descricao"],
+            ["data_proxima_acao"] = Store.ParseDate($"{(Closed(o) ? o["data_encerramento"] ?? o["data"] : o["data_proxima_acao"] ?? o["data"])}")?.ToString("dd/MM/yyyy HH:mm"), ["descricao"] = o["descricao"],
             ["id_cliente"] = o["id_cliente"], ["cliente_nome"] = Store.Name("clientes", o["id_cliente"]),
             ["responsavel"] = Store.Name("usuarios", o["id_responsavel"]), ["id_imovel"] = o["id_imovel"] ?? "",
             ["endereco_completo"] = p == null ? "" : Properties.Address(p), ["contract"] = hasContract ? $"{o["cod"]}-{o["seq"]}-{o["dig"]}" : "",

@@ -8,8 +8,8 @@ using Xunit;
 namespace SysaVo.Tests
 {
     /// <summary>
-    /// Starts the back end's stand-in (stubs/ApiServer) on 127.0.0.1:5080, the address the app's
-    /// settings name, with its seed data fresh for the test run.
+    /// Starts the back end's stand-in (stubs/ApiServer) at the address the app's settings name,
+    /// with its seed data fresh for the test run.
     /// </summary>
     public sealed class BackEnd : IDisposable
     {
@@ -22,7 +22,8 @@ namespace SysaVo.Tests
                 dir = dir.Parent;
             var configuration = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).Parent.Name;
             var server = Path.Combine(dir.FullName, "stubs", "ApiServer", "bin", configuration, "net10.0", "ApiServer.dll");
-            process = Process.Start(new ProcessStartInfo("dotnet", $"\"{server}\" --urls http://127.0.0.1:5080")
+            var address = new Uri(Services.ApiMap.Host).GetLeftPart(UriPartial.Authority);
+            process = Process.Start(new ProcessStartInfo("dotnet", $"\"{server}\" --urls {address}")
             {
                 WorkingDirectory = Path.GetDirectoryName(server),
                 RedirectStandardOutput = true,
@@ -37,7 +38,7 @@ namespace SysaVo.Tests
             {
                 try
                 {
-                    http.GetAsync("http://127.0.0.1:5080/").Wait();
+                    http.GetAsync(address).Wait();
                     return;
                 }
                 catch
@@ -55,8 +56,57 @@ namespace SysaVo.Tests
         }
     }
 
+    /// <summary>
+    /// The app as the program starts it: MainActivity in the host stand-in, against the back end.
+    /// </summary>
+    public sealed class AppFixture : IDisposable
+    {
+        public BackEnd Server { get; } = new BackEnd();
+        public AndroidHost.Host Host { get; } = new AndroidHost.Host();
+
+        /// <summary>The file a picker answers with.</summary>
+        public string PickedFile { get; }
+
+        public AppFixture()
+        {
+            PickedFile = Path.Combine(Path.GetTempPath(), $"sysavo-foto-{Guid.NewGuid():N}.png");
+            File.WriteAllBytes(PickedFile, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg=="));
+            Host.FilePicker = title => PickedFile;
+            Host.Start();
+        }
+
+        /// <summary>Runs a host command and returns what it printed and the screen after it.</summary>
+        public string Do(string command) => Host.Do(command);
+
+        /// <summary>Closes the app, forgets its session and opens it again on its first page.</summary>
+        public string Fresh()
+        {
+            Xamarin.Essentials.SecureStorage.RemoveAll();
+            Host.Restart();
+            return Host.Screen();
+        }
+
+        /// <summary>Opens the app anew and logs in through the login pages; returns the menu.</summary>
+        public string Login(string document, string password)
+        {
+            Fresh();
+            Do("tap Acessar minha conta");
+            Do($"type \"Digite aqui o CPF ou CNPJ\" {document}");
+            Do("tap Entrar");
+            Do($"type Senha {password}");
+            return Do("tap Entrar");
+        }
+
+        public void Dispose()
+        {
+            Host.Dispose();
+            Server.Dispose();
+            File.Delete(PickedFile);
+        }
+    }
+
     [CollectionDefinition("App")]
-    public class AppCollection : ICollectionFixture<BackEnd>
+    public class AppCollection : ICollectionFixture<AppFixture>
     {
     }
 }

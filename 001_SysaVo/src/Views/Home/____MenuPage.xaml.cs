@@ -60,7 +60,6 @@ namespace SysaVo.Views.Home
                 visualStateGroup.States.Add(visualState);
                 visualStateGroup.States.Add(visualState1);
                 visualStateGroup.States.Add(visualState2);
-                VisualStateManager.GetVisualStateGroups(grid).Add(visualStateGroup);
 
                 Grid content = new Grid();
                 // The content grid spans rows 0 and 1 so the icon, caption and arrow fill the
@@ -102,6 +101,8 @@ namespace SysaVo.Views.Home
                 // Hides the divider per item, for instance under the last entry.
                 line.SetBinding(VisualElement.IsVisibleProperty, new Binding("ShowLine"));
                 grid.Children.Add(line);
+                // Added once "Line" is registered, since the Normal state is applied at once.
+                VisualStateManager.GetVisualStateGroups(grid).Add(visualStateGroup);
 
                 return grid;
             }
