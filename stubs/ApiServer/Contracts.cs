@@ -62,10 +62,10 @@ public static class Contracts
             list.Add(new JObject
             {
                 ["num_parcela"] = n, ["parc_num"] = n, ["cod"] = k["cod"], ["seq"] = k["seq"], ["dig"] = k["dig"],
-                ["garantido"] = k.Value<bool?>("garantido") == true ? "1" : "0", ["parc_dt_venc"] = due.ToString("yyyy-MM-dd"),
+                ["garantido"] = k.Value<bool?>("garantido") == true ? "1" : "0", ["parc_dt_venc"] = due.ToString("dd/MM/yyyy"),
                 ["parc_vlr_recib_total"] = Reply.Money(tenantTotal), ["parc_bol_emi"] = "1", ["parc_bol_pg"] = paid ? "1" : "0",
-                ["parc_dt_pg"] = paid ? due.AddDays(-1).ToString("yyyy-MM-dd") : "",
-                ["parc_dt_pg_prop"] = paid ? transfer.ToString("yyyy-MM-dd") : "", ["parc_vlr_ext_total"] = Reply.Money(ownerNet),
+                ["parc_dt_pg"] = paid ? due.AddDays(-1).ToString("dd/MM/yyyy") : "",
+                ["parc_dt_pg_prop"] = paid ? transfer.ToString("dd/MM/yyyy") : "", ["parc_vlr_ext_total"] = Reply.Money(ownerNet),
                 ["parc_ext_emi"] = paid ? "1" : "0", ["parc_ext_pg"] = paid && transfer <= DateTime.Today ? "1" : "0",
                 ["parc_gar"] = k.Value<bool?>("garantido") == true ? "1" : "0",
                 ["status"] = paid ? "Paga" : due < DateTime.Today ? "Em atraso" : "Em aberto",
@@ -144,7 +144,7 @@ public static class Contracts
                     ["imov_thumb"] = Thumb(q.Host, p), ["imov_tipo"] = card["tipo"], ["imov_end"] = p["endereco"], ["imov_end_num"] = p["numero"],
                     ["imov_compl"] = p["complemento"] ?? "", ["imov_end_unid"] = p["unidade"] ?? "", ["imov_cond"] = card["nome_edificio"],
                     ["imov_bairro"] = card["bairro_nome"], ["imov_cidade"] = card["cidade"], ["imov_estado"] = card["estado"],
-                    ["imov_complemento"] = $"{p["complemento"]}" != "", ["complemento"] = $"{p["complemento"]}" != "",
+                    ["imov_complemento"] = p["complemento"] ?? "", ["complemento"] = $"{p["complemento"]}" != "",
                     ["sit_loc"] = card["sit_loc"], ["sit_ven"] = card["sit_ven"], ["cod"] = k["cod"], ["seq"] = k["seq"], ["dig"] = k["dig"],
                     ["acesso"] = profile,
                 };
@@ -206,6 +206,7 @@ public static class Contracts
             ["parc_evt_vlr_tot_cred"] = events.Sum(e => (decimal)e["evt_vlr_cred"]), ["parc_nfe_disp"] = paid ? "1" : "0",
             ["parc_ext_disp"] = paid ? "1" : "0", ["parc_url_bol"] = i["url_boleto"], ["parc_url_ext"] = $"{q.Host}/extrato_parcela.php?{code}",
             ["parc_url_nfe"] = $"{q.Host}/nfe.php?{code}",
+            ["parc_pix_copia_cola"] = paid ? "" : Pix(k, i), ["parc_regra_senha"] = Store.App["regra_senha_boleto"],
         };
         return Reply.Raw(new JObject { ["parcela_dados"] = data, ["eventos_parcela"] = events });
     }
@@ -235,10 +236,17 @@ public static class Contracts
             ["total"] = list.Count,
             ["acoes"] = new JArray(Store.Page(list, Store.PageOffset(q.SegInt(1), 10), 10).Select(a => new JObject
             {
-                ["id"] = a["id"], ["numera"] = list.Count - list.IndexOf(a), ["data"] = a["data"],
+                ["id"] = a["id"], ["numera"] = list.Count - list.IndexOf(a), ["data"] = Store.ParseDate($"{a["data"]}")?.ToString("dd/MM/yyyy HH:mm"),
                 ["atendente"] = Store.Name("usuarios", a["id_usuario"]), ["unidade"] = unit?["nome"], ["descricao"] = a["descricao"],
             })),
         });
+    }
+
+    /// <summary>The PIX "copia e cola" code of an installment.</summary>
+    private static string Pix(JObject k, JObject i)
+    {
+        var amount = $"{i["parc_vlr_recib_total"]}";
+        return $"00020126360014br.gov.bcb.pix0114{Store.App["cnpj"]}54{amount.Length:00}{amount}5802BR62{Code(k).Length + 4:00}05{Code(k).Length:00}{Code(k)}6304";
     }
 
     /// <summary>Unpaid installments of the contracts where the client is the tenant.</summary>
@@ -251,7 +259,6 @@ public static class Contracts
             var card = Properties.Card(q.Host, p);
             foreach (var i in Installments(q.Host, k).Where(i => $"{i["parc_bol_pg"]}" == "0"))
             {
-                var amount = $"{i["parc_vlr_recib_total"]}";
                 rows.Add(new JObject
                 {
                     ["id"] = $"{Code(k)}-{i["num_parcela"]}", ["id_convertido"] = p["codigo"], ["endereco"] = p["endereco"],
@@ -261,7 +268,7 @@ public static class Contracts
                     ["CtrCod"] = k["cod"], ["CtrSeq"] = k["seq"], ["CtrDV"] = k["dig"], ["CtrParc"] = i["num_parcela"],
                     ["valor"] = i["parc_vlr_recib_total"], ["status"] = i["status"], ["data_vencimento"] = i["parc_dt_venc"],
                     ["url_boleto"] = i["url_boleto"],
-                    ["url_pix_copia_cola"] = $"00020126360014br.gov.bcb.pix0114{Store.App["cnpj"]}54{amount.Length:00}{amount}5802BR62{Code(k).Length + 4:00}05{Code(k).Length:00}{Code(k)}6304",
+                    ["url_pix_copia_cola"] = Pix(k, i),
                     ["regra_senha"] = Store.App["regra_senha_boleto"],
                 });
             }
