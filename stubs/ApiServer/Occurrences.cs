@@ -39,6 +39,9 @@ public static class Occurrences
         return k != null && new[] { 1, 2, 3, 4 }.Any(p => Contracts.HasRole(k, client, p));
     }
 
+    /// <summary>A stored date as the app shows it.</summary>
+    private static string Shown(JToken date) => Store.ParseDate($"{date}")?.ToString("dd/MM/yyyy HH:mm");
+
     public static JObject Row(string host, JObject o)
     {
         var topic = Store.Get("assuntos", o["id_assunto"]);
@@ -49,8 +52,8 @@ public static class Occurrences
             ["id"] = o["id"], ["assunto"] = topic?["texto"], ["depto"] = Store.Name("departamentos", topic?["id_departamento"]),
             ["tipo"] = Store.Db["tipos_acesso"]?[$"{o["tipo_acesso"]}"] ?? "", ["tipo_acesso"] = o["tipo_acesso"], ["status"] = o["status"],
             ["encerrada"] = Closed(o), ["flag_fechou"] = Closed(o) ? "1" : "0", ["desc_data"] = Closed(o) ? "Encerrada em" : "Aberta em",
-            ["data"] = Closed(o) ? o["data_encerramento"] ?? o["data"] : o["data"], ["criacao"] = o["data"],
-            ["data_proxima_acao"] = Store.ParseDate($"{(Closed(o) ? o["data_encerramento"] ?? o["data"] : o["data_proxima_acao"] ?? o["data"])}")?.ToString("dd/MM/yyyy HH:mm"), ["descricao"] = o["descricao"],
+            ["data"] = Shown(Closed(o) ? o["data_encerramento"] ?? o["data"] : o["data"]), ["criacao"] = Shown(o["data"]),
+            ["data_proxima_acao"] = Shown(Closed(o) ? o["data_encerramento"] ?? o["data"] : o["data_proxima_acao"] ?? o["data"]), ["descricao"] = o["descricao"],
             ["id_cliente"] = o["id_cliente"], ["cliente_nome"] = Store.Name("clientes", o["id_cliente"]),
             ["responsavel"] = Store.Name("usuarios", o["id_responsavel"]), ["id_imovel"] = o["id_imovel"] ?? "",
             ["endereco_completo"] = p == null ? "" : Properties.Address(p), ["contract"] = hasContract ? $"{o["cod"]}-{o["seq"]}-{o["dig"]}" : "",
@@ -82,7 +85,7 @@ public static class Occurrences
         var fromClient = $"{r["origem"]}" == "1";
         return new JObject
         {
-            ["id"] = r["id"], ["data"] = r["data"], ["descricao"] = r["descricao"], ["origem"] = r["origem"],
+            ["id"] = r["id"], ["data"] = Shown(r["data"]), ["descricao"] = r["descricao"], ["origem"] = r["origem"],
             ["id_usuario"] = r["id_usuario"] ?? "", ["usuario_criou"] = fromClient ? client?["nome"] : staff?["nome"],
             ["usuario_resp"] = Store.Name("usuarios", o["id_responsavel"]),
             ["foto_usuario"] = fromClient ? Store.ClientPhoto(host, client) : Store.StaffPhoto(host, staff), ["cliente_nome"] = client?["nome"],

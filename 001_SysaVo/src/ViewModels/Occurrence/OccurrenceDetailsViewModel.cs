@@ -102,6 +102,11 @@ namespace SysaVo.ViewModels.Occurrence
                     {
                         file["formato"] = JObjectHelper.GetFileExtension(file["nome"] ?? "");
                     }
+                    // A byte count is shown as KB/MB, as in the documents list.
+                    if (file["tamanho"]?.Type is JTokenType.Integer or JTokenType.Float)
+                    {
+                        file["tamanho"] = JObjectHelper.GetFileSize(file["tamanho"]);
+                    }
                 }
                 list.Add(release);
             }
