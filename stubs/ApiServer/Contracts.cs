@@ -63,9 +63,9 @@ public static class Contracts
             {
                 ["num_parcela"] = n, ["parc_num"] = n, ["cod"] = k["cod"], ["seq"] = k["seq"], ["dig"] = k["dig"],
                 ["garantido"] = k.Value<bool?>("garantido") == true ? "1" : "0", ["parc_dt_venc"] = due.ToString("dd/MM/yyyy"),
-                ["parc_vlr_recib_total"] = Reply.Money(tenantTotal), ["parc_bol_emi"] = "1", ["parc_bol_pg"] = paid ? "1" : "0",
+                ["parc_vlr_recib_total"] = tenantTotal, ["parc_bol_emi"] = "1", ["parc_bol_pg"] = paid ? "1" : "0",
                 ["parc_dt_pg"] = paid ? due.AddDays(-1).ToString("dd/MM/yyyy") : "",
-                ["parc_dt_pg_prop"] = paid ? transfer.ToString("dd/MM/yyyy") : "", ["parc_vlr_ext_total"] = Reply.Money(ownerNet),
+                ["parc_dt_pg_prop"] = paid ? transfer.ToString("dd/MM/yyyy") : "", ["parc_vlr_ext_total"] = ownerNet,
                 ["parc_ext_emi"] = paid ? "1" : "0", ["parc_ext_pg"] = paid && transfer <= DateTime.Today ? "1" : "0",
                 ["parc_gar"] = k.Value<bool?>("garantido") == true ? "1" : "0",
                 ["status"] = paid ? "Paga" : due < DateTime.Today ? "Em atraso" : "Em aberto",
@@ -245,7 +245,7 @@ public static class Contracts
     /// <summary>The PIX "copia e cola" code of an installment.</summary>
     private static string Pix(JObject k, JObject i)
     {
-        var amount = $"{i["parc_vlr_recib_total"]}";
+        var amount = Reply.Money((decimal)i["parc_vlr_recib_total"]);
         return $"00020126360014br.gov.bcb.pix0114{Store.App["cnpj"]}54{amount.Length:00}{amount}5802BR62{Code(k).Length + 4:00}05{Code(k).Length:00}{Code(k)}6304";
     }
 
