@@ -127,7 +127,7 @@ namespace SysaVo.Tests
         }
 
         [Fact]
-        public void OccurrenceFormsRefuseMissingFields()
+        public void OccurrenceFormsRefuseMissingFieldsAndAClosedOccurrence()
         {
             OpenOccurrences();
             app.Do("tap Criar ocorrência");
@@ -143,8 +143,11 @@ namespace SysaVo.Tests
 
             app.Do("back");
             app.Do("back");
-            app.Do("tap Nº 9001");
+            var closed = app.Do("tap Nº 9002");
             Assert.Contains("Escreva sua mensagem.", app.Do("tap sendocurrence.png"));
+            app.Do("alert OK");
+            app.Do($"type {Number(closed, @"\[editor\]")} Obrigada.");
+            Assert.Contains("Esta ocorrência está encerrada.", app.Do("tap sendocurrence.png"));
         }
 
         /// <summary>Logs Ana in and opens all her occurrences from the menu's "Ver todas".</summary>
