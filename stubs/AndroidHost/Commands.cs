@@ -400,6 +400,9 @@ quit                stop";
                 case CheckBox box:
                     box.IsChecked = !box.IsChecked;
                     return $"[{line.Number}] is {(box.IsChecked ? "checked" : "unchecked")}";
+                case Syncfusion.XForms.Buttons.SfCheckBox sfBox:
+                    sfBox.IsChecked = !sfBox.IsChecked;
+                    return $"[{line.Number}] is {(sfBox.IsChecked ? "checked" : "unchecked")}";
                 case RadioButton radio:
                     radio.IsChecked = true;
                     return $"[{line.Number}] is chosen";

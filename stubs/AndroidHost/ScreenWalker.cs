@@ -172,8 +172,13 @@ namespace AndroidHost
                     return;
                 }
                 case Button button:
-                    Add(new Line { Kind = "button", Text = $"[button] {button.Text}{Disabled(button)}", Caption = button.Text, Element = button, Depth = depth }, group);
+                {
+                    // A button without text laid over a cell of its grid is named by what it covers.
+                    var under = string.IsNullOrEmpty(button.Text) ? CoveredText(button) : null;
+                    var shown = under != null ? $"({under})" : button.Text;
+                    Add(new Line { Kind = "button", Text = $"[button] {shown}{Disabled(button)}", Caption = under ?? button.Text, Element = button, Depth = depth }, group);
                     return;
+                }
                 case ImageButton imageButton:
                 {
                     var name = ImageName(imageButton.Source) ?? "";
@@ -208,6 +213,12 @@ namespace AndroidHost
                     Add(new Line { Kind = "checkbox", Text = $"[checkbox] {Named(caption)}{(check.IsChecked ? "[x]" : "[ ]")}{Disabled(check)}", Caption = caption, Element = check, Depth = depth }, group);
                     return;
                 }
+                case Syncfusion.XForms.Buttons.SfCheckBox sfCheck:
+                {
+                    var caption = string.IsNullOrEmpty(sfCheck.Text) ? NearLabel(sfCheck) ?? lastLabel : sfCheck.Text;
+                    Add(new Line { Kind = "checkbox", Text = $"[checkbox] {Named(caption)}{(sfCheck.IsChecked ? "[x]" : "[ ]")}{Disabled(sfCheck)}", Caption = caption, Element = sfCheck, Depth = depth }, group);
+                    return;
+                }
                 case RadioButton radio:
                 {
                     var caption = radio.Content as string ?? NearLabel(radio) ?? radio.Value?.ToString();
@@ -232,7 +243,7 @@ namespace AndroidHost
                         Add(new Line { Kind = "loading", Text = "[loading]", Element = indicator, Depth = depth }, group);
                     return;
                 case WebView web:
-                    Add(new Line { Kind = "web", Text = $"[web] {(web.Source as UrlWebViewSource)?.Url ?? "(html)"}", Element = web, Depth = depth }, group);
+                    Add(new Line { Kind = "web", Text = $"[web] {(web.Source as UrlWebViewSource)?.Url ?? HtmlText(web.Source as HtmlWebViewSource)}", Element = web, Depth = depth }, group);
                     return;
                 case Image image:
                 {
@@ -263,6 +274,53 @@ namespace AndroidHost
 
             foreach (var child in ((IElementController)e).LogicalChildren.ToList())
                 Visit(child, group, depth);
+        }
+
+        /// <summary>The text a page of HTML shows, without its tags.</summary>
+        static string HtmlText(HtmlWebViewSource html)
+        {
+            if (string.IsNullOrWhiteSpace(html?.Html))
+                return "(html)";
+            var text = System.Text.RegularExpressions.Regex.Replace(html.Html, "<[^>]*>", " ");
+            return System.Text.RegularExpressions.Regex.Replace(System.Net.WebUtility.HtmlDecode(text), @"\s+", " ").Trim();
+        }
+
+        /// <summary>The first label text (else image) of the earlier siblings in the grid cells the view covers.</summary>
+        static string CoveredText(View view)
+        {
+            if (!(view.Parent is Grid grid))
+                return null;
+            var siblings = grid.Children.ToList();
+            string icon = null;
+            for (int i = 0; i < siblings.IndexOf(view); i++)
+            {
+                var other = siblings[i];
+                int row = Grid.GetRow(other) - Grid.GetRow(view), column = Grid.GetColumn(other) - Grid.GetColumn(view);
+                if (!other.IsVisible || row < 0 || row >= Grid.GetRowSpan(view) || column < 0 || column >= Grid.GetColumnSpan(view))
+                    continue;
+                var label = other is Label l ? l : FirstLabel(other);
+                if (label != null)
+                    return LabelText(label).Trim();
+                if (other is Image image)
+                    icon ??= ImageName(image.Source);
+            }
+            return icon;
+        }
+
+        static Label FirstLabel(Element e)
+        {
+            foreach (var child in ((IElementController)e).LogicalChildren)
+            {
+                if (child is Label l && (!l.IsVisible || string.IsNullOrWhiteSpace(LabelText(l))))
+                    continue;
+                if (child is Label found)
+                    return found;
+                if (child is VisualElement v && !v.IsVisible)
+                    continue;
+                if (FirstLabel(child) is Label inner)
+                    return inner;
+            }
+            return null;
         }
 
         /// <summary>The text of the label beside the control in its layout (before it, else after it).</summary>

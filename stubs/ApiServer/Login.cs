@@ -6,8 +6,12 @@ namespace ApiServer;
 
 public static class Login
 {
+    /// <summary>The messages that would go out (SMS, e-mail), one a line, beside the server; emptied at each start.</summary>
+    public static readonly string Outbox = Path.Combine(AppContext.BaseDirectory, "mensagens.log");
+
     public static void Map(Dictionary<string, Func<Req, JToken>> r)
     {
+        File.WriteAllText(Outbox, "");
         r["AppData"] = _ => Reply.Ok(Store.App["dados"]);
         r["ExtractAvailable"] = _ => Reply.Ok(new JObject { ["obrotra_flag_conta_corrente"] = Store.App["flag_conta_corrente"] });
         r["RealStateAddress"] = _ => Reply.Ok(Store.T("imobiliarias"));
@@ -208,7 +212,7 @@ public static class Login
         });
     }
 
-    /// <summary>Makes a temporary password; the message that would carry it goes to the log.</summary>
+    /// <summary>Makes a temporary password; the message that would carry it goes to the log and the outbox file.</summary>
     private static JToken SendTemporaryPassword(Req q, bool sms)
     {
         var c = Store.Client(q.Seg(0));
@@ -219,7 +223,9 @@ public static class Login
         c["senha"] = temporary;
         c["senha_temporaria"] = true;
         var to = sms ? $"{c["celular"]}" : $"{c["email"]}";
-        Console.WriteLine($"Senha temporária de {c["nome"]} enviada por {(sms ? "SMS" : "e-mail")} para {to}: {temporary}");
+        var message = $"Senha temporária de {c["nome"]} enviada por {(sms ? "SMS" : "e-mail")} para {to}: {temporary}";
+        Console.WriteLine(message);
+        File.AppendAllText(Outbox, message + Environment.NewLine);
         return Reply.Ok(new JObject { ["enviado"] = sms ? "sms" : "email", ["destino"] = sms ? Store.Mask(Store.Digits(to), 4) : Store.MaskEmail(to) });
     }
 
