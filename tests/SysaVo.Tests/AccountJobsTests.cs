@@ -123,6 +123,13 @@ namespace SysaVo.Tests
             var terms = app.Login("61390274896", "silvia123");
             Assert.Contains("== TermsView ==", terms);
             Assert.Contains("Termo de privacidade (LGPD)", terms);
+
+            // Leaving the terms keeps no session: the app opens again on the first page.
+            Assert.Contains("== PasswordPage ==", app.Do("back"));
+            app.Host.Restart();
+            Assert.Contains("Acessar minha conta", app.Host.Screen());
+
+            Assert.Contains("== TermsView ==", app.Login("61390274896", "silvia123"));
             var menu = app.Do("tap Concordo com os termos");
             Assert.Contains("== MenuPage ==", menu);
             Assert.Contains("Sílvia Ramos", menu);

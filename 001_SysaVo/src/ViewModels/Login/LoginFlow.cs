@@ -11,13 +11,12 @@ namespace SysaVo.ViewModels.Login
     /// <summary>
     /// Steps shared by every way into the app (password, new account, accepted terms, changed
     /// password): the session is started once, then the user goes through the pending terms and a
-    /// temporary password before reaching the menu.
+    /// temporary password before reaching the menu; only then is the session stored.
     /// </summary>
     public static class LoginFlow
     {
         public static async Task StartSessionAsync(JObject user)
         {
-            SessionService.SetUserSession(user);
             AppShell.User = user;
 
             // Push token: the server is told which device belongs to this client.
@@ -70,6 +69,10 @@ namespace SysaVo.ViewModels.Login
                 await Shell.Current.Navigation.PushAsync(new ChangePasswordPage(user));
                 return;
             }
+
+            // The session is kept only now: leaving the terms or the password change by the back
+            // key must not open the menu at the next start.
+            SessionService.SetUserSession(user);
 
             // The login pages are dropped from the start section, so a later logout does not
             // land on them again.
