@@ -16,7 +16,7 @@ using CommunityToolkit.Mvvm.Messaging;
 namespace SysaVo
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class AppShell : Shell
+    public partial class AppShell : Controls.CustomShell
     {
         public static JObject User { get; set; }
         public static double BottomSafeArea { get; set; }
