@@ -66,6 +66,13 @@ namespace SysaVo
 
             WeakReferenceMessenger.Default.Register<PushNotificationMessage>(this, async (recipient, message) =>
             {
+                // The shell of an earlier start of the app stays registered until it is collected;
+                // only the shell on screen opens the page.
+                if (Shell.Current != this)
+                {
+                    return;
+                }
+
                 // On iOS the shell gets extra time to finish starting before the detail page is
                 // pushed. Without it, a push that launches the app could navigate too early.
                 if (DeviceInfo.Platform == DevicePlatform.iOS)
@@ -268,15 +275,9 @@ namespace SysaVo
                 RealtorItem.IsVisible = true;
             }
 
-            // The Logs tab, when visible, sits after Menu, so Menu is one slot further from the
-            // end. Example: with five items and Logs shown, Menu is at 5 - 2 = 3; with Logs hidden
-            // it is at 5 - 1 = 4.
-            int menuPos = RequestsItem.IsVisible ? 2 : 1;
-
-            // Any value other than "realtor" selects the Menu tab. Index 1 for the agent tab holds
-            // only because Search stays first in the TabBar markup, so reordering the tabs in
-            // AppShell.xaml changes these indexes.
-            var index = item == "realtor" ? 1 : TabBar.Items.Count - menuPos;
+            // Items holds the hidden tabs too, in the markup's order: Search, Corretor,
+            // Favoritos, Menu, Logs. Menu is always second from the end.
+            var index = item == "realtor" ? 1 : TabBar.Items.Count - 2;
             TabBar.CurrentItem = TabBar.Items[index];
 
             // This delay runs after the tab is already switched, and callers do not await it, so

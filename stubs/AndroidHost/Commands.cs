@@ -204,7 +204,9 @@ quit                stop";
             if (ByName(what) is Element named && candidates.FirstOrDefault(l => l.Element == named) is Line byName)
                 return byName;
             var exact = candidates.Where(l => Keys(l).Any(k => string.Equals(k.Trim(), what, StringComparison.OrdinalIgnoreCase))).ToList();
-            var found = exact.FirstOrDefault(l => Actionable.Contains(l.Kind)) ?? exact.FirstOrDefault()
+            // A control named so comes before a list item that merely shows the text.
+            var found = exact.FirstOrDefault(l => Actionable.Contains(l.Kind) && string.Equals(l.Caption?.Trim(), what, StringComparison.OrdinalIgnoreCase))
+                ?? exact.FirstOrDefault(l => Actionable.Contains(l.Kind)) ?? exact.FirstOrDefault()
                 ?? candidates.FirstOrDefault(l => Keys(l).Any(k => k.Contains(what, StringComparison.OrdinalIgnoreCase)) && Actionable.Contains(l.Kind))
                 ?? candidates.FirstOrDefault(l => Keys(l).Any(k => k.Contains(what, StringComparison.OrdinalIgnoreCase)));
             return found ?? throw new ArgumentException($"nothing like '{what}' on the screen");

@@ -374,6 +374,7 @@ namespace AndroidHost
             lock (activities)
                 activities.Add(activity);
             activity.PerformCreate(null);
+            AndroidNumberFormat();
             activity.PerformStart();
             activity.PerformResume();
             if (top != null)
@@ -384,6 +385,20 @@ namespace AndroidHost
                     top.PerformStop();
             }
             Frame();
+        }
+
+        /// <summary>
+        /// Android's culture data formats "N" with two decimals (pt-BR: 3.200,00); the ICU data
+        /// .NET reads here says three. The culture the app set is given Android's count.
+        /// </summary>
+        static void AndroidNumberFormat()
+        {
+            var culture = System.Globalization.CultureInfo.DefaultThreadCurrentCulture;
+            if (culture == null || culture.NumberFormat.NumberDecimalDigits == 2)
+                return;
+            culture = (System.Globalization.CultureInfo)culture.Clone();
+            culture.NumberFormat.NumberDecimalDigits = 2;
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = culture;
         }
 
         void Destroy(Activity activity)

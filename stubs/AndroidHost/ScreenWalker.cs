@@ -172,8 +172,11 @@ namespace AndroidHost
                     return;
                 }
                 case Button button:
-                    Add(new Line { Kind = "button", Text = $"[button] {button.Text}{Disabled(button)}", Caption = button.Text, Element = button, Depth = depth }, group);
+                {
+                    var caption = !string.IsNullOrEmpty(button.Text) ? button.Text : ImageName(button.ImageSource) ?? UnderButton(button);
+                    Add(new Line { Kind = "button", Text = $"[button] {caption}{Disabled(button)}", Caption = caption, Element = button, Depth = depth }, group);
                     return;
+                }
                 case ImageButton imageButton:
                 {
                     var name = ImageName(imageButton.Source) ?? "";
@@ -263,6 +266,32 @@ namespace AndroidHost
 
             foreach (var child in ((IElementController)e).LogicalChildren.ToList())
                 Visit(child, group, depth);
+        }
+
+        /// <summary>
+        /// What a button without text shows through: a clear button laid over other views in the
+        /// same grid cell is seen as their texts (else their images).
+        /// </summary>
+        static string UnderButton(Button button)
+        {
+            if (!(button.Parent is Grid grid))
+                return null;
+            var texts = new List<string>();
+            var images = new List<string>();
+            void Collect(Element e)
+            {
+                if (e is VisualElement ve && !ve.IsVisible)
+                    return;
+                if (e is Label l && !string.IsNullOrWhiteSpace(LabelText(l)))
+                    texts.Add(LabelText(l).Trim());
+                else if (e is Image i && ImageName(i.Source) is string name)
+                    images.Add(name);
+                foreach (var child in ((IElementController)e).LogicalChildren)
+                    Collect(child);
+            }
+            foreach (var view in grid.Children.Where(v => v != button && Grid.GetRow(v) == Grid.GetRow(button) && Grid.GetColumn(v) == Grid.GetColumn(button)))
+                Collect(view);
+            return texts.Count > 0 ? string.Join(" ", texts) : images.Count > 0 ? string.Join(" ", images) : null;
         }
 
         /// <summary>The text of the label beside the control in its layout (before it, else after it).</summary>

@@ -87,7 +87,7 @@ public static class Login
         return Reply.Ok(new JObject
         {
             ["id_usuario"] = staff["id"], ["nome"] = staff["nome"], ["departamento"] = Store.Name("departamentos", staff["id_departamento"]),
-            ["funcoes"] = staff.Value<bool>("corretor") ? new JArray("atendimentos", "agenda", "imoveis", "captacao", "placas", "clientes") : new JArray("ocorrencias"),
+            ["funcoes"] = staff["funcoes"] ?? (staff.Value<bool>("corretor") ? new JArray("atendimentos", "agenda", "imoveis", "captacao", "placas", "clientes") : new JArray("ocorrencias")),
         });
     }
 

@@ -245,6 +245,8 @@ public static class Properties
             card[key] = $"{b[key]}";
         }
         card["flag_edi_nao_exibe_site"] = "0";
+        // The app shows the delivery date as it comes.
+        card["lancamento_data_entrega"] = Store.ParseDate($"{b["lancamento_data_entrega"]}")?.ToString("dd/MM/yyyy") ?? "";
         return card;
     }
 

@@ -246,7 +246,7 @@ namespace SysaVo.ViewModels.Properties
 
             await RunNavTaskAsync(async () =>
             {
-                await Shell.Current.Navigation.PushModalAsync(new NewBuildingGalleryPage(Photos));
+                await Shell.Current.Navigation.PushModalAsync(new NewBuildingGalleryPage(Photos, Photos.IndexOf(photo)));
             });
         }
 
