@@ -106,6 +106,9 @@ namespace SysaVo.Tests
             Assert.Contains("Data de entrega: 31/05/2029", details);
             var gallery = app.Do("tap 202_2.png");
             Assert.Contains("Perspectivas 2", gallery);
+            app.Do("tap download.png");
+            Assert.Contains("Foto salva na galeria.", app.Do("select Apenas esta"));
+            app.Do("alert Ok");
             app.Do("back");
 
             app.Do("tap Estou interessado");
