@@ -21,7 +21,7 @@ namespace AndroidHost
 type FIELD TEXT     type into an entry, editor or search bar (FIELD: N, x:Name, placeholder or label; quote it if it has spaces); a search bar also searches
 pick FIELD ITEM     choose ITEM in a picker, a date (dd/MM/yyyy) or a time (HH:mm); with a date dialog open, sets its date
 check TEXT|N        toggle a switch or a checkbox, choose a radio button
-select N            select list item N
+select N            select list item N, or tap chart point N
 scroll              scroll every list to its end (loads more where the list does)
 refresh             pull to refresh
 back                the back key
@@ -312,7 +312,10 @@ quit                stop";
             switch (element)
             {
                 case Entry entry:
-                    entry.Text = entry.MaxLength >= 0 && text.Length > entry.MaxLength ? text.Substring(0, entry.MaxLength) : text;
+                    // One key at a time, as a keyboard types, so masks that change as the text grows see each step.
+                    entry.Text = "";
+                    foreach (var key in entry.MaxLength >= 0 && text.Length > entry.MaxLength ? text.Substring(0, entry.MaxLength) : text)
+                        entry.Text += key;
                     break;
                 case Editor editor:
                     editor.Text = text;
@@ -411,6 +414,9 @@ quit                stop";
         {
             switch (line.ItemsOwner)
             {
+                case Syncfusion.SfChart.XForms.SfChart when line.Series != null:
+                    line.Series.SelectedDataPointIndex = line.ItemIndex;
+                    return $"selected [{line.Number}]";
                 case ListView list:
                     if (!list.IsEnabled)
                         return "the list is disabled";

@@ -21,6 +21,7 @@ namespace AndroidHost
         public Element Element;
         public object Item;
         public Element ItemsOwner;
+        public Syncfusion.SfChart.XForms.FunnelSeries Series;
         public int ItemIndex = -1;
         public Cell Cell;
         public View ItemView;
@@ -253,6 +254,9 @@ namespace AndroidHost
                 case ItemsView items:
                     VisitItemsView(items, group, depth);
                     return;
+                case Syncfusion.SfChart.XForms.SfChart chart:
+                    VisitChart(chart, group, depth);
+                    return;
             }
 
             if (!(e is Page) && HasTap(e))
@@ -312,6 +316,23 @@ namespace AndroidHost
             }
             if (list.FooterElement != null)
                 Visit(list.FooterElement, group, depth + 1);
+        }
+
+        /// <summary>A chart's points, one line each with the label drawn on it (else its x value); `select N` taps one.</summary>
+        void VisitChart(Syncfusion.SfChart.XForms.SfChart chart, Line group, int depth)
+        {
+            foreach (var series in chart.Series.OfType<Syncfusion.SfChart.XForms.FunnelSeries>())
+            {
+                var points = series.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
+                Add(new Line { Kind = "list", Text = $"chart ({points.Count} points):", Element = chart, Depth = depth }, group);
+                for (int i = 0; i < points.Count; i++)
+                {
+                    var label = series.DataMarkerLabels.FirstOrDefault(l => ReferenceEquals(l.Data, points[i]))?.Label
+                        ?? points[i]?.GetType().GetProperty(series.XBindingPath ?? "")?.GetValue(points[i])?.ToString() ?? "";
+                    var line = Add(new Line { Kind = "item", Text = series.SelectedDataPointIndex == i ? "[point*] " : "[point] ", Element = chart, ItemsOwner = chart, Series = series, Item = points[i], ItemIndex = i, Depth = depth + 1 }, group);
+                    line.Parts.Add(label);
+                }
+            }
         }
 
         void VisitItemsView(ItemsView items, Line group, int depth)

@@ -18,6 +18,11 @@ namespace SysaVo.Models
             var retMenu = new List<MainMenuItem>();
             var rightMenu1 = new List<MainMenuItem>();
 
+            if (leads) // incorporadora
+            {
+                retMenu.Add(new MainMenuItem { Id = 0, Text = "Leads", Icon = "menu_leads" });
+            }
+
             if (landlord) // propietário
             {
                 retMenu.Add(new MainMenuItem { Id = 1, Text = "Meus imóveis", Icon = "menu_landlord" });

@@ -43,6 +43,9 @@ namespace SysaVo.ViewModels.ConstructionDeveloper
         [ObservableProperty]
         private string popupSender;
 
+        /// <summary>Set while the menu dialog is open, so its result is acted on once.</summary>
+        private bool menuOpen;
+
         public Command OpenMenuCommand { get; }
         public Command PropertyDetailsCommand { get; }
         public Command RatingInfoCommand { get; }
@@ -158,6 +161,7 @@ namespace SysaVo.ViewModels.ConstructionDeveloper
             await RunNavTaskAsync(async () =>
             {
                 PopupId = -1;
+                menuOpen = true;
                 await Shell.Current.Navigation.PushModalAsync(new CustomDialogNavigation((int)DialogListParam.LeadsDetailsActions));
             });
         }
@@ -202,8 +206,16 @@ namespace SysaVo.ViewModels.ConstructionDeveloper
             if (!string.IsNullOrEmpty(value))
             {
                 System.Enum.TryParse(value, out DialogListParam dialogListParam);
-                if (dialogListParam == DialogListParam.LeadsDetailsActions && PopupId >= 0)
-                    MenuAction(PopupId);
+                // Shell hands the last result over again each time this page comes back on top;
+                // only the first one after the menu was opened counts.
+                if (dialogListParam == DialogListParam.LeadsDetailsActions && PopupId >= 0 && menuOpen)
+                {
+                    menuOpen = false;
+                    // The result arrives while the dialog is still being closed; the next page is
+                    // pushed once that navigation has ended.
+                    var action = PopupId;
+                    Device.BeginInvokeOnMainThread(() => MenuAction(action));
+                }
                 // Reset so the same choice made again still counts as a change.
                 PopupSender = string.Empty;
             }

@@ -180,7 +180,7 @@ namespace SysaVo.ViewModels.Home
                             locatario,
                             beneficiario,
                             fiador,
-                            true);
+                            User?["perfis"]?.Value<bool?>("incorporadora") == true);
 
 						ShowMainMenu = MainMenuList?.Count > 0 ? true : false;
 
