@@ -60,6 +60,11 @@ namespace SysaVo.Tests
             Assert.Contains("list (30 items)", leads);
             Assert.Contains("Paulo Henrique Dias", leads);
             Assert.Contains("list (31 items)", app.Do("scroll"));
+            // Back on the funnel, the same stage opens again; the discarded stage has none.
+            app.Do("back");
+            Assert.Contains("== LeadsPage ==", app.Do("tap Morno"));
+            app.Do("back");
+            Assert.Contains("list (0 items)", app.Do("tap Descartado (0)"));
         }
 
         [Fact]

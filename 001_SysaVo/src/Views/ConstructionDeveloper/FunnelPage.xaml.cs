@@ -35,6 +35,16 @@ namespace SysaVo.Views.ConstructionDeveloper
         }
 
         /// <summary>
+        /// Back from a stage's leads, no stage stays chosen, so the same stage can be opened again.
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            funnelSeries.SelectedDataPointIndex = -1;
+            disabledFunnelSeries.SelectedDataPointIndex = -1;
+        }
+
+        /// <summary>
         /// Shared by both funnel series. It replaces the percentage label with "name (total)", for
         /// example "Visita (12)".
         /// </summary>
