@@ -21,6 +21,7 @@ namespace AndroidHost
         public Element Element;
         public object Item;
         public Element ItemsOwner;
+        public Syncfusion.SfChart.XForms.FunnelSeries Series;
         public int ItemIndex = -1;
         public Cell Cell;
         public View ItemView;
@@ -173,10 +174,8 @@ namespace AndroidHost
                 }
                 case Button button:
                 {
-                    // A button without text laid over a cell of its grid is named by what it covers.
-                    var under = string.IsNullOrEmpty(button.Text) ? CoveredText(button) : null;
-                    var shown = under != null ? $"({under})" : button.Text;
-                    Add(new Line { Kind = "button", Text = $"[button] {shown}{Disabled(button)}", Caption = under ?? button.Text, Element = button, Depth = depth }, group);
+                    var caption = !string.IsNullOrEmpty(button.Text) ? button.Text : ImageName(button.ImageSource) ?? UnderButton(button);
+                    Add(new Line { Kind = "button", Text = $"[button] {caption}{Disabled(button)}", Caption = caption, Element = button, Depth = depth }, group);
                     return;
                 }
                 case ImageButton imageButton:
@@ -264,6 +263,9 @@ namespace AndroidHost
                 case ItemsView items:
                     VisitItemsView(items, group, depth);
                     return;
+                case Syncfusion.SfChart.XForms.SfChart chart:
+                    VisitChart(chart, group, depth);
+                    return;
             }
 
             if (!(e is Page) && HasTap(e))
@@ -285,42 +287,30 @@ namespace AndroidHost
             return System.Text.RegularExpressions.Regex.Replace(System.Net.WebUtility.HtmlDecode(text), @"\s+", " ").Trim();
         }
 
-        /// <summary>The first label text (else image) of the earlier siblings in the grid cells the view covers.</summary>
-        static string CoveredText(View view)
+        /// <summary>
+        /// What a button without text shows through: a clear button laid over other views in the
+        /// same grid cell is seen as their texts (else their images).
+        /// </summary>
+        static string UnderButton(Button button)
         {
-            if (!(view.Parent is Grid grid))
+            if (!(button.Parent is Grid grid))
                 return null;
-            var siblings = grid.Children.ToList();
-            string icon = null;
-            for (int i = 0; i < siblings.IndexOf(view); i++)
+            var texts = new List<string>();
+            var images = new List<string>();
+            void Collect(Element e)
             {
-                var other = siblings[i];
-                int row = Grid.GetRow(other) - Grid.GetRow(view), column = Grid.GetColumn(other) - Grid.GetColumn(view);
-                if (!other.IsVisible || row < 0 || row >= Grid.GetRowSpan(view) || column < 0 || column >= Grid.GetColumnSpan(view))
-                    continue;
-                var label = other is Label l ? l : FirstLabel(other);
-                if (label != null)
-                    return LabelText(label).Trim();
-                if (other is Image image)
-                    icon ??= ImageName(image.Source);
+                if (e is VisualElement ve && !ve.IsVisible)
+                    return;
+                if (e is Label l && !string.IsNullOrWhiteSpace(LabelText(l)))
+                    texts.Add(LabelText(l).Trim());
+                else if (e is Image i && ImageName(i.Source) is string name)
+                    images.Add(name);
+                foreach (var child in ((IElementController)e).LogicalChildren)
+                    Collect(child);
             }
-            return icon;
-        }
-
-        static Label FirstLabel(Element e)
-        {
-            foreach (var child in ((IElementController)e).LogicalChildren)
-            {
-                if (child is Label l && (!l.IsVisible || string.IsNullOrWhiteSpace(LabelText(l))))
-                    continue;
-                if (child is Label found)
-                    return found;
-                if (child is VisualElement v && !v.IsVisible)
-                    continue;
-                if (FirstLabel(child) is Label inner)
-                    return inner;
-            }
-            return null;
+            foreach (var view in grid.Children.Where(v => v != button && Grid.GetRow(v) == Grid.GetRow(button) && Grid.GetColumn(v) == Grid.GetColumn(button)))
+                Collect(view);
+            return texts.Count > 0 ? string.Join(" ", texts) : images.Count > 0 ? string.Join(" ", images) : null;
         }
 
         /// <summary>The text of the label beside the control in its layout (before it, else after it).</summary>
@@ -370,6 +360,23 @@ namespace AndroidHost
             }
             if (list.FooterElement != null)
                 Visit(list.FooterElement, group, depth + 1);
+        }
+
+        /// <summary>A chart's points, one line each with the label drawn on it (else its x value); `select N` taps one.</summary>
+        void VisitChart(Syncfusion.SfChart.XForms.SfChart chart, Line group, int depth)
+        {
+            foreach (var series in chart.Series.OfType<Syncfusion.SfChart.XForms.FunnelSeries>())
+            {
+                var points = series.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
+                Add(new Line { Kind = "list", Text = $"chart ({points.Count} points):", Element = chart, Depth = depth }, group);
+                for (int i = 0; i < points.Count; i++)
+                {
+                    var label = series.DataMarkerLabels.FirstOrDefault(l => ReferenceEquals(l.Data, points[i]))?.Label
+                        ?? points[i]?.GetType().GetProperty(series.XBindingPath ?? "")?.GetValue(points[i])?.ToString() ?? "";
+                    var line = Add(new Line { Kind = "item", Text = series.SelectedDataPointIndex == i ? "[point*] " : "[point] ", Element = chart, ItemsOwner = chart, Series = series, Item = points[i], ItemIndex = i, Depth = depth + 1 }, group);
+                    line.Parts.Add(label);
+                }
+            }
         }
 
         void VisitItemsView(ItemsView items, Line group, int depth)

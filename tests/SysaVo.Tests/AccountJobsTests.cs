@@ -86,22 +86,22 @@ namespace SysaVo.Tests
             Assert.Contains("SMS", app.Do("tap Receber senha temporária"));
             var sent = app.Do("tap E-MAIL");
             Assert.Contains("Senha enviada", sent);
-            Assert.Contains("m************@exemplo.com.br", sent);
+            Assert.Contains("o************@exemplo.com.br", sent);
             Assert.Contains("== LoginPage ==", app.Do("tap Acessar conta"));
 
             app.Do("type \"Digite aqui o CPF ou CNPJ\" 28401736544");
             app.Do("tap Entrar");
             app.Do($"type Senha {LastTemporaryPassword()}");
             Assert.Contains("Vamos alterar sua senha", app.Do("tap Entrar"));
-            app.Do("type \"NOVA SENHA\" marcos456");
-            app.Do("type \"CONFIRMAR NOVA SENHA\" marcos457");
+            app.Do("type \"NOVA SENHA\" otavio456");
+            app.Do("type \"CONFIRMAR NOVA SENHA\" otavio457");
             Assert.Contains("As senhas não conferem", app.Do("tap Alterar senha e entrar"));
             app.Do("alert OK");
-            app.Do("type \"CONFIRMAR NOVA SENHA\" marcos456");
+            app.Do("type \"CONFIRMAR NOVA SENHA\" otavio456");
             Assert.Contains("Sua nova senha foi salva", app.Do("tap Alterar senha e entrar"));
-            Assert.Contains("Marcos Vieira", app.Do("alert OK"));
+            Assert.Contains("Otávio Vieira", app.Do("alert OK"));
 
-            Assert.Contains("== MenuPage ==", app.Login("28401736544", "marcos456"));
+            Assert.Contains("== MenuPage ==", app.Login("28401736544", "otavio456"));
         }
 
         [Fact]
@@ -171,7 +171,7 @@ namespace SysaVo.Tests
             app.Do("tap Meus contratos");
             app.Do("select AP0102");
             app.Do("tap 5002-1-3");
-            var documents = app.Do("tap Documentos");
+            var documents = app.Do("tap expander_documents.png");
             Assert.Contains("== DocumentsPage ==", documents);
             Assert.Contains("Contrato de locação assinado | .pdf | 232 KB", documents);
             Assert.Contains("Launcher: http://127.0.0.1", app.Do("select Contrato de locação assinado"));
