@@ -53,10 +53,16 @@ namespace SysaVo.ViewModels.Home
         /// <summary>
         /// "true" opens the rent tab, "false" the buy tab.
         /// </summary>
+        string rentParam;
+        // Shell hands the route's query on again when a page pushed over this one closes; only a
+        // new value picks the tab.
         public string RentParam
         {
             set
             {
+                if (value == this.rentParam)
+                    return;
+                this.rentParam = value;
                 if (bool.TryParse(value, out bool rentParam))
                 {
                     SelectedTabItem = TabItems[rentParam ? 0 : 1];
