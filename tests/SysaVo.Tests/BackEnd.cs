@@ -34,7 +34,7 @@ namespace SysaVo.Tests
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
             using var http = new HttpClient();
-            for (var i = 0; i < 100; i++)
+            for (var i = 0; i < 100 && !process.HasExited; i++)
             {
                 try
                 {
