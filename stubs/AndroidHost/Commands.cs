@@ -374,6 +374,14 @@ quit                stop";
                     datePicker.Date = date;
                     return $"picked {date:dd/MM/yyyy} in [{line.Number}]";
                 }
+                case Syncfusion.SfCalendar.XForms.SfCalendar calendar:
+                {
+                    // A tap on a day: the calendar first shows that day's month, then selects it.
+                    var date = ParseDate(item);
+                    calendar.MoveToDate = date;
+                    calendar.SelectedDate = date;
+                    return $"picked {date:dd/MM/yyyy} in [{line.Number}]";
+                }
                 case TimePicker timePicker:
                 {
                     if (!TimeSpan.TryParseExact(item.Trim(), new[] { @"hh\:mm", @"h\:mm" }, CultureInfo.InvariantCulture, out var time))

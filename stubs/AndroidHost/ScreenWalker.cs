@@ -224,6 +224,12 @@ namespace AndroidHost
                 case DatePicker date:
                     Add(new Line { Kind = "date", Text = $"[date] {Named(lastLabel)}{date.Date.ToString(string.IsNullOrEmpty(date.Format) ? "dd/MM/yyyy" : date.Format)}{Disabled(date)}", Caption = lastLabel, Element = date, Depth = depth }, group);
                     return;
+                case Syncfusion.SfCalendar.XForms.SfCalendar calendar:
+                {
+                    var marked = calendar.DataSource?.Select(e => e.StartTime.Date).Distinct().Count() ?? 0;
+                    Add(new Line { Kind = "date", Text = $"[calendar] {calendar.SelectedDate:dd/MM/yyyy} ({marked} days marked)", Caption = "calendar", Element = calendar, Depth = depth }, group);
+                    return;
+                }
                 case TimePicker time:
                     Add(new Line { Kind = "time", Text = $"[time] {Named(lastLabel)}{DateTime.Today.Add(time.Time):HH:mm}{Disabled(time)}", Caption = lastLabel, Element = time, Depth = depth }, group);
                     return;

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SysaVo.Models;
 using SysaVo.Services;
@@ -120,7 +121,7 @@ namespace SysaVo.ViewModels.Realtor
                 return;
 
             var merged = (JObject)Service.DeepClone();
-            merged.Merge(details);
+            merged.Merge(details, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
             var kind = $"{merged["locacao_venda"]}";
             merged["tipo_lve"] = kind == "L" ? "Locação" : kind == "V" ? "Comprar" : kind == "E" ? "Empreendimento" : "";
 

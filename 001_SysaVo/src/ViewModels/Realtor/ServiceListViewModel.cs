@@ -63,7 +63,7 @@ namespace SysaVo.ViewModels.Realtor
 
             MessagingCenter.Subscribe<object>(this, "UpdateServiceList", (sender) =>
             {
-                Init();
+                Reload();
             });
 
             SessionService.SetListCalendar("list");
@@ -72,6 +72,14 @@ namespace SysaVo.ViewModels.Realtor
         private void Refresh()
         {
             IsRefreshing = true;
+            Reload();
+        }
+
+        /// <summary>Reads the list again from its first item.</summary>
+        private void Reload()
+        {
+            page = 0;
+            CustomerServiceList = new RangeObservableCollection<JObject>();
             Init();
         }
 
