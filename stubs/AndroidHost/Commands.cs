@@ -254,11 +254,19 @@ quit                stop";
                     return $"focused [{line.Number}]";
                 default:
                     // A touch goes to the nearest element that takes it.
-                    for (var e = line.Element?.Parent; e != null; e = e.Parent)
+                    for (Element child = line.Element, e = child?.Parent; e != null; child = e, e = e.Parent)
                     {
                         if (e is Button || e is ImageButton)
                         {
                             ((IButtonController)e).SendClicked();
+                            return $"tapped [{line.Number}]";
+                        }
+                        // A text-less button laid later over the same grid cells covers what is under it.
+                        if (e is Grid grid && child is View under && OverlayButton(grid, under) is Button cover)
+                        {
+                            if (!cover.IsEnabled)
+                                return $"[{line.Number}] is disabled";
+                            ((IButtonController)cover).SendClicked();
                             return $"tapped [{line.Number}]";
                         }
                         if (e is View v && HasTapRecognizer(v))
@@ -266,6 +274,16 @@ quit                stop";
                     }
                     return "nothing happens";
             }
+        }
+
+        static Button OverlayButton(Grid grid, View under)
+        {
+            bool Overlaps(View a, View b) =>
+                Grid.GetRow(a) < Grid.GetRow(b) + Grid.GetRowSpan(b) && Grid.GetRow(b) < Grid.GetRow(a) + Grid.GetRowSpan(a) &&
+                Grid.GetColumn(a) < Grid.GetColumn(b) + Grid.GetColumnSpan(b) && Grid.GetColumn(b) < Grid.GetColumn(a) + Grid.GetColumnSpan(a);
+            var children = grid.Children.ToList();
+            return children.Skip(children.IndexOf(under) + 1).OfType<Button>()
+                .FirstOrDefault(b => b.IsVisible && string.IsNullOrEmpty(b.Text) && Overlaps(b, under));
         }
 
         static bool HasTapRecognizer(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();

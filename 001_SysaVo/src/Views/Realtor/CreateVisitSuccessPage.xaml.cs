@@ -15,5 +15,16 @@ namespace SysaVo.Views.Realtor
             // Loads the compiled XAML layout; must run before any element is accessed.
             InitializeComponent();
         }
+
+        /// <summary>
+        /// Closes this page and the visit form under it, back to the property.
+        /// </summary>
+        private async void BackToProperty(object sender, System.EventArgs e)
+        {
+            var stack = Shell.Current.Navigation.NavigationStack;
+            if (stack.Count > 2 && stack[stack.Count - 2] is CreateVisitPage form)
+                Shell.Current.Navigation.RemovePage(form);
+            await Shell.Current.Navigation.PopAsync();
+        }
     }
 }
