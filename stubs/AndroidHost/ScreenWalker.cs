@@ -224,6 +224,14 @@ namespace AndroidHost
                 case DatePicker date:
                     Add(new Line { Kind = "date", Text = $"[date] {Named(lastLabel)}{date.Date.ToString(string.IsNullOrEmpty(date.Format) ? "dd/MM/yyyy" : date.Format)}{Disabled(date)}", Caption = lastLabel, Element = date, Depth = depth }, group);
                     return;
+                case SwipeView swipe:
+                    // What a swipe uncovers is listed before the content, to be tapped.
+                    foreach (var item in swipe.LeftItems.Concat(swipe.RightItems).OfType<SwipeItem>().Where(i => i.IsVisible))
+                    {
+                        var name = string.IsNullOrEmpty(item.Text) ? ImageName(item.IconImageSource) : item.Text;
+                        Add(new Line { Kind = "toolbar", Text = $"[swipe] {name}", Caption = name, Element = item, Depth = depth }, group);
+                    }
+                    break;
                 case Syncfusion.SfCalendar.XForms.SfCalendar calendar:
                 {
                     var marked = calendar.DataSource?.Select(e => e.StartTime.Date).Distinct().Count() ?? 0;

@@ -35,6 +35,16 @@ namespace SysaVo.Tests
             return int.Parse(Regex.Match(line, @"\[(\d+)\]").Groups[1].Value);
         }
 
+        /// <summary>The number of the last line holding <paramref name="what"/> before the line holding <paramref name="before"/>.</summary>
+        static int LineBefore(string screen, string before, string what)
+        {
+            var lines = screen.Split('\n');
+            int from = Array.FindLastIndex(lines, l => l.Contains("== "));
+            int to = Array.FindIndex(lines, Math.Max(from, 0), l => l.Contains(before));
+            var line = lines.Take(to).Last(l => l.Contains(what) && Regex.IsMatch(l, @"^\s*\[\d+\]"));
+            return int.Parse(Regex.Match(line, @"\[(\d+)\]").Groups[1].Value);
+        }
+
         /// <summary>Logs in as the realtor and opens the services from the realtor's tab.</summary>
         string Services()
         {
@@ -136,6 +146,23 @@ namespace SysaVo.Tests
         }
 
         [Fact]
+        public void NewServiceRefusesABadDocumentMissingContactsAndNoProperty()
+        {
+            ServiceList();
+            app.Do("tap more.png");
+            var form = app.Do("select Criar novo atendimento");
+            int document = Line(form, "CPF/CNPJ", "[entry]");
+            app.Do($"type {document} 11111111111");
+            Assert.Contains("toast: CPF ou CNPJ inválido.", app.Do("tap Criar atendimento"));
+            app.Do($"type {document} 24813657982");
+            app.Do($"type {Line(form, "Nome", "[entry]")} Carlos Dias");
+            Assert.Contains("toast: E-mail e telefone são obrigatórios.", app.Do("tap Criar atendimento"));
+            app.Do($"type {Line(form, "Telefone", "[entry]")} 41999887766");
+            app.Do($"type {Line(form, "E-mail", "[entry]")} carlos@exemplo.com");
+            Assert.Contains("toast: Selecione pelo menos um imóvel ou empreendimento.", app.Do("tap Criar atendimento"));
+        }
+
+        [Fact]
         public void BuildingsChosenForALaunchShowOnTheNewService()
         {
             ServiceList();
@@ -226,7 +253,7 @@ namespace SysaVo.Tests
         }
 
         [Fact]
-        public void StandardAnswerIsCreatedAndGoesIntoTheRelease()
+        public void StandardAnswersAreWrittenEditedRemovedAndOneGoesIntoTheRelease()
         {
             ServiceList();
             app.Do("select Ana");
@@ -234,9 +261,15 @@ namespace SysaVo.Tests
             app.Do("tap Criar resposta padrão");
             Assert.Contains("Escreva a resposta.", app.Do("tap Criar resposta"));
             app.Do("alert Ok");
+            app.Do("type \"Escreva aqui\" Posso enviar a proposta?");
+            var answers = app.Do("tap Criar resposta");
+            app.Do($"tap {LineBefore(answers, "Posso enviar a proposta?", "[swipe] Editar")}");
             app.Do("type \"Escreva aqui\" Posso enviar a proposta por e-mail?");
-            Assert.Contains("Posso enviar a proposta por e-mail?", app.Do("tap Criar resposta"));
-            var details = app.Do("tap Posso enviar a proposta");
+            answers = app.Do("tap Editar texto");
+            Assert.Contains("Posso enviar a proposta por e-mail?", answers);
+            app.Do($"tap {LineBefore(answers, "Segue a ficha do imóvel", "[swipe] swipedelete.png")}");
+            Assert.DoesNotContain("Segue a ficha do imóvel", app.Do("alert Sim"));
+            var details = app.Do("tap Posso enviar a proposta por e-mail?");
             Assert.Contains("[editor] Escreva o release: \"Posso enviar a proposta por e-mail?\"", details);
         }
 

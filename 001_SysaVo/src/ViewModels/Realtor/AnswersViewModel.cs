@@ -135,15 +135,16 @@ namespace SysaVo.ViewModels.Realtor
             // result.
             if (await Shell.Current.DisplayAlert("Remover", "Deseja realmente remover essa resposta?", "Sim", "Não"))
             {
+                JObject resultado = null;
                 await RunTaskAsync(async () =>
                 {
-                    JObject resultado = await ApiRequest.CustomerServiceRealtorDeleteAnswer(User, answer);
-
-                    if (resultado != null)
-                    {
-                        Init();
-                    }
+                    resultado = await ApiRequest.CustomerServiceRealtorDeleteAnswer(User, answer);
                 });
+                // Reloaded once the delete is done; while busy, Init's own load would be dropped.
+                if (resultado != null)
+                {
+                    Init();
+                }
             }
         }
 
