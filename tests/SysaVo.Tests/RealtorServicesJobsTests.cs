@@ -241,7 +241,8 @@ namespace SysaVo.Tests
         [Fact]
         public void ClientSendsAMessageOnTheirService()
         {
-            app.Login("123.456.789-09", "ana123");
+            var menu = app.Login("123.456.789-09", "ana123");
+            Assert.DoesNotContain("Corretor", menu.Split('\n').First(l => l.StartsWith("tabs:")));
             var talk = app.Do("select Negociações");
             Assert.Contains("== TalkPage ==", talk);
             var service = app.Do("select Cod. 7001");
