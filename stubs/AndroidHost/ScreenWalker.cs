@@ -21,6 +21,7 @@ namespace AndroidHost
         public Element Element;
         public object Item;
         public Element ItemsOwner;
+        public Syncfusion.SfChart.XForms.FunnelSeries Series;
         public int ItemIndex = -1;
         public Cell Cell;
         public View ItemView;
@@ -172,8 +173,11 @@ namespace AndroidHost
                     return;
                 }
                 case Button button:
-                    Add(new Line { Kind = "button", Text = $"[button] {button.Text}{Disabled(button)}", Caption = button.Text, Element = button, Depth = depth }, group);
+                {
+                    var caption = !string.IsNullOrEmpty(button.Text) ? button.Text : ImageName(button.ImageSource) ?? UnderButton(button);
+                    Add(new Line { Kind = "button", Text = $"[button] {caption}{Disabled(button)}", Caption = caption, Element = button, Depth = depth }, group);
                     return;
+                }
                 case ImageButton imageButton:
                 {
                     var name = ImageName(imageButton.Source) ?? "";
@@ -206,6 +210,12 @@ namespace AndroidHost
                 {
                     var caption = NearLabel(check) ?? lastLabel;
                     Add(new Line { Kind = "checkbox", Text = $"[checkbox] {Named(caption)}{(check.IsChecked ? "[x]" : "[ ]")}{Disabled(check)}", Caption = caption, Element = check, Depth = depth }, group);
+                    return;
+                }
+                case Syncfusion.XForms.Buttons.SfCheckBox sfCheck:
+                {
+                    var caption = string.IsNullOrEmpty(sfCheck.Text) ? NearLabel(sfCheck) ?? lastLabel : sfCheck.Text;
+                    Add(new Line { Kind = "checkbox", Text = $"[checkbox] {Named(caption)}{(sfCheck.IsChecked ? "[x]" : "[ ]")}{Disabled(sfCheck)}", Caption = caption, Element = sfCheck, Depth = depth }, group);
                     return;
                 }
                 case RadioButton radio:
@@ -246,7 +256,7 @@ namespace AndroidHost
                         Add(new Line { Kind = "loading", Text = "[loading]", Element = indicator, Depth = depth }, group);
                     return;
                 case WebView web:
-                    Add(new Line { Kind = "web", Text = $"[web] {(web.Source as UrlWebViewSource)?.Url ?? "(html)"}", Element = web, Depth = depth }, group);
+                    Add(new Line { Kind = "web", Text = $"[web] {(web.Source as UrlWebViewSource)?.Url ?? HtmlText(web.Source as HtmlWebViewSource)}", Element = web, Depth = depth }, group);
                     return;
                 case Image image:
                 {
@@ -267,6 +277,9 @@ namespace AndroidHost
                 case ItemsView items:
                     VisitItemsView(items, group, depth);
                     return;
+                case Syncfusion.SfChart.XForms.SfChart chart:
+                    VisitChart(chart, group, depth);
+                    return;
             }
 
             if (!(e is Page) && HasTap(e))
@@ -277,6 +290,41 @@ namespace AndroidHost
 
             foreach (var child in ((IElementController)e).LogicalChildren.ToList())
                 Visit(child, group, depth);
+        }
+
+        /// <summary>The text a page of HTML shows, without its tags.</summary>
+        static string HtmlText(HtmlWebViewSource html)
+        {
+            if (string.IsNullOrWhiteSpace(html?.Html))
+                return "(html)";
+            var text = System.Text.RegularExpressions.Regex.Replace(html.Html, "<[^>]*>", " ");
+            return System.Text.RegularExpressions.Regex.Replace(System.Net.WebUtility.HtmlDecode(text), @"\s+", " ").Trim();
+        }
+
+        /// <summary>
+        /// What a button without text shows through: a clear button laid over other views in the
+        /// same grid cell is seen as their texts (else their images).
+        /// </summary>
+        static string UnderButton(Button button)
+        {
+            if (!(button.Parent is Grid grid))
+                return null;
+            var texts = new List<string>();
+            var images = new List<string>();
+            void Collect(Element e)
+            {
+                if (e is VisualElement ve && !ve.IsVisible)
+                    return;
+                if (e is Label l && !string.IsNullOrWhiteSpace(LabelText(l)))
+                    texts.Add(LabelText(l).Trim());
+                else if (e is Image i && ImageName(i.Source) is string name)
+                    images.Add(name);
+                foreach (var child in ((IElementController)e).LogicalChildren)
+                    Collect(child);
+            }
+            foreach (var view in grid.Children.Where(v => v != button && Grid.GetRow(v) == Grid.GetRow(button) && Grid.GetColumn(v) == Grid.GetColumn(button)))
+                Collect(view);
+            return texts.Count > 0 ? string.Join(" ", texts) : images.Count > 0 ? string.Join(" ", images) : null;
         }
 
         /// <summary>The text of the label beside the control in its layout (before it, else after it).</summary>
@@ -326,6 +374,23 @@ namespace AndroidHost
             }
             if (list.FooterElement != null)
                 Visit(list.FooterElement, group, depth + 1);
+        }
+
+        /// <summary>A chart's points, one line each with the label drawn on it (else its x value); `select N` taps one.</summary>
+        void VisitChart(Syncfusion.SfChart.XForms.SfChart chart, Line group, int depth)
+        {
+            foreach (var series in chart.Series.OfType<Syncfusion.SfChart.XForms.FunnelSeries>())
+            {
+                var points = series.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
+                Add(new Line { Kind = "list", Text = $"chart ({points.Count} points):", Element = chart, Depth = depth }, group);
+                for (int i = 0; i < points.Count; i++)
+                {
+                    var label = series.DataMarkerLabels.FirstOrDefault(l => ReferenceEquals(l.Data, points[i]))?.Label
+                        ?? points[i]?.GetType().GetProperty(series.XBindingPath ?? "")?.GetValue(points[i])?.ToString() ?? "";
+                    var line = Add(new Line { Kind = "item", Text = series.SelectedDataPointIndex == i ? "[point*] " : "[point] ", Element = chart, ItemsOwner = chart, Series = series, Item = points[i], ItemIndex = i, Depth = depth + 1 }, group);
+                    line.Parts.Add(label);
+                }
+            }
         }
 
         void VisitItemsView(ItemsView items, Line group, int depth)
