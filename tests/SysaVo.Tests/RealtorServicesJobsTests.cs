@@ -104,22 +104,23 @@ namespace SysaVo.Tests
         public void ReleaseAndTemperatureAreSavedOnTheService()
         {
             ServiceList();
-            var details = app.Do("select Larissa");
+            var details = app.Do("select Ana");
             Assert.Contains("== RealtorServiceDetailsPage ==", details);
             Assert.Contains("Escreva o release.", app.Do("tap sendocurrence.png"));
             app.Do("alert Ok");
             app.Do("type \"Escreva o release\" Enviei a simulação de financiamento");
-            app.Do($"pick \"Próxima ação\" {Day(5)}");
+            app.Do($"pick \"Próxima ação\" {Day(1)}");
+            app.Do($"pick {Line(details, "Próxima ação", "[time]")} 11:30");
             app.Do("tap sendocurrence.png");
             app.Do($"tap {Line(app.Do("screen"), "N. ordem", "[tap]")}");
             app.Do("select Negócio");
             app.Do("back");
-            details = app.Do("select Larissa");
+            details = app.Do("select Ana");
             Assert.Contains("Enviei a simulação de financiamento", details);
             Assert.Contains("[tap] Negócio", details);
             app.Do("back");
             app.Do("tap schedule_date.png");
-            Assert.Contains("Larissa Nogueira", app.Do($"pick calendar {Day(5)}"));
+            Assert.Contains("11:30 | Ana Beatriz Souza", app.Do($"pick calendar {Day(1)}"));
         }
 
         [Fact]
