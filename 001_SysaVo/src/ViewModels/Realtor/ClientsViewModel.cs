@@ -120,8 +120,8 @@ namespace SysaVo.ViewModels.Realtor
 
                 foreach (JToken client in clients)
                 {
-                    if (!client["local"].GetVisibility())
-                        client["local"] = JObjectHelper.ShortAddress(client["bairro"], client["cidade"], client["estado"]);
+                    if (!client["local"].GetVisibility() && client["cidade"].GetVisibility())
+                        client["local"] = $"{client["cidade"]}/{client["estado"]}";
                     client["tratamento_"] = client["tratamento"].GetVisibility();
                     client["foto_interna_"] = client["foto_interna"].GetVisibility();
                     client["email_"] = client["email"].GetVisibility();

@@ -216,6 +216,19 @@ namespace SysaVo.ViewModels.Realtor
         }
 
         /// <summary>
+        /// The sheet answers while Shell is still closing it; a modal pushed then would not close
+        /// again, so the next page opens once the sheet is gone.
+        /// </summary>
+        private static void AfterNavigation(System.Action action)
+        {
+            Device.StartTimer(TimeSpan.FromMilliseconds(500), () =>
+            {
+                action();
+                return false;
+            });
+        }
+
+        /// <summary>
         /// The options sheet answers through PopupResultId and PopupSender.
         /// </summary>
         partial void OnPopupSenderChanged(string value)
@@ -223,8 +236,11 @@ namespace SysaVo.ViewModels.Realtor
             if (string.IsNullOrEmpty(value))
                 return;
             Enum.TryParse(value, out DialogListParam sender);
-            if (sender == DialogListParam.PropertyOptions)
-                OpenOption((DialogPropertyOptionsEnum)PopupResultId);
+            if (sender == DialogListParam.PropertyOptions && PopupResultId >= 0)
+            {
+                var option = (DialogPropertyOptionsEnum)PopupResultId;
+                AfterNavigation(() => OpenOption(option));
+            }
             PopupSender = string.Empty;
         }
 

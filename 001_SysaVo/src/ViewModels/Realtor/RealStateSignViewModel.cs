@@ -147,6 +147,19 @@ namespace SysaVo.ViewModels.Realtor
         }
 
         /// <summary>
+        /// The sheet answers while Shell is still closing it; a modal pushed then would not close
+        /// again, so the next page opens once the sheet is gone.
+        /// </summary>
+        private static void AfterNavigation(System.Action action)
+        {
+            Device.StartTimer(TimeSpan.FromMilliseconds(500), () =>
+            {
+                action();
+                return false;
+            });
+        }
+
+        /// <summary>
         /// The options sheet answers through PopupResultId and PopupSender.
         /// </summary>
         partial void OnPopupSenderChanged(string value)
@@ -154,8 +167,12 @@ namespace SysaVo.ViewModels.Realtor
             if (string.IsNullOrEmpty(value))
                 return;
             Enum.TryParse(value, out DialogListParam sender);
-            if (sender == DialogListParam.RealStateSign && openSign != null)
-                OpenOption((DialogOpenRealStateSignEnum)PopupResultId, openSign);
+            if (sender == DialogListParam.RealStateSign && openSign != null && PopupResultId >= 0)
+            {
+                var option = (DialogOpenRealStateSignEnum)PopupResultId;
+                var sign = openSign;
+                AfterNavigation(() => OpenOption(option, sign));
+            }
             PopupSender = string.Empty;
         }
 
