@@ -63,6 +63,12 @@ namespace SysaVo.ViewModels.Realtor
         [ObservableProperty]
         private string popupSender;
 
+        /// <summary>
+        /// Set while the options sheet is open: its answer is taken once, and answers repeated
+        /// by later navigation back to this page are ignored.
+        /// </summary>
+        private bool awaitingOption;
+
         public Command<JObject> GalleryCommand { get; }
         public Command OptionsCommand { get; }
         public Command SelectCommand { get; }
@@ -211,6 +217,7 @@ namespace SysaVo.ViewModels.Realtor
             {
                 // The owners are offered only when the realtor may see them.
                 bool showLandlords = DetailsList("proprietarios").Count > 0;
+                awaitingOption = true;
                 await Shell.Current.Navigation.PushModalAsync(new CustomDialogNavigation((int)DialogListParam.PropertyOptions, showLandlords: showLandlords));
             });
         }
@@ -236,8 +243,9 @@ namespace SysaVo.ViewModels.Realtor
             if (string.IsNullOrEmpty(value))
                 return;
             Enum.TryParse(value, out DialogListParam sender);
-            if (sender == DialogListParam.PropertyOptions && PopupResultId >= 0)
+            if (sender == DialogListParam.PropertyOptions && awaitingOption && PopupResultId >= 0)
             {
+                awaitingOption = false;
                 var option = (DialogPropertyOptionsEnum)PopupResultId;
                 AfterNavigation(() => OpenOption(option));
             }

@@ -171,6 +171,8 @@ namespace SysaVo.ViewModels.Realtor
             {
                 var option = (DialogOpenRealStateSignEnum)PopupResultId;
                 var sign = openSign;
+                // The answer is taken once; answers repeated by later navigation are ignored.
+                openSign = null;
                 AfterNavigation(() => OpenOption(option, sign));
             }
             PopupSender = string.Empty;
