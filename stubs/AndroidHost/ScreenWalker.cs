@@ -21,6 +21,7 @@ namespace AndroidHost
         public Element Element;
         public object Item;
         public Element ItemsOwner;
+        public Syncfusion.SfChart.XForms.FunnelSeries Series;
         public int ItemIndex = -1;
         public Cell Cell;
         public View ItemView;
@@ -172,8 +173,11 @@ namespace AndroidHost
                     return;
                 }
                 case Button button:
-                    Add(new Line { Kind = "button", Text = $"[button] {button.Text}{Disabled(button)}", Caption = button.Text, Element = button, Depth = depth }, group);
+                {
+                    var caption = !string.IsNullOrEmpty(button.Text) ? button.Text : ImageName(button.ImageSource) ?? UnderButton(button);
+                    Add(new Line { Kind = "button", Text = $"[button] {caption}{Disabled(button)}", Caption = caption, Element = button, Depth = depth }, group);
                     return;
+                }
                 case ImageButton imageButton:
                 {
                     var name = ImageName(imageButton.Source) ?? "";
@@ -253,6 +257,9 @@ namespace AndroidHost
                 case ItemsView items:
                     VisitItemsView(items, group, depth);
                     return;
+                case Syncfusion.SfChart.XForms.SfChart chart:
+                    VisitChart(chart, group, depth);
+                    return;
             }
 
             if (!(e is Page) && HasTap(e))
@@ -263,6 +270,32 @@ namespace AndroidHost
 
             foreach (var child in ((IElementController)e).LogicalChildren.ToList())
                 Visit(child, group, depth);
+        }
+
+        /// <summary>
+        /// What a button without text shows through: a clear button laid over other views in the
+        /// same grid cell is seen as their texts (else their images).
+        /// </summary>
+        static string UnderButton(Button button)
+        {
+            if (!(button.Parent is Grid grid))
+                return null;
+            var texts = new List<string>();
+            var images = new List<string>();
+            void Collect(Element e)
+            {
+                if (e is VisualElement ve && !ve.IsVisible)
+                    return;
+                if (e is Label l && !string.IsNullOrWhiteSpace(LabelText(l)))
+                    texts.Add(LabelText(l).Trim());
+                else if (e is Image i && ImageName(i.Source) is string name)
+                    images.Add(name);
+                foreach (var child in ((IElementController)e).LogicalChildren)
+                    Collect(child);
+            }
+            foreach (var view in grid.Children.Where(v => v != button && Grid.GetRow(v) == Grid.GetRow(button) && Grid.GetColumn(v) == Grid.GetColumn(button)))
+                Collect(view);
+            return texts.Count > 0 ? string.Join(" ", texts) : images.Count > 0 ? string.Join(" ", images) : null;
         }
 
         /// <summary>The text of the label beside the control in its layout (before it, else after it).</summary>
@@ -314,6 +347,23 @@ namespace AndroidHost
                 Visit(list.FooterElement, group, depth + 1);
         }
 
+        /// <summary>A chart's points, one line each with the label drawn on it (else its x value); `select N` taps one.</summary>
+        void VisitChart(Syncfusion.SfChart.XForms.SfChart chart, Line group, int depth)
+        {
+            foreach (var series in chart.Series.OfType<Syncfusion.SfChart.XForms.FunnelSeries>())
+            {
+                var points = series.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
+                Add(new Line { Kind = "list", Text = $"chart ({points.Count} points):", Element = chart, Depth = depth }, group);
+                for (int i = 0; i < points.Count; i++)
+                {
+                    var label = series.DataMarkerLabels.FirstOrDefault(l => ReferenceEquals(l.Data, points[i]))?.Label
+                        ?? points[i]?.GetType().GetProperty(series.XBindingPath ?? "")?.GetValue(points[i])?.ToString() ?? "";
+                    var line = Add(new Line { Kind = "item", Text = series.SelectedDataPointIndex == i ? "[point*] " : "[point] ", Element = chart, ItemsOwner = chart, Series = series, Item = points[i], ItemIndex = i, Depth = depth + 1 }, group);
+                    line.Parts.Add(label);
+                }
+            }
+        }
+
         void VisitItemsView(ItemsView items, Line group, int depth)
         {
             var source = items.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
@@ -323,7 +373,7 @@ namespace AndroidHost
             var seen = new HashSet<object>(ItemComparer.Instance);
 
             int count = grouped ? source.Sum(g => (g as IEnumerable)?.Cast<object>().Count() ?? 0) : source.Count;
-            string kind = items is CarouselView carousel ? $"carousel (item {carousel.Position + 1} of {count})" : $"list ({count} items)";
+            string kind = items is Xamarin.Forms.CarouselView carousel ? $"carousel (item {carousel.Position + 1} of {count})" : $"list ({count} items)";
             Add(new Line { Kind = "list", Text = kind + ":", Element = items, Depth = depth }, group);
 
             if (structured != null)

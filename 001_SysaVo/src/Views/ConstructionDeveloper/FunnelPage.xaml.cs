@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SysaVo.Views.ConstructionDeveloper
 {
-    [XamlFilePath("Views/ConstructionDeveloper/FunnelPage.xaml")]
     public partial class FunnelPage : BasePage
     {
         /// <summary>
@@ -33,6 +32,16 @@ namespace SysaVo.Views.ConstructionDeveloper
                     CustomBrushes = (ViewModel as FunnelViewModel).DisabledColors
                 };
             });
+        }
+
+        /// <summary>
+        /// Back from a stage's leads, no stage stays chosen, so the same stage can be opened again.
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            funnelSeries.SelectedDataPointIndex = -1;
+            disabledFunnelSeries.SelectedDataPointIndex = -1;
         }
 
         /// <summary>
