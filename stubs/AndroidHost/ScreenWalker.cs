@@ -212,6 +212,12 @@ namespace AndroidHost
                     Add(new Line { Kind = "checkbox", Text = $"[checkbox] {Named(caption)}{(check.IsChecked ? "[x]" : "[ ]")}{Disabled(check)}", Caption = caption, Element = check, Depth = depth }, group);
                     return;
                 }
+                case Syncfusion.XForms.Buttons.SfCheckBox sfCheck:
+                {
+                    var caption = string.IsNullOrEmpty(sfCheck.Text) ? NearLabel(sfCheck) ?? lastLabel : sfCheck.Text;
+                    Add(new Line { Kind = "checkbox", Text = $"[checkbox] {Named(caption)}{(sfCheck.IsChecked ? "[x]" : "[ ]")}{Disabled(sfCheck)}", Caption = caption, Element = sfCheck, Depth = depth }, group);
+                    return;
+                }
                 case RadioButton radio:
                 {
                     var caption = radio.Content as string ?? NearLabel(radio) ?? radio.Value?.ToString();
@@ -236,7 +242,7 @@ namespace AndroidHost
                         Add(new Line { Kind = "loading", Text = "[loading]", Element = indicator, Depth = depth }, group);
                     return;
                 case WebView web:
-                    Add(new Line { Kind = "web", Text = $"[web] {(web.Source as UrlWebViewSource)?.Url ?? "(html)"}", Element = web, Depth = depth }, group);
+                    Add(new Line { Kind = "web", Text = $"[web] {(web.Source as UrlWebViewSource)?.Url ?? HtmlText(web.Source as HtmlWebViewSource)}", Element = web, Depth = depth }, group);
                     return;
                 case Image image:
                 {
@@ -270,6 +276,15 @@ namespace AndroidHost
 
             foreach (var child in ((IElementController)e).LogicalChildren.ToList())
                 Visit(child, group, depth);
+        }
+
+        /// <summary>The text a page of HTML shows, without its tags.</summary>
+        static string HtmlText(HtmlWebViewSource html)
+        {
+            if (string.IsNullOrWhiteSpace(html?.Html))
+                return "(html)";
+            var text = System.Text.RegularExpressions.Regex.Replace(html.Html, "<[^>]*>", " ");
+            return System.Text.RegularExpressions.Regex.Replace(System.Net.WebUtility.HtmlDecode(text), @"\s+", " ").Trim();
         }
 
         /// <summary>
