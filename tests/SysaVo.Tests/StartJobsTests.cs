@@ -31,5 +31,17 @@ namespace SysaVo.Tests
             Assert.Contains("Pendências financeiras", menu);
             Assert.Contains("Manutenção e reparos", menu);
         }
+
+        [Fact]
+        public void ProfileIsSavedAndReadBackAndThePictureSent()
+        {
+            app.Login("123.456.789-09", "ana123");
+            app.Do("select Editar perfil");
+            app.Do("type Celular 41988887777");
+            Assert.Contains("toast: Perfil atualizado", app.Do("tap Salvar"));
+            Assert.Contains("toast: Foto atualizada", app.Do("tap Alterar foto"));
+            app.Do("back");
+            Assert.Contains("Celular: \"41988887777\"", app.Do("select Editar perfil"));
+        }
     }
 }
