@@ -43,5 +43,15 @@ namespace SysaVo.Tests
             app.Do("back");
             Assert.Contains("Celular: \"41988887777\"", app.Do("select Editar perfil"));
         }
+
+        [Fact]
+        public void AgencyUnitsOpenTheMapAndCall()
+        {
+            app.Login("123.456.789-09", "ana123");
+            Assert.Contains("Telvador Imóveis - Batel", app.Do("select Informações da imobiliária"));
+            Assert.Contains("Map: Avenida do Batel, 1550", app.Do("tap unit_map"));
+            Assert.Contains("Launcher: tel:4133332000", app.Do("tap unit_contact"));
+            Assert.Contains("== MenuPage ==", app.Do("tap close.png"));
+        }
     }
 }
