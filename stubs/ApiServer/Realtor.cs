@@ -84,7 +84,7 @@ public static class Realtor
         if (Store.Staff(user) == null) return Reply.Fail("Usuário não encontrado.");
         var services = Store.All("atendimentos").Where(s => Services.RealtorHas(s, user)).ToList();
         var clients = services.Select(s => $"{s["id_cliente"]}").Distinct().Select(Store.Client).Where(c => c != null)
-            .Where(c => q["nome"] == "" || Store.Matches(q["nome"], c["nome"]))
+            .Where(c => q["nome"] == "" || Store.Matches(q["nome"], c["nome"]) || Store.Digits(q["nome"]) is { Length: > 0 } d && Store.Digits($"{c["cpf"]}{c["cnpj"]}").Contains(d))
             .Where(c => q["email"] == "" || $"{c["email"]}".Contains(q["email"], StringComparison.OrdinalIgnoreCase))
             .Where(c => q["cidade"] == "" || Store.Matches(q["cidade"], c["cidade"]))
             .Where(c => Store.Digits(q["fones"]) == "" || new[] { "fone", "fone_2", "fone_residencial", "celular", "celular_2" }.Any(f => Store.Digits($"{c[f]}").Contains(Store.Digits(q["fones"]))))
@@ -98,6 +98,7 @@ public static class Realtor
                 row["tratamento"] = c["tratamento"] ?? "";
                 row["local"] = $"{c["cidade"]}" == "" ? "" : $"{c["cidade"]}/{c["estado"]}";
                 row["fone_2"] = c["fone_2"] ?? "";
+                row["cpf"] = $"{c["cpf"]}" == "" ? c["cnpj"] : c["cpf"];
                 row["ordem_atendimento"] = new JArray(services.Where(s => $"{s["id_cliente"]}" == $"{c["id"]}")
                     .Select(s => new JObject { ["id"] = s["id"], ["locacao_venda"] = s["locacao_venda"], ["aberta_fechada"] = Services.State(s) }));
                 return row;
@@ -181,7 +182,7 @@ public static class Realtor
         var sale = $"{s["id_tipo"]}" == "2";
         return new JObject
         {
-            ["id"] = s["id"], ["id_imovel"] = s["id_imovel"], ["para_quando"] = s["para_quando"], ["status_nome"] = Option("status", "id_status"),
+            ["id"] = s["id"], ["id_imovel"] = s["id_imovel"], ["para_quando"] = Store.ParseDate($"{s["para_quando"]}")?.ToString("dd/MM/yyyy"), ["status_nome"] = Option("status", "id_status"),
             ["cor"] = f["status"].FirstOrDefault(o => $"{o["id"]}" == $"{s["id_status"]}")?["cor"] ?? "",
             ["placa_tipo"] = Option("tipos", "id_tipo"), ["aut_nome"] = Option("autorizacoes", "id_autorizacao"),
             ["tipo"] = p == null ? "" : Properties.TypeName(p), ["endereco_completo"] = p == null ? "" : Properties.Address(p),
