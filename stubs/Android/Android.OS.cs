@@ -192,6 +192,14 @@ namespace Android.OS
             }
         }
 
+        /// <summary>True when no message is due within the next <paramref name="millis"/> ms
+        /// (a one-shot timer about to open a page counts as work still to come).</summary>
+        public bool IsIdleFor(long millis)
+        {
+            lock (gate)
+                return messages.Count == 0 || messages[0].When > Now + millis;
+        }
+
         internal bool Enqueue(Handler target, Action callback, long delayMillis)
         {
             lock (gate)

@@ -230,7 +230,7 @@ namespace AndroidHost
             {
                 bool quiet = Volatile.Read(ref httpInFlight) <= 0
                     && Volatile.Read(ref questionsOpen) == 0
-                    && Looper.MainLooper.Queue.IsIdle
+                    && Looper.MainLooper.Queue.IsIdleFor(1000)
                     && !Volatile.Read(ref framePending)
                     && Now - Volatile.Read(ref lastActivity) >= QuietMilliseconds;
                 if (quiet)
