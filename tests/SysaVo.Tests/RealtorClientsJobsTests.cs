@@ -118,7 +118,9 @@ namespace SysaVo.Tests
             app.Do("tap close.png");
             var owners = PropertyOption("Proprietários");
             Assert.Contains("== RealtorLandlordPage ==", owners);
-            Assert.Contains("Ana Beatriz Souza (100%)", owners);
+            var owner = Regex.Match(owners, @"\[(\d+)\] \[tap\] Ana Beatriz Souza").Groups[1].Value;
+            Assert.Contains("ana.souza@exemplo.com.br", app.Do($"tap {owner}"));
+            Assert.Contains("wa.me/5541998765432", app.Do("tap whats.png"));
             app.Do("tap close.png");
             var history = PropertyOption("Histórico");
             Assert.Contains("== RealtorHistoryPage ==", history);
@@ -192,8 +194,8 @@ namespace SysaVo.Tests
             Assert.Contains("Escolha o motivo.", app.Do("tap Gerar proposta"));
         }
 
-        [Fact]
-        public void OrderDataIsSavedOnTheService()
+        /// <summary>Opens the order data of Fernanda's service 7002 from its actions.</summary>
+        string OrderData()
         {
             RealtorMenu();
             var services = app.Do("select Atendimentos");
@@ -203,7 +205,26 @@ namespace SysaVo.Tests
             app.Do("tap more.png");
             var order = app.Do("select Dados da ordem");
             Assert.Contains("== OrderDataPage ==", order);
-            Assert.Contains("Dormitórios: \"2\"", order);
+            return order;
+        }
+
+        [Fact]
+        public void OrderDataRefusesAWordForANumber()
+        {
+            OrderData();
+            app.Do("type Dormitórios dois");
+            Assert.Contains("Dormitórios: informe um número.", app.Do("tap Salvar"));
+            app.Do("alert OK");
+            app.Do("type Dormitórios 2");
+            app.Do("type Metragem cem");
+            Assert.Contains("Metragem: informe um número.", app.Do("tap Salvar"));
+            Assert.Contains("== OrderDataPage ==", app.Do("alert OK"));
+        }
+
+        [Fact]
+        public void OrderDataIsSavedOnTheService()
+        {
+            Assert.Contains("Dormitórios: \"2\"", OrderData());
             app.Do("type Exigências Aceita animais de estimação");
             Assert.Contains("Dados salvos.", app.Do("tap Salvar"));
             Assert.Contains("== RealtorServiceDetailsPage ==", app.Do("alert OK"));
