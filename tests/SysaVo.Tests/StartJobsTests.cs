@@ -37,11 +37,11 @@ namespace SysaVo.Tests
         {
             app.Login("123.456.789-09", "ana123");
             app.Do("select Editar perfil");
-            app.Do("type Celular 41988887777");
+            app.Do("type \"Telefone comercial 2\" 4133334444");
             Assert.Contains("toast: Perfil atualizado", app.Do("tap Salvar"));
             Assert.Contains("toast: Foto atualizada", app.Do("tap Alterar foto"));
             app.Do("back");
-            Assert.Contains("Celular: \"41988887777\"", app.Do("select Editar perfil"));
+            Assert.Contains("Telefone comercial 2: \"4133334444\"", app.Do("select Editar perfil"));
         }
 
         [Fact]
