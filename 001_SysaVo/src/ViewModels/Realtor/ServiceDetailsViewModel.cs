@@ -38,7 +38,7 @@ namespace SysaVo.ViewModels.Realtor
         private bool showExpander;
 
         [ObservableProperty]
-        private string releaseText;
+        private string releaseText = string.Empty;
 
         [ObservableProperty]
         private int popupId = -1;
@@ -47,6 +47,11 @@ namespace SysaVo.ViewModels.Realtor
         /// Set by the page; run after the releases change so the list scrolls to the newest.
         /// </summary>
         public Command CollectionUpdatedCommand { get; set; }
+
+        /// <summary>
+        /// The back icon's file for the app's theme; the page sets it when it appears.
+        /// </summary>
+        public string ArrowBackImage => Application.Current.RequestedTheme == OSAppTheme.Dark ? "arrow_back_dark.png" : "arrow_back_light.png";
 
         public Command ShowMenuCommand { get; }
         public Command AddReleaseCommand { get; }

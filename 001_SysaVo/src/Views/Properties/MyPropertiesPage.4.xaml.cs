@@ -10,13 +10,16 @@ namespace SysaVo.Views.Properties
         
 		MyPropertiesViewModel MyPropertiesViewModel { get; set; }
 
+		// Rows are built in code rather than XAML; each one binds by string indexer ("[key]"),
+		// so the item must expose an indexer with these keys, and a missing key leaves its
+		// target at the default value.
         private object LoadPropertyItem()
         {
 				StackLayout BaseView = new StackLayout { Spacing = 16, Orientation = StackOrientation.Vertical };
 				TapGestureRecognizer tapGesture = new TapGestureRecognizer();
-				// The command is looked up on the row's inherited BindingContext path from
-				// BaseView, so it resolves against whatever context BaseView ends up with; the
-				// parameter is the row item itself.
+				// The command is looked up on the page's BindingContext, so it resolves against
+				// the page's view model whatever context the row has; the parameter is the row
+				// item itself.
 				tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.ExpandCommand", source: this));
 				tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
 				BaseView.GestureRecognizers.Add(tapGesture);

@@ -9,6 +9,7 @@ namespace SysaVo.Views.Realtor
     public partial class CreateServicePage : BasePage
     {
         bool firstAppear = true;
+        bool firstLayout = true;
 
         CreateServicePage BaseView;
         ImageButton ArrowBack;
@@ -17,12 +18,29 @@ namespace SysaVo.Views.Realtor
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            // The first appearance focuses the tax ID entry.
+            // The first appearance only focuses the tax ID entry and returns, so the background is
+            // not reset then. Later appearances restore the themed "GrayWhite" color.
             if (firstAppear)
             {
                 firstAppear = false;
                 EntryCPFCNPJ.Focus();
+                return;
             }
+
+            BaseView.BackgroundColor = (Color)Application.Current.Resources["GrayWhite"];
+        }
+
+        protected override void OnSizeAllocated(double width, double height)
+        {
+            base.OnSizeAllocated(width, height);
+
+            // Only the first size allocation applies the dark background. Later layout passes,
+            // such as rotation or the keyboard resizing the page, leave the color alone.
+            if (!firstLayout)
+                return;
+
+            firstLayout = false;
+            BaseView.BackgroundColor = Color.FromHex("#0B1215");
         }
 
         void InitializeComponent()

@@ -20,6 +20,24 @@ namespace SysaVo.Views.Realtor
 		
 		protected override void OnAppearing()
 		{
+			// Runs only when the binding context is a ServiceDetailsViewModel and the page is built;
+			// the back icon then comes from the view model's file name.
+			if (BindingContext is ServiceDetailsViewModel servicesViewModel)
+				if (ArrowBack != null)
+				{
+					ArrowBack.Source = ImageSource.FromFile(servicesViewModel.ArrowBackImage);
+
+					if (TextOccurrence != null)
+					{
+						// Empty text gets a placeholder; other text gets a check-mark prefix once,
+						// since StartsWith blocks adding it again.
+						if (TextOccurrence.Text == "")
+							TextOccurrence.Placeholder = "Escreva o que tem que ajustar";
+						else if (!TextOccurrence.Text.StartsWith("(&#10003;)"))
+							TextOccurrence.Text = "(&#10003;) " + TextOccurrence.Text;
+					}
+				}
+
 			base.OnAppearing();
 
 			//scroll to newest release when the collection is updated

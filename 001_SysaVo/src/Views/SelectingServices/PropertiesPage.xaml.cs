@@ -3,6 +3,7 @@ using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using static Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page;
 
 namespace SysaVo.Views.SelectingServices
 {
@@ -12,6 +13,7 @@ namespace SysaVo.Views.SelectingServices
         public PropertiesPage(List<JObject> properties, bool rent)
         {
             InitializeComponent();
+            On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
             BindingContext = new PropertiesViewModel(properties, rent);
             // The shadow is set only on Android; other platforms keep the frame's XAML value.
             if (Device.RuntimePlatform == "Android")
