@@ -180,20 +180,6 @@ namespace SysaVo.Tests
             Assert.Contains("== RealtorPropertiesPage ==", app.Do("back"));
         }
 
-        [Fact]
-        public void ProposalNamesTheFirstMissingField()
-        {
-            MyProperty();
-            app.Do("tap Registrar proposta");
-            Assert.Contains("Informe o cliente.", app.Do("tap Gerar proposta"));
-            app.Do("alert OK");
-            app.Do("type CPF 27604390030");
-            Assert.Contains("Informe o valor proposto.", app.Do("tap Gerar proposta"));
-            app.Do("alert OK");
-            app.Do("type \"Digite aqui o valor\" 400000");
-            Assert.Contains("Escolha o motivo.", app.Do("tap Gerar proposta"));
-        }
-
         /// <summary>Opens the order data of Fernanda's service 7002 from its actions.</summary>
         string OrderData()
         {

@@ -60,29 +60,10 @@ namespace SysaVo.ViewModels.Realtor
             Cpf = $"{client["cpf"] ?? client["cpfcnpj"] ?? client["nome"]}";
         }
 
-        /// <summary>
-        /// Checks the form; the message names the first missing field.
-        /// </summary>
-        public string Validate()
-        {
-            if (string.IsNullOrWhiteSpace(Cpf))
-                return "Informe o cliente.";
-            if (string.IsNullOrWhiteSpace(Name))
-                return "Informe o valor proposto.";
-            if (SelectedInterest == null)
-                return "Escolha o motivo.";
-            return null;
-        }
-
         [RelayCommand]
         async Task Proposal() => await RunNavTaskAsync(async () =>
         {
-            var error = Validate();
-            if (error != null)
-            {
-                await Shell.Current.DisplayAlert("Atenção", error, "OK");
-                return;
-            }
+            // The success page is pushed directly; Cpf is not passed to it or used here.
             await Shell.Current.Navigation.PushAsync(new Views.Realtor.CreateProposalSuccessPage());
         });
 

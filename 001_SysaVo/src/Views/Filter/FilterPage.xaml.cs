@@ -21,14 +21,14 @@ namespace SysaVo.Views.Filter
             // BindingContext when a chip is removed.
             BindingContext = new FilterViewModel(propertiesFilterTypeEnum, propertiesFilter, showCustomTab);
 
-            // Start and end range entries are wired to the same pair of handlers, so the spacer
-            // height depends only on the last focus event raised.
             // Rooms, garage, furnished and exchange share the chip template of FilterPage.3.
             DormsChips.ItemTemplate = new DataTemplate(LoadDataTemplate);
             GarageChips.ItemTemplate = new DataTemplate(LoadDataTemplate);
             FurnitureChips.ItemTemplate = new DataTemplate(LoadDataTemplate);
             ExchangeChips.ItemTemplate = new DataTemplate(LoadDataTemplate);
 
+            // Start and end range entries are wired to the same pair of handlers, so the spacer
+            // height depends only on the last focus event raised.
             StartRange.Focused += OnEntryFocused;
             StartRange.Unfocused += OnEntryUnfocused;
             EndRange.Focused += OnEntryFocused;

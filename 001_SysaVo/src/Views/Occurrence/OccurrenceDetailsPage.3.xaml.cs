@@ -138,8 +138,7 @@ namespace SysaVo.Views.Occurrence
                 };
                 Grid.SetRowSpan(reviewButton, 1);
                 // Item templates get the list item as their BindingContext, so the command has to
-                // be read from the page element named "BaseView". If that element is renamed, the
-                // button silently binds to nothing.
+                // be read from the page itself (root).
                 reviewButton.SetBinding(Button.CommandProperty,
                     new Binding("BindingContext.ReviewCommand", source: root));
                 // "." passes the whole message item to ReviewCommand, so the command decides what

@@ -176,9 +176,8 @@ namespace SysaVo.Views.Realtor
         }
 
         /// <summary>
-        /// Every chip binds to the same StatusFilter and FilterCommand, so all three chips change
-        /// selection state together, and the command gets no parameter telling which chip was
-        /// tapped.
+        /// Each chip binds its backgrounds to its own status (statusPath) and hands its text to
+        /// FilterCommand, so only the tapped chip changes selection state.
         /// </summary>
         private Grid CreateFilterOption(string text, string statusPath)
         {
@@ -200,7 +199,7 @@ namespace SysaVo.Views.Realtor
             };
             Grid.SetRow(unselectedBackground, 0);
             // Each chip stacks two backgrounds in one cell and shows exactly one, with the
-            // inverted StatusFilter binding on this one and the plain binding on the other.
+            // inverted status binding on this one and the plain binding on the other.
             unselectedBackground.SetBinding(VisualElement.IsVisibleProperty,
                 new Binding(statusPath, converter: (IValueConverter)FindResource("InverterConverter")));
             unselectedBackground.SetAppThemeColor(VisualElement.BackgroundColorProperty,
@@ -220,7 +219,7 @@ namespace SysaVo.Views.Realtor
             option.Children.Add(selectedBackground);
 
             // Both labels are always visible side by side; only the backgrounds switch with
-            // StatusFilter.
+            // the chip's status.
             var labels = new StackLayout
             {
                 Spacing = 4,
