@@ -49,7 +49,8 @@ public static class Login
         p["foto_nome"] = c["foto"];
         p["foto"] = Store.ClientPhoto(host, c);
         p["cpf_cnpj"] = $"{c["cnpj"]}" != "" ? c["cnpj"] : c["cpf"];
-        foreach (var key in new[] { "cpf", "cnpj", "email", "fone", "fone_2", "fone_com", "fone_com_2", "fone_residencial", "celular", "celular2", "celular_2" }) p[key] ??= "";
+        foreach (var key in new[] { "cpf", "cnpj", "email", "fone", "fone_2", "fone_com", "fone_com_2", "fone_residencial", "celular", "celular2", "celular_2",
+            "endereco", "numero", "complemento", "unidade", "bairro", "cidade", "estado", "cep" }) p[key] ??= "";
         return p;
     }
 

@@ -67,6 +67,14 @@ namespace SysaVo.Tests
         }
 
         [Fact]
+        public void AClientWithNoAddressOpensTheirData()
+        {
+            RealtorMenu();
+            app.Do("select Clientes");
+            Assert.Contains("Prefere contato à tarde.", app.Do("select Gustavo Almeida"));
+        }
+
+        [Fact]
         public void ContactCardSharesTheRealtorsCard()
         {
             RealtorMenu();
