@@ -202,14 +202,14 @@ namespace SysaVo.Tests
             Assert.Contains("Escolha o motivo.", app.Do("tap Gerar proposta"));
         }
 
-        /// <summary>Opens the order data of Fernanda's service 7002 from its actions.</summary>
-        string OrderData()
+        /// <summary>Opens the order data of a service (Fernanda's 7002) from its actions.</summary>
+        string OrderData(string service = "7002")
         {
             RealtorMenu();
             var services = app.Do("select Atendimentos");
             if (services.Contains("== ServiceCalendarPage =="))
                 app.Do("tap service_list.png");
-            app.Do("select Cod. 7002");
+            app.Do($"select Cod. {service}");
             app.Do("tap more.png");
             var order = app.Do("select Dados da ordem");
             Assert.Contains("== OrderDataPage ==", order);
@@ -238,6 +238,15 @@ namespace SysaVo.Tests
             Assert.Contains("== RealtorServiceDetailsPage ==", app.Do("alert OK"));
             app.Do("tap more.png");
             Assert.Contains("Exigências: \"Aceita animais de estimação\"", app.Do("select Dados da ordem"));
+        }
+
+        [Fact]
+        public void OrderDataKeepsALaunchALaunch()
+        {
+            Assert.Contains("Escolha: \"Comprar\"", OrderData("7004"));
+            app.Do("tap Salvar");
+            app.Do("alert OK");
+            Assert.Contains("Cod. 7004 | R$ | 650.000,00 | Empreendimento", app.Do("back"));
         }
     }
 }

@@ -111,7 +111,7 @@ namespace SysaVo.ViewModels.Realtor
                     return;
                 data = result;
 
-                SelectedInterest = Interest[$"{data["locacao_venda"]}" == "V" ? 1 : 0];
+                SelectedInterest = Interest[$"{data["locacao_venda"]}" is "V" or "E" ? 1 : 0];
                 Neighbourhoods = Options(data["bairros"]);
                 Types = Options(data["tipos"]);
                 Condominiums = Options(data["condominios"]);
@@ -202,7 +202,7 @@ namespace SysaVo.ViewModels.Realtor
         {
             var order = (JObject)data.DeepClone();
             order["id"] = service["id"];
-            order["locacao_venda"] = Rent ? "L" : "V";
+            order["locacao_venda"] = Rent ? "L" : $"{data["locacao_venda"]}" == "E" ? "E" : "V";
             order["bairros"] = string.Join(",", Neighbourhoods.Select(o => o.Id));
             order["tipos"] = string.Join(",", Types.Select(o => o.Id));
             order["condominios"] = string.Join(",", Condominiums.Select(o => o.Id));
