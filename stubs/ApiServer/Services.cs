@@ -84,7 +84,7 @@ public static class Services
             ["imoveis"] = properties, ["id_edificio"] = b?["id"], ["valor_aluguel"] = lv == "L" ? Store.Num(first?["valor_aluguel"]) : 0,
             ["valor_venda"] = lv == "V" ? Store.Num(first?["valor"]) : lv == "E" ? Store.Num(b?["lancamento_valor"]) : 0,
             ["dormitorios"] = first?["dormitorios"] ?? b?["dormitorios"] ?? 0, ["garagens"] = first?["garagem"] ?? 0,
-            ["tipos"] = first == null ? "" : Properties.TypeName(first), ["bairros"] = first == null ? "" : Properties.District(first)?["nome"],
+            ["tipos"] = $"{first?["id_tipo"]}", ["bairros"] = $"{first?["id_bairro"]}",
             ["midia"] = media, ["data_inicio"] = Store.Now,
             ["proxima_acao_data"] = DateTime.Today.AddDays(1).ToString("yyyy-MM-dd"), ["proxima_acao_hora"] = "09:00:00",
             ["releases"] = new JArray(NewRelease(text, origin, origin == 1 ? client["id"] : realtor["id"])),
@@ -256,6 +256,9 @@ public static class Services
         if (s == null) return Reply.Fail("Atendimento não encontrado.");
         var data = new JObject { ["id"] = s["id"], ["locacao_venda"] = s["locacao_venda"], ["cliente_nome"] = Store.Name("clientes", s["id_cliente"]), ["aberta_fechada"] = State(s) };
         foreach (var key in DataFields) data[key] = key.StartsWith("valor") ? Reply.Money(Store.Num(s[key])) : $"{s[key]}";
+        foreach (var (key, table) in new[] { ("bairros", "bairros"), ("tipos", "tipos"), ("condominios", "edificios") })
+            data[key] = new JArray($"{s[key]}".Split(',', StringSplitOptions.RemoveEmptyEntries).Select(id => Store.Get(table, id.Trim())).Where(o => o != null)
+                .Select(o => new JObject { ["id"] = o["id"], ["nome"] = o["nome"] ?? o["nome_edificio"], ["id_tipo_mae"] = o["id_tipo_mae"] ?? "" }));
         return Reply.Ok(data);
     }
 

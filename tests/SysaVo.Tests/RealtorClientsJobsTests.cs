@@ -241,6 +241,15 @@ namespace SysaVo.Tests
         }
 
         [Fact]
+        public void OrderDataListsKnowTheirTickedOptions()
+        {
+            Assert.Contains("[button] Bairros Batel, Mossunguê", OrderData("7001"));
+            app.Do("tap Tipos de imóvel");
+            app.Do("tap Apartamento");
+            Assert.Contains("[button] Tipos de imóvel Cobertura", app.Do("tap Selecionar"));
+        }
+
+        [Fact]
         public void OrderDataKeepsALaunchALaunch()
         {
             Assert.Contains("Escolha: \"Comprar\"", OrderData("7004"));

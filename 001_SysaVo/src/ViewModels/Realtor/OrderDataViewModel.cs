@@ -128,13 +128,13 @@ namespace SysaVo.ViewModels.Realtor
         }
 
         /// <summary>
-        /// A list comes as [{id, nome}] objects or as comma-separated ids.
+        /// A list comes as [{id, nome, id_tipo_mae}] objects or as comma-separated ids.
         /// </summary>
         public static List<ListOption> Options(JToken token)
         {
             if (token is JArray list)
                 return list.Select(o => o.Type == JTokenType.Object
-                        ? new ListOption { Id = $"{o["id"]}", Text = $"{o["nome"] ?? o["id"]}", IsChecked = true }
+                        ? new ListOption { Id = $"{o["id"]}", Text = $"{o["nome"] ?? o["id"]}", IdParent = $"{o["id_tipo_mae"]}", IsChecked = true }
                         : new ListOption { Id = $"{o}", Text = $"{o}", IsChecked = true })
                     .ToList();
             return $"{token}".Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
