@@ -193,8 +193,8 @@ public static class Properties
             ["endereco_completo"] = card["endereco_completo"], ["dorms"] = card["dormitorios"], ["suites"] = card["suites"],
             ["banheiros"] = card["banheiros"], ["vagas"] = card["garagem"],
             ["lazer"] = string.Join(", ", b?["caracteristicas"]?["Lazer"]?.Select(i => $"{i}") ?? Array.Empty<string>()),
-            ["vlr_loc"] = Reply.Money(Store.Num(p["valor_aluguel"])), ["vlr_vend"] = Reply.Money(Store.Num(p["valor"])),
-            ["vlr_cond"] = card["valor_condominio"], ["vlr_iptu"] = card["valor_iptu"], ["sit_loc_desc"] = p["sit_loc"] ?? "",
+            ["vlr_loc"] = Store.Num(p["valor_aluguel"]), ["vlr_vend"] = Store.Num(p["valor"]),
+            ["vlr_cond"] = Store.Num(p["valor_condominio"]), ["vlr_iptu"] = Store.Num(p["valor_iptu"]), ["sit_loc_desc"] = p["sit_loc"] ?? "",
             ["sit_vend_desc"] = p["sit_ven"] ?? "", ["foto_thumb"] = card["foto_thumb"], ["fotos"] = Photos(q.Host, p),
             ["caracteristicas"] = Features(p["caracteristicas"]),
         });

@@ -64,6 +64,8 @@ namespace SysaVo.Tests
             Assert.Contains("prestacao_contas.php?id_cliente=1&tipo_cli=2&data_ini=", app.Do("tap Consultar"));
 
             app.Do("tap AP0102");
+            Assert.Contains("R$ 2.300,00", app.Do("tap Detalhes do imóvel"));
+            app.Do("back");
             app.Do("tap 5002-1-3");
             app.Do("tap 8");
             var installment = app.Do("tap 10");
