@@ -202,7 +202,7 @@ public static class Contracts
         var data = new JObject
         {
             ["parc_num"] = i["parc_num"], ["parc_dt_venc"] = i["parc_dt_venc"], ["status"] = i["status"], ["parc_oco_bloc_bol"] = 0,
-            ["parc_bol_disp"] = "3", ["parc_evt_vlr_tot_deb"] = events.Sum(e => (decimal)e["evt_vlr_deb"]),
+            ["parc_bol_disp"] = paid ? "0" : "3", ["parc_evt_vlr_tot_deb"] = events.Sum(e => (decimal)e["evt_vlr_deb"]),
             ["parc_evt_vlr_tot_cred"] = events.Sum(e => (decimal)e["evt_vlr_cred"]), ["parc_nfe_disp"] = paid ? "1" : "0",
             ["parc_ext_disp"] = paid ? "1" : "0", ["parc_url_bol"] = i["url_boleto"], ["parc_url_ext"] = $"{q.Host}/extrato_parcela.php?{code}",
             ["parc_url_nfe"] = $"{q.Host}/nfe.php?{code}",

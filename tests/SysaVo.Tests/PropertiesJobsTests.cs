@@ -51,6 +51,8 @@ namespace SysaVo.Tests
             Assert.Contains("Clipboard: 000201", app.Do("tap 11"));
             app.Do("tap Pagar boleto");
             Assert.Contains("boleto.php?contrato=5001-1-7", app.Do("tap 8"));
+            app.Do("back");
+            Assert.DoesNotContain("Pagar boleto", app.Do($"tap {Number(installments, @"\[tap\] .*\| 1 \|")}"));
         }
 
         [Fact]
