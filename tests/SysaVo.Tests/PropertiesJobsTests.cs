@@ -51,6 +51,8 @@ namespace SysaVo.Tests
             Assert.Contains("Clipboard: 000201", app.Do("tap 11"));
             app.Do("tap Pagar boleto");
             Assert.Contains("boleto.php?contrato=5001-1-7", app.Do("tap 8"));
+            app.Do("back");
+            Assert.DoesNotContain("Pagar boleto", app.Do($"tap {Number(installments, @"\[tap\] .*\| 1 \|")}"));
         }
 
         [Fact]
@@ -64,6 +66,8 @@ namespace SysaVo.Tests
             Assert.Contains("prestacao_contas.php?id_cliente=1&tipo_cli=2&data_ini=", app.Do("tap Consultar"));
 
             app.Do("tap AP0102");
+            Assert.Contains("R$ 2.300,00", app.Do("tap Detalhes do imóvel"));
+            app.Do("back");
             app.Do("tap 5002-1-3");
             app.Do("tap 8");
             var installment = app.Do("tap 10");

@@ -67,6 +67,14 @@ namespace SysaVo.Tests
         }
 
         [Fact]
+        public void AClientWithNoAddressOpensTheirData()
+        {
+            RealtorMenu();
+            app.Do("select Clientes");
+            Assert.Contains("Prefere contato à tarde.", app.Do("select Gustavo Almeida"));
+        }
+
+        [Fact]
         public void ContactCardSharesTheRealtorsCard()
         {
             RealtorMenu();
@@ -180,14 +188,14 @@ namespace SysaVo.Tests
             Assert.Contains("== RealtorPropertiesPage ==", app.Do("back"));
         }
 
-        /// <summary>Opens the order data of Fernanda's service 7002 from its actions.</summary>
-        string OrderData()
+        /// <summary>Opens the order data of a service (Fernanda's 7002) from its actions.</summary>
+        string OrderData(string service = "7002")
         {
             RealtorMenu();
             var services = app.Do("select Atendimentos");
             if (services.Contains("== ServiceCalendarPage =="))
                 app.Do("tap service_list.png");
-            app.Do("select Cod. 7002");
+            app.Do($"select Cod. {service}");
             app.Do("tap more.png");
             var order = app.Do("select Dados da ordem");
             Assert.Contains("== OrderDataPage ==", order);
@@ -216,6 +224,24 @@ namespace SysaVo.Tests
             Assert.Contains("== RealtorServiceDetailsPage ==", app.Do("alert OK"));
             app.Do("tap more.png");
             Assert.Contains("Exigências: \"Aceita animais de estimação\"", app.Do("select Dados da ordem"));
+        }
+
+        [Fact]
+        public void OrderDataListsKnowTheirTickedOptions()
+        {
+            Assert.Contains("[button] Bairros Batel, Mossunguê", OrderData("7001"));
+            app.Do("tap Tipos de imóvel");
+            app.Do("tap Apartamento");
+            Assert.Contains("[button] Tipos de imóvel Cobertura", app.Do("tap Selecionar"));
+        }
+
+        [Fact]
+        public void OrderDataKeepsALaunchALaunch()
+        {
+            Assert.Contains("Escolha: \"Comprar\"", OrderData("7004"));
+            app.Do("tap Salvar");
+            app.Do("alert OK");
+            Assert.Contains("Cod. 7004 | R$ | 650.000,00 | Empreendimento", app.Do("back"));
         }
     }
 }

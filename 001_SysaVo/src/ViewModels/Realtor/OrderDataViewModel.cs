@@ -111,7 +111,7 @@ namespace SysaVo.ViewModels.Realtor
                     return;
                 data = result;
 
-                SelectedInterest = Interest[$"{data["locacao_venda"]}" == "V" ? 1 : 0];
+                SelectedInterest = Interest[$"{data["locacao_venda"]}" is "V" or "E" ? 1 : 0];
                 Neighbourhoods = Options(data["bairros"]);
                 Types = Options(data["tipos"]);
                 Condominiums = Options(data["condominios"]);
@@ -128,13 +128,13 @@ namespace SysaVo.ViewModels.Realtor
         }
 
         /// <summary>
-        /// A list comes as [{id, nome}] objects or as comma-separated ids.
+        /// A list comes as [{id, nome, id_tipo_mae}] objects or as comma-separated ids.
         /// </summary>
         public static List<ListOption> Options(JToken token)
         {
             if (token is JArray list)
                 return list.Select(o => o.Type == JTokenType.Object
-                        ? new ListOption { Id = $"{o["id"]}", Text = $"{o["nome"] ?? o["id"]}", IsChecked = true }
+                        ? new ListOption { Id = $"{o["id"]}", Text = $"{o["nome"] ?? o["id"]}", IdParent = $"{o["id_tipo_mae"]}", IsChecked = true }
                         : new ListOption { Id = $"{o}", Text = $"{o}", IsChecked = true })
                     .ToList();
             return $"{token}".Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
@@ -202,7 +202,7 @@ namespace SysaVo.ViewModels.Realtor
         {
             var order = (JObject)data.DeepClone();
             order["id"] = service["id"];
-            order["locacao_venda"] = Rent ? "L" : "V";
+            order["locacao_venda"] = Rent ? "L" : $"{data["locacao_venda"]}" == "E" ? "E" : "V";
             order["bairros"] = string.Join(",", Neighbourhoods.Select(o => o.Id));
             order["tipos"] = string.Join(",", Types.Select(o => o.Id));
             order["condominios"] = string.Join(",", Condominiums.Select(o => o.Id));
