@@ -191,6 +191,7 @@ namespace SysaVo.Tests
             Assert.Contains("list (1 items)", filtered);
             Assert.Contains("AP0104", filtered);
             Assert.DoesNotContain("CA0107", filtered);
+            Assert.Contains("AP0109", app.Do("select VENDA"));
         }
     }
 }

@@ -139,6 +139,7 @@ namespace SysaVo.ViewModels.Home
             if (filter != null)
             {
                 filter.Rent = rent;
+                filter.UpdateMaxValue();
             }
 
             if (Loaded)
