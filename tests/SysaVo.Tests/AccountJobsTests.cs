@@ -184,6 +184,7 @@ namespace SysaVo.Tests
             var home = app.Do("tab Pesquisar");
             Assert.Contains("list (4 items)", home);
             Assert.Contains("== FilterPage ==", app.Do("tap filter_options.png"));
+            Assert.DoesNotContain("Aceita permuta", app.Do("screen"));
             app.Do("select 16"); // Dormitórios: +2
             app.Do("type Máximo 2000");
             var filtered = app.Do("tap Aplicar filtro");

@@ -52,6 +52,9 @@ namespace SysaVo.ViewModels.Filter
         public List<PropertiesFilterOptions> FurnitureOptions { get; } = PropertiesFilterOptions.GetYesNoList();
         public List<PropertiesFilterOptions> ExchangeOptions { get; } = PropertiesFilterOptions.GetYesNoList();
 
+        // Only the realtor's property list sends the exchange flag; the home search has none.
+        public bool ShowExchange => propertiesFilterType == PropertiesFilterTypeEnum.Realtor;
+
         [ObservableProperty]
         PropertiesFilterOptions dorms;
 
