@@ -31,6 +31,8 @@ namespace SysaVo.Tests
             var pix = app.Do("tap 11");
             Assert.Contains("Clipboard: 000201", pix);
             Assert.Contains("Código PIX copiado", pix);
+            app.Do("tap Ver todas");
+            Assert.DoesNotContain("crash", app.Do("back"));
         }
 
         [Fact]

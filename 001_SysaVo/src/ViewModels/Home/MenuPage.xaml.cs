@@ -605,7 +605,7 @@ namespace SysaVo.ViewModels.Home
 
 				switch (result)
 				{
-					case Models.DialogListParam.BankSlipPix:
+					case Models.DialogListParam.BankSlipPix when tempPayment != null:
                         // PopupId 0 opens the bank slip and 1 copies the PIX code. Any other id
                         // only clears the stored payment.
                         switch (PopupId)
