@@ -460,6 +460,7 @@ namespace SysaVo.ViewModels.Home
                         // Logout is broadcast first; Logout and RemoveToken still get the current
                         // User, and the local secure storage is wiped only after both.
                         WeakReferenceMessenger.Default.Send(new Messages.LogoutMessage(true));
+                        WeakReferenceMessenger.Default.UnregisterAll(this);
 
                         ApiRequest.Logout(User);
 
