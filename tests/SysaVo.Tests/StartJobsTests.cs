@@ -40,7 +40,7 @@ namespace SysaVo.Tests
             app.Do("type \"Telefone comercial 2\" 4133334444");
             Assert.Contains("toast: Perfil atualizado", app.Do("tap Salvar"));
             Assert.Contains("toast: Foto atualizada", app.Do("tap Alterar foto"));
-            app.Do("back");
+            Assert.Contains("foto_thumb/cli_1_", app.Do("back"));
             Assert.Contains("Telefone comercial 2: \"4133334444\"", app.Do("select Editar perfil"));
         }
 

@@ -89,8 +89,17 @@ namespace SysaVo.ViewModels.User
             var picture = await MediaService.SelectPicture();
             if (picture == null)
                 return;
-            if (await ApiRequest.UpdateUserProfilePicture(User, picture, $"{profile?["foto"]}") != null)
-                await Shell.Current.DisplayToastAsync("Foto atualizada");
+            // The reply is the raw envelope; a refusal carries its text in the usual message keys.
+            var reply = JObject.Parse(await ApiRequest.UpdateUserProfilePicture(User, picture, $"{profile?["foto"]}") ?? "{}");
+            if (reply.Value<bool?>("execucao") != true)
+            {
+                new Models.BaseModel().SendMessage(reply);
+                return;
+            }
+            // The menu's avatar shows the session user's picture.
+            User["foto"] = reply["retorno"]?["foto"];
+            SessionService.SetUserSession(User);
+            await Shell.Current.DisplayToastAsync("Foto atualizada");
         }
     }
 }
