@@ -109,7 +109,8 @@ namespace SysaVo.Tests
         {
             app.Fresh();
             app.Do("tap Acessar minha conta");
-            app.Do("tap Esqueci minha senha");
+            app.Do("type \"Digite aqui o CPF ou CNPJ\" 11222333000181");
+            Assert.Contains("CPF/CNPJ: \"11.222.333/0001-81\"", app.Do("tap Esqueci minha senha"));
             app.Do("type CPF/CNPJ 11111111111");
             Assert.Contains("Digite um CPF ou CNPJ válido", app.Do("tap Receber senha temporária"));
             app.Do("alert OK");

@@ -3,6 +3,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using SysaVo.Services;
 using SysaVo.ViewModels.Login;
+using Xamarin.CommunityToolkit.Behaviors;
 
 namespace SysaVo.Views.Login
 {
@@ -12,6 +13,9 @@ namespace SysaVo.Views.Login
         public ForgotPasswordPage(string cpfCnpj = "")
         {
             InitializeComponent();
+            // A CNPJ passed in needs the CNPJ mask before the binding puts it in the entry.
+            if (LoginFlow.Digits(cpfCnpj).Length > 11)
+                (EntryCPFCNPJ.Behaviors[0] as MaskedBehavior).Mask = "XX.XXX.XXX/XXXX-XX";
             // The passed number seeds the entry through the CpfCnpj binding.
             ViewModel = new ForgotPasswordViewModel(cpfCnpj);
 

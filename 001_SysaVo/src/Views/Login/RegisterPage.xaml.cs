@@ -3,6 +3,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using SysaVo.ViewModels.Login;
 using SysaVo.Services;
+using Xamarin.CommunityToolkit.Behaviors;
 using Newtonsoft.Json.Linq;
 using SysaVo.Controls;
 using Xamarin.Forms.PlatformConfiguration;
@@ -15,6 +16,9 @@ namespace SysaVo.Views.Login
         public RegisterPage(JObject jObject)
         {
             InitializeComponent();
+            // A CNPJ passed in needs the CNPJ mask before the binding puts it in the entry.
+            if (LoginFlow.Digits($"{jObject?["cpf_cnpj"]}").Length > 11)
+                (EntryCPFCNPJ.Behaviors[0] as MaskedBehavior).Mask = "XX.XXX.XXX/XXXX-XX";
             this.BindingContext = new RegisterViewModel(jObject);
             // Every entry shares the same focus handlers, so any new entry needs both
             // subscriptions to keep the bottom spacing consistent.
