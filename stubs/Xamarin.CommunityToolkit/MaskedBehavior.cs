@@ -42,7 +42,6 @@ namespace Xamarin.CommunityToolkit.Behaviors
             base.OnAttachedTo(bindable);
             entry = bindable;
             entry.TextChanged += OnTextChanged;
-            ApplyMask();
         }
 
         protected override void OnDetachingFrom(Entry bindable)

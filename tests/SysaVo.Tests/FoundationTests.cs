@@ -40,7 +40,8 @@ namespace SysaVo.Tests
             entry.Text = "11.222.333/0";
             MaskService.ApplyCpfCnpjMask(entry);
             Assert.Equal("XXX.XXX.XXX-XX", ((MaskedBehavior)entry.Behaviors[0]).Mask);
-            Assert.DoesNotContain("/", entry.Text);
+            entry.Text += "1";
+            Assert.Equal("112.223.330-1", entry.Text);
         }
 
         [Fact]

@@ -20,7 +20,7 @@ namespace SysaVo.Tests
         {
             Assert.Contains("Acessar minha conta", app.Fresh());
             app.Do("tap Acessar minha conta");
-            app.Do("type \"Digite aqui o CPF ou CNPJ\" 12345678909");
+            Assert.Contains("\"123.456.789-09\"", app.Do("type \"Digite aqui o CPF ou CNPJ\" 12345678909"));
             Assert.Contains("Ana", app.Do("tap Entrar"));
             app.Do("type Senha errada");
             Assert.Contains("Senha incorreta", app.Do("tap Entrar"));
