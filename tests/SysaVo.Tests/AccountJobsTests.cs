@@ -109,7 +109,8 @@ namespace SysaVo.Tests
         {
             app.Fresh();
             app.Do("tap Acessar minha conta");
-            app.Do("tap Esqueci minha senha");
+            app.Do("type \"Digite aqui o CPF ou CNPJ\" 11222333000181");
+            Assert.Contains("CPF/CNPJ: \"11.222.333/0001-81\"", app.Do("tap Esqueci minha senha"));
             app.Do("type CPF/CNPJ 11111111111");
             Assert.Contains("Digite um CPF ou CNPJ válido", app.Do("tap Receber senha temporária"));
             app.Do("alert OK");
@@ -184,6 +185,7 @@ namespace SysaVo.Tests
             var home = app.Do("tab Pesquisar");
             Assert.Contains("list (4 items)", home);
             Assert.Contains("== FilterPage ==", app.Do("tap filter_options.png"));
+            Assert.DoesNotContain("Aceita permuta", app.Do("screen"));
             app.Do("select 16"); // Dormitórios: +2
             app.Do("type Máximo 2000");
             var filtered = app.Do("tap Aplicar filtro");
@@ -191,6 +193,7 @@ namespace SysaVo.Tests
             Assert.Contains("list (1 items)", filtered);
             Assert.Contains("AP0104", filtered);
             Assert.DoesNotContain("CA0107", filtered);
+            Assert.Contains("AP0109", app.Do("select VENDA"));
         }
     }
 }

@@ -20,7 +20,7 @@ namespace SysaVo.Tests
         {
             Assert.Contains("Acessar minha conta", app.Fresh());
             app.Do("tap Acessar minha conta");
-            app.Do("type \"Digite aqui o CPF ou CNPJ\" 12345678909");
+            Assert.Contains("\"123.456.789-09\"", app.Do("type \"Digite aqui o CPF ou CNPJ\" 12345678909"));
             Assert.Contains("Ana", app.Do("tap Entrar"));
             app.Do("type Senha errada");
             Assert.Contains("Senha incorreta", app.Do("tap Entrar"));
@@ -40,7 +40,7 @@ namespace SysaVo.Tests
             app.Do("type \"Telefone comercial 2\" 4133334444");
             Assert.Contains("toast: Perfil atualizado", app.Do("tap Salvar"));
             Assert.Contains("toast: Foto atualizada", app.Do("tap Alterar foto"));
-            app.Do("back");
+            Assert.Contains("foto_thumb/cli_1_", app.Do("back"));
             Assert.Contains("Telefone comercial 2: \"4133334444\"", app.Do("select Editar perfil"));
         }
 

@@ -460,6 +460,7 @@ namespace SysaVo.ViewModels.Home
                         // Logout is broadcast first; Logout and RemoveToken still get the current
                         // User, and the local secure storage is wiped only after both.
                         WeakReferenceMessenger.Default.Send(new Messages.LogoutMessage(true));
+                        WeakReferenceMessenger.Default.UnregisterAll(this);
 
                         ApiRequest.Logout(User);
 
@@ -605,7 +606,7 @@ namespace SysaVo.ViewModels.Home
 
 				switch (result)
 				{
-					case Models.DialogListParam.BankSlipPix:
+					case Models.DialogListParam.BankSlipPix when tempPayment != null:
                         // PopupId 0 opens the bank slip and 1 copies the PIX code. Any other id
                         // only clears the stored payment.
                         switch (PopupId)
