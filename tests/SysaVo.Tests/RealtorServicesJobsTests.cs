@@ -302,6 +302,7 @@ namespace SysaVo.Tests
             var property = app.Do("tap Voltar para o imóvel");
             Assert.Contains("== PropertiesDetailsPage ==", property);
             Assert.Contains("ID 109", property);
+            Assert.Contains("Residencial Apartamento - foto 2", app.Do("tap 109_2.png"));
         }
     }
 }

@@ -38,6 +38,7 @@ namespace SysaVo.Views.Realtor
             // The command is bound through the page (BaseView) rather than the cell, because each
             // cell's BindingContext is one gallery item and does not expose GalleryCommand.
             tap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.GalleryCommand", source: BaseView));
+            tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
             frame.GestureRecognizers.Add(tap);
 
             var image = new CachedImage
