@@ -241,7 +241,9 @@ namespace SysaVo.ViewModels.Realtor
                     ["id_departamento"] = release["id_departamento"] ?? Service["id_departamento"],
                     ["flag_ocorrencia_fechada"] = IsClosed ? 1 : 0,
                     ["id_ordem_atendimento"] = Service["id"],
-                    ["id_ordem_atendimento_release"] = release["id"]
+                    ["id_ordem_atendimento_release"] = release["id"],
+                    ["nome"] = release["usuario_nome"],
+                    ["foto"] = release["usuario_foto"]
                 };
                 var page = new RealtorReviewPage(review);
                 page.Disappearing += async (sender, args) => await LoadReleases();
