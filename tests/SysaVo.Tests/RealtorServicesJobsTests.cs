@@ -255,6 +255,20 @@ namespace SysaVo.Tests
         }
 
         [Fact]
+        public void ClientRatesTheRealtorsMessageOnce()
+        {
+            app.Login("123.456.789-09", "ana123");
+            app.Do("select Negociações");
+            var review = app.Do($"tap {Line(app.Do("select Cod. 7001"), "Rafael Moreira", "[tap] Avaliar")}");
+            Assert.Contains("Rafael Moreira", review);
+            review = app.Do($"tap {Line(review, "Eficiência", "star")}");
+            review = app.Do($"tap {Line(review, "tempo de resposta", "star")}");
+            app.Do($"tap {Line(review, "Cordialidade", "star")}");
+            app.Do("tap Salvar avaliação");
+            Assert.Contains("[tap] Avaliado", app.Do("alert OK"));
+        }
+
+        [Fact]
         public void StandardAnswersAreWrittenEditedRemovedAndOneGoesIntoTheRelease()
         {
             ServiceList();

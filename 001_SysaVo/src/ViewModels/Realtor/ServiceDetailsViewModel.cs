@@ -113,7 +113,7 @@ namespace SysaVo.ViewModels.Realtor
             {
                 // Messages the client wrote show on the right; the realtors' on the left.
                 release["sender"] = $"{release["origem"]}" == ((int)SourceEnum.Cliente).ToString();
-                release["avaliado_"] = JObjectHelper.GetVisibilityFilterZero(release["avaliado"]);
+                release["avaliado_"] = JObjectHelper.GetVisibilityFilterZero(release["avaliado"] ?? release["avaliacao"]);
                 release["avaliacao_"] = JObjectHelper.GetVisibilityFilterZero(release["avaliacao"]);
                 // temp marks a message not yet taken by the server.
                 release["temp"] = false;
