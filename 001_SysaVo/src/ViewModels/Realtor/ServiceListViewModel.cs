@@ -89,7 +89,7 @@ namespace SysaVo.ViewModels.Realtor
         /// </summary>
         public override async void Init()
         {
-            if (!IsRefreshing && (IsBusy || (page > 0 && page * requestsPerPage >= TotalItems)))
+            if (!IsRefreshing && (IsBusy || (page > 0 && page >= TotalItems)))
             {
                 return;
             }
