@@ -114,6 +114,10 @@ namespace SysaVo.Tests
             app.Do("tap sendocurrence.png");
             app.Do($"tap {Line(app.Do("screen"), "N. ordem", "[tap]")}");
             app.Do("select Negócio");
+            app.Do("type \"Escreva o release\" Cliente pediu a minuta");
+            app.Do("tap sendocurrence.png");
+            app.Do("tap Notas");
+            Assert.DoesNotContain("minuta | Negócio", app.Do("back"));
             app.Do("back");
             details = app.Do("select Ana");
             Assert.Contains("Enviei a simulação de financiamento", details);

@@ -79,6 +79,7 @@ namespace SysaVo.ViewModels.Realtor
         public Command<RealtorServiceActions> ActionCommand { get; }
 
         private List<DialogLists> temperatures = new List<DialogLists>();
+        private bool temperatureOpen;
 
         public RealtorServiceDetailsViewModel(JObject service)
         {
@@ -247,6 +248,7 @@ namespace SysaVo.ViewModels.Realtor
                 if (temperatures.Count == 0)
                     return;
                 int selected = Service.Value<int?>("id_temperatura") ?? -1;
+                temperatureOpen = true;
                 await Shell.Current.Navigation.PushModalAsync(new CustomDialogOptions((int)DialogListParam.Temperature, selected, temperatures));
             });
         }
@@ -298,8 +300,11 @@ namespace SysaVo.ViewModels.Realtor
             if (string.IsNullOrEmpty(value))
                 return;
             Enum.TryParse(value, out DialogListParam sender);
-            if (sender == DialogListParam.Temperature && PopupId >= 0)
+            // Shell hands the last result over again each time this page comes back on top;
+            // only the first one after the dialog was opened counts.
+            if (sender == DialogListParam.Temperature && PopupId >= 0 && temperatureOpen)
             {
+                temperatureOpen = false;
                 SetTemperature(PopupId);
             }
             PopupSender = string.Empty;
