@@ -148,6 +148,8 @@ namespace SysaVo.Tests
             Assert.Contains("== RealtorServiceDetailsPage ==", created);
             Assert.Contains("Atendimento Carlos Dias", created);
             Assert.Contains("Carlos | Apartamento", app.Do("back"));
+            app.Do("tap more.png");
+            Assert.Contains("== ServiceListPage ==", app.Do("back"));
         }
 
         [Fact]
