@@ -108,6 +108,7 @@ namespace SysaVo.Tests
             Assert.Contains("Perspectivas 2", gallery);
             app.Do("tap download.png");
             Assert.Contains("Foto salva na galeria.", app.Do("select Apenas esta"));
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Environment.GetEnvironmentVariable("EXTERNAL_STORAGE"), "Pictures", Services.ApiMap.Name, "202_2.jpg")));
             app.Do("alert Ok");
             app.Do("back");
 

@@ -13,6 +13,7 @@ namespace SysaVo.Tests
             var folder = Path.Combine(Path.GetTempPath(), "sysavo-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
+            Environment.SetEnvironmentVariable("EXTERNAL_STORAGE", Path.Combine(folder, "sdcard"));
         }
     }
 }

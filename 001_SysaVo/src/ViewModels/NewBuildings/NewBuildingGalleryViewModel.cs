@@ -92,7 +92,7 @@ namespace SysaVo.ViewModels.NewBuildings
                     continue;
                 }
 
-                var fileName = Path.GetFileName(Uri.TryCreate(url, UriKind.Absolute, out Uri uri) ? uri.AbsolutePath : url);
+                var fileName = Path.GetFileNameWithoutExtension(Uri.TryCreate(url, UriKind.Absolute, out Uri uri) ? uri.AbsolutePath : url);
                 if (downloader != null && downloader.SavePictureToGallery(url, fileName))
                 {
                     saved++;
