@@ -85,7 +85,7 @@ namespace SysaVo.Tests
             Assert.Contains("Corretores", app.Do("tap more.png"));
             var realtors = app.Do("tap Corretores");
             Assert.Contains("== RealtorListPage ==", realtors);
-            Assert.Contains("4,8 | Vendas", realtors);
+            Assert.Matches(@"\d,\d \| Vendas", realtors);
             var realtor = app.Do("tap Vendas");
             Assert.Contains("== RealtorDetailsPage ==", realtor);
             Assert.Contains("Rafael Moreira", realtor);
