@@ -114,6 +114,10 @@ namespace SysaVo.Tests
             app.Do("tap sendocurrence.png");
             app.Do($"tap {Line(app.Do("screen"), "N. ordem", "[tap]")}");
             app.Do("select Negócio");
+            app.Do("type \"Escreva o release\" Cliente pediu a minuta");
+            app.Do("tap sendocurrence.png");
+            app.Do("tap Notas");
+            Assert.DoesNotContain("minuta | Negócio", app.Do("back"));
             app.Do("back");
             details = app.Do("select Ana");
             Assert.Contains("Enviei a simulação de financiamento", details);
@@ -144,6 +148,8 @@ namespace SysaVo.Tests
             Assert.Contains("== RealtorServiceDetailsPage ==", created);
             Assert.Contains("Atendimento Carlos Dias", created);
             Assert.Contains("Carlos | Apartamento", app.Do("back"));
+            app.Do("tap more.png");
+            Assert.Contains("== ServiceListPage ==", app.Do("back"));
         }
 
         [Fact]
@@ -255,6 +261,20 @@ namespace SysaVo.Tests
         }
 
         [Fact]
+        public void ClientRatesTheRealtorsMessageOnce()
+        {
+            app.Login("123.456.789-09", "ana123");
+            app.Do("select Negociações");
+            var review = app.Do($"tap {Line(app.Do("select Cod. 7001"), "Rafael Moreira", "[tap] Avaliar")}");
+            Assert.Contains("Rafael Moreira", review);
+            review = app.Do($"tap {Line(review, "Eficiência", "star")}");
+            review = app.Do($"tap {Line(review, "tempo de resposta", "star")}");
+            app.Do($"tap {Line(review, "Cordialidade", "star")}");
+            app.Do("tap Salvar avaliação");
+            Assert.Contains("[tap] Avaliado", app.Do("alert OK"));
+        }
+
+        [Fact]
         public void StandardAnswersAreWrittenEditedRemovedAndOneGoesIntoTheRelease()
         {
             ServiceList();
@@ -302,6 +322,7 @@ namespace SysaVo.Tests
             var property = app.Do("tap Voltar para o imóvel");
             Assert.Contains("== PropertiesDetailsPage ==", property);
             Assert.Contains("ID 109", property);
+            Assert.Contains("Residencial Apartamento - foto 2", app.Do("tap 109_2.png"));
         }
     }
 }

@@ -118,7 +118,7 @@ namespace SysaVo.ViewModels.Realtor
             {
                 // Messages the client wrote show on the right; the realtors' on the left.
                 release["sender"] = $"{release["origem"]}" == ((int)SourceEnum.Cliente).ToString();
-                release["avaliado_"] = JObjectHelper.GetVisibilityFilterZero(release["avaliado"]);
+                release["avaliado_"] = JObjectHelper.GetVisibilityFilterZero(release["avaliado"] ?? release["avaliacao"]);
                 release["avaliacao_"] = JObjectHelper.GetVisibilityFilterZero(release["avaliacao"]);
                 // temp marks a message not yet taken by the server.
                 release["temp"] = false;
@@ -246,7 +246,9 @@ namespace SysaVo.ViewModels.Realtor
                     ["id_departamento"] = release["id_departamento"] ?? Service["id_departamento"],
                     ["flag_ocorrencia_fechada"] = IsClosed ? 1 : 0,
                     ["id_ordem_atendimento"] = Service["id"],
-                    ["id_ordem_atendimento_release"] = release["id"]
+                    ["id_ordem_atendimento_release"] = release["id"],
+                    ["nome"] = release["usuario_nome"],
+                    ["foto"] = release["usuario_foto"]
                 };
                 var page = new RealtorReviewPage(review);
                 page.Disappearing += async (sender, args) => await LoadReleases();
