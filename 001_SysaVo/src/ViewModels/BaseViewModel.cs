@@ -161,5 +161,18 @@ namespace SysaVo.ViewModels
         public virtual void Reload()
         {
         }
+
+        /// <summary>
+        /// A dialog answers while Shell is still closing it; a modal pushed then would not close
+        /// again, so the next page opens once the dialog is gone.
+        /// </summary>
+        protected static void AfterNavigation(Action action)
+        {
+            Device.StartTimer(TimeSpan.FromMilliseconds(500), () =>
+            {
+                action();
+                return false;
+            });
+        }
     }
 }

@@ -223,19 +223,6 @@ namespace SysaVo.ViewModels.Realtor
         }
 
         /// <summary>
-        /// The sheet answers while Shell is still closing it; a modal pushed then would not close
-        /// again, so the next page opens once the sheet is gone.
-        /// </summary>
-        private static void AfterNavigation(System.Action action)
-        {
-            Device.StartTimer(TimeSpan.FromMilliseconds(500), () =>
-            {
-                action();
-                return false;
-            });
-        }
-
-        /// <summary>
         /// The options sheet answers through PopupResultId and PopupSender.
         /// </summary>
         partial void OnPopupSenderChanged(string value)
