@@ -19,6 +19,8 @@ namespace SysaVo {
 
             MainPage = new AppShell();
 
+            // MainActivity builds a new App each time it is created; one subscription stands.
+            Xamarin.Forms.MessagingCenter.Unsubscribe<string, string>("Application", "alert");
             Xamarin.Forms.MessagingCenter.Subscribe<string, string>("Application", "alert", async (sender, arg) => {
                 await MainPage.DisplayAlert("", arg, "Ok");
             });

@@ -342,7 +342,9 @@ quit                stop";
                     break;
                 case SearchBar search:
                     search.Text = text;
-                    ((ISearchBarController)search).OnSearchButtonPressed();
+                    // Android submits no empty query; clearing the text refreshes the page itself.
+                    if (text.Length > 0)
+                        ((ISearchBarController)search).OnSearchButtonPressed();
                     break;
             }
             return $"typed into [{line.Number}]";

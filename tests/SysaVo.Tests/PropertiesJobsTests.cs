@@ -31,6 +31,8 @@ namespace SysaVo.Tests
             var pix = app.Do("tap 11");
             Assert.Contains("Clipboard: 000201", pix);
             Assert.Contains("Código PIX copiado", pix);
+            app.Do(pay);
+            Assert.DoesNotContain("Clipboard", app.Do("back"));
             app.Do("tap Ver todas");
             Assert.DoesNotContain("crash", app.Do("back"));
         }
@@ -154,6 +156,7 @@ namespace SysaVo.Tests
             app.Do("alert OK");
             app.Do($"type {Number(closed, @"\[editor\]")} Obrigada.");
             Assert.Contains("Esta ocorrência está encerrada.", app.Do("tap sendocurrence.png"));
+            Assert.DoesNotContain("Esta ocorrência está encerrada.", app.Do("alert OK"));
         }
 
         /// <summary>Logs Ana in and opens all her occurrences from the menu's "Ver todas".</summary>

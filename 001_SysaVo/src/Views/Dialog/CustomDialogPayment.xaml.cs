@@ -18,6 +18,16 @@ namespace SysaVo.Views.Dialog
             this.BindingContext = new CustomDialogPaymentViewModel(payment);
         }
 
+        /// <summary>
+        /// The back key closes the dialog as its close button does; Shell's own way back would
+        /// hand the opener the last choice again.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            ((CustomDialogPaymentViewModel)BindingContext).PopModalNoAnimCommand.Execute(null);
+            return true;
+        }
+
         protected override async void OnAppearing()
         {
             base.OnAppearing();
