@@ -17,9 +17,11 @@ namespace SysaVo {
 
             WhiteLabelingConfig.Instance.Init();
 
+            // MainActivity builds a new App each time it is created: the pages of the one before
+            // receive no more messages, and one alert subscription stands.
+            CommunityToolkit.Mvvm.Messaging.WeakReferenceMessenger.Default.Reset();
             MainPage = new AppShell();
 
-            // MainActivity builds a new App each time it is created; one subscription stands.
             Xamarin.Forms.MessagingCenter.Unsubscribe<string, string>("Application", "alert");
             Xamarin.Forms.MessagingCenter.Subscribe<string, string>("Application", "alert", async (sender, arg) => {
                 await MainPage.DisplayAlert("", arg, "Ok");
