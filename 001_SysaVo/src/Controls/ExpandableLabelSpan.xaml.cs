@@ -21,9 +21,9 @@ namespace SysaVo.Controls
                 //Para resolver o problema de o text ser carregar com 60 caracteres quando tem maxLenght que é menor nao muda para sempre apartir daí
                 if (!string.IsNullOrEmpty(value))
                 {
-                    // Keeps the first non-empty text as the full source, so the shortened text
-                    // written back below never replaces it.
-                    textBkp = string.IsNullOrEmpty(textBkp) ? value : textBkp;
+                    // Keeps the current non-empty text as the full source; the shortened text
+                    // below is only returned, never stored.
+                    textBkp = value;
                     if (!isLoaded)
                     {
                         isLoaded = true;
@@ -42,7 +42,7 @@ namespace SysaVo.Controls
                     // trailing spaces trimmed.
                     if (!IsExpanded && !(value.Length < maxLenght))
                     {
-                        Text = textBkp.Substring(0, maxLenght).TrimEnd();
+                        return textBkp.Substring(0, maxLenght).TrimEnd();
                     }
                 }
                 return (string)GetValue(TextProperty);
