@@ -95,7 +95,7 @@ namespace SysaVo.Services
 
         public static async Task<JObject> ChangePassword(JObject user)
         {
-            JObject newData = await Request.Get<JObject>($"{ApiMap.ChangePassword}{user["id"]}/{user["password"]}?{UnixTimestamp}&ip={IpAddress}");
+            JObject newData = await Request.Get<JObject>($"{ApiMap.ChangePassword}{user["id"]}/{Uri.EscapeDataString($"{user["password"]}")}?{UnixTimestamp}&ip={IpAddress}");
 
             if (newData != null)
             {
@@ -988,7 +988,7 @@ namespace SysaVo.Services
         public static async Task<JObject> PreServiceAddRelease(JObject preService, bool close, string description)
         {
             string closing = close ? "1" : "0";
-            JObject response = await Request.Get<JObject>($"{ApiMap.PreServiceAddRelease}{UnixTimestamp}&id_usuario=1&id_pre_aten={preService["id_pre_aten"]}&flag_encerra={closing}&descricao={description}");
+            JObject response = await Request.Get<JObject>($"{ApiMap.PreServiceAddRelease}{UnixTimestamp}&id_usuario=1&id_pre_aten={preService["id_pre_aten"]}&flag_encerra={closing}&descricao={Uri.EscapeDataString(description ?? "")}");
             if (response != null)
             {
                 if (!response.Value<bool>("execucao"))
@@ -1034,7 +1034,7 @@ namespace SysaVo.Services
         public static async Task<JObject> GetUserFullProfile(JObject user)
         {
             JObject completCliente = await Request.Get<JObject>($"{ApiMap.UserGetFullProfile}{user["id"]}?{UnixTimestamp}&ip={IpAddress}");
-            return (JObject)completCliente["cliente"];
+            return (JObject)completCliente?["cliente"];
         }
 
         public static async Task<JObject> GetUserLGPD(JObject user)
@@ -1397,7 +1397,7 @@ namespace SysaVo.Services
             }
             else
             {
-                clients = await Request.Get<JObject>($"{ApiMap.ClientsList}id_usuario={user["usuario"]["id"]}&nome={clientFilter.Name}&email={clientFilter.Email}&cidade={clientFilter.City}&fones={clientFilter.PhoneNumber}&pag={page}&ip={IpAddress}");
+                clients = await Request.Get<JObject>($"{ApiMap.ClientsList}id_usuario={user["usuario"]["id"]}&nome={Uri.EscapeDataString($"{clientFilter.Name}")}&email={Uri.EscapeDataString($"{clientFilter.Email}")}&cidade={Uri.EscapeDataString($"{clientFilter.City}")}&fones={Uri.EscapeDataString($"{clientFilter.PhoneNumber}")}&pag={page}&ip={IpAddress}");
             }
 
             if (clients != null)

@@ -50,6 +50,8 @@ namespace SysaVo.ViewModels.User
             await RunTaskAsync(async () =>
             {
                 profile = await ApiRequest.GetUserFullProfile(User);
+                if (profile == null)
+                    return;
                 Name = $"{profile["nome"]}";
                 Email = $"{profile["email"]}";
                 EmailConfirm = Email;
