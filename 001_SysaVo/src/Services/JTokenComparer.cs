@@ -18,8 +18,8 @@ namespace SysaVo.Services
         }
         public int GetHashCode(JToken obj)
         {
-            // A JSON null in Property throws here.
-            return obj[Property].Value<string>().GetHashCode();
+            // A missing or JSON null Property hashes to 0.
+            return obj[Property]?.Value<string>()?.GetHashCode() ?? 0;
         }
     }
 }
