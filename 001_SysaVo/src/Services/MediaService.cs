@@ -80,11 +80,9 @@ namespace SysaVo.Services
                         // already read the first one to its end.
                         using (var stream = await photo.OpenReadAsync())
                         {
-                            bytes = new byte[stream.Length];
-                            // A single ReadAsync may return fewer bytes than asked for, and the
-                            // count is not checked. The cast to int also limits this to files
-                            // under 2 GB.
-                            await stream.ReadAsync(bytes, 0, (int)stream.Length);
+                            // The whole stream is read into memory, which also limits this to
+                            // files under 2 GB.
+                            bytes = await ReadAllBytesAsync(stream);
                         }
 
                         var streamString = Convert.ToBase64String(bytes);
@@ -145,8 +143,7 @@ namespace SysaVo.Services
                         byte[] bytes;
                         using (var stream = await photo.OpenReadAsync())
                         {
-                            bytes = new byte[stream.Length];
-                            await stream.ReadAsync(bytes, 0, (int)stream.Length);
+                            bytes = await ReadAllBytesAsync(stream);
                         }
                         var streamString = Convert.ToBase64String(bytes);
                         var imageStream = await photo.OpenReadAsync();
@@ -259,8 +256,7 @@ namespace SysaVo.Services
                         byte[] bytes;
                         using (var stream = await result.OpenReadAsync())
                         {
-                            bytes = new byte[stream.Length];
-                            await stream.ReadAsync(bytes, 0, (int)stream.Length);
+                            bytes = await ReadAllBytesAsync(stream);
                         }
                         var streamString = Convert.ToBase64String(bytes);
                         var parts = result.FileName.ToString().Split('.');
@@ -419,6 +415,15 @@ namespace SysaVo.Services
 
             status = await Permissions.RequestAsync<Permissions.StorageWrite>();
             return status;
+        }
+
+        private static async Task<byte[]> ReadAllBytesAsync(Stream stream)
+        {
+            using (var memoryStream = new MemoryStream())
+            {
+                await stream.CopyToAsync(memoryStream);
+                return memoryStream.ToArray();
+            }
         }
     }
 }
