@@ -56,7 +56,7 @@ namespace SysaVo.ViewModels
             {
                 // Pops one level without animation and passes the dialog result back as query
                 // parameters.
-                await Shell.Current.GoToAsync($"..?PopupResultId={result.Id}&PopupResultText={result.Text}&PopupSender={result.Sender}&PopupResultColor={result.Color}", false);
+                await Shell.Current.GoToAsync($"..?PopupResultId={Uri.EscapeDataString($"{result.Id}")}&PopupResultText={Uri.EscapeDataString($"{result.Text}")}&PopupSender={Uri.EscapeDataString($"{result.Sender}")}&PopupResultColor={Uri.EscapeDataString($"{result.Color}")}", false);
             });
             PopToRootCommand = new Command(async () => await Shell.Current.Navigation.PopToRootAsync());
             PopModalCommand = new Command(async () => await Shell.Current.Navigation.PopModalAsync());
@@ -144,6 +144,9 @@ namespace SysaVo.ViewModels
 
         public virtual void ViewAppearing()
         {
+            DeviceDisplay.MainDisplayInfoChanged -= DeviceDisplay_MainDisplayInfoChanged;
+            DeviceDisplay.MainDisplayInfoChanged += DeviceDisplay_MainDisplayInfoChanged;
+            DeviceDisplay_MainDisplayInfoChanged(null, null);
             UpdateUserAsync();
         }
         public virtual void ViewAppeared()
@@ -152,6 +155,7 @@ namespace SysaVo.ViewModels
         }
         public virtual void ViewDisappearing()
         {
+            DeviceDisplay.MainDisplayInfoChanged -= DeviceDisplay_MainDisplayInfoChanged;
 
         }
         public virtual void Init()
