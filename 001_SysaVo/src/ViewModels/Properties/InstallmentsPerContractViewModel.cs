@@ -105,7 +105,7 @@ namespace SysaVo.ViewModels.Properties
                 this.Installment = JsonConvert.DeserializeObject<JObject>(installmentDetails["parcela_dados"].ToString());
 
                 // Missing block counts become 0 so the int cast below cannot fail on a null token.
-                this.Installment["parc_oco_bloc_bol"] = this.Installment["parc_oco_bloc_bol"] ?? 0;
+                this.Installment["parc_oco_bloc_bol"] = this.Installment["parc_oco_bloc_bol"] is null || this.Installment["parc_oco_bloc_bol"].Type == JTokenType.Null ? (JToken)0 : this.Installment["parc_oco_bloc_bol"];
 
                 // Every button shown here depends on this: the status must be exactly "3" and the
                 // installment must have no blocking occurrence.
