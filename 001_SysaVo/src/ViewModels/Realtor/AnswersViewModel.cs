@@ -90,6 +90,9 @@ namespace SysaVo.ViewModels.Realtor
         /// </summary>
         void Search()
         {
+            if (myAns == null || departmentAns == null)
+                return;
+
             if (string.IsNullOrWhiteSpace(SearchText))
             {
                 MyAnswers = new JArray(myAns);
