@@ -53,6 +53,7 @@ namespace SysaVo.ViewModels.Realtor
         /// </summary>
         private int page = 0;
         private readonly int requestsPerPage = 15;
+        private int loadVersion = 0;
 
         public CaptationViewModel()
         {
@@ -87,6 +88,7 @@ namespace SysaVo.ViewModels.Realtor
                     // Total keeps the old filter's count, but page 0 always passes the check in
                     // Load.
                     page = 0;
+                    loadVersion++;
                     CaptationList = new JArray();
                     Load();
                     break;
@@ -107,10 +109,11 @@ namespace SysaVo.ViewModels.Realtor
             if (page > Total || IsBusy) return;
 
             IsBusy = true;
+            int version = loadVersion;
 
             JObject result = await ApiRequest.CaptationList(User, page, IdFilter, requestsPerPage);
 
-            if(result != null)
+            if(result != null && version == loadVersion)
             {
                 Total = Convert.ToInt32(result["total"]);
 
@@ -141,9 +144,17 @@ namespace SysaVo.ViewModels.Realtor
                     // Each item waits 3 ms before it is added, so a page of 15 takes at least
                     // about 45 ms to fill.
                     await Task.Delay(3);
+                    if (version != loadVersion) break;
                     CaptationList.Add(captation);
                 }
 
+            }
+
+            if (version != loadVersion)
+            {
+                IsBusy = false;
+                Load();
+                return;
             }
 
             // The offset advances even when the request returned nothing.
