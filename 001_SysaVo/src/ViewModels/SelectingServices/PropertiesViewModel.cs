@@ -112,12 +112,13 @@ namespace SysaVo.ViewModels.SelectingServices
             // rows already requested are fewer than Total. With Total 40: page 1 gives 15 < 40 and
             // page 2 gives 30 < 40, so both load; page 3 gives 45, which is not below 40, so
             // loading stops.
-            if (IsBusy || (page > 0 && !(page * requestsPerPage < Total)))
+            if (page > 0 && (IsBusy || IsRefreshing || !(page * requestsPerPage < Total)))
                 return;
 
-            // During a pull-to-refresh IsBusy stays false, so the IsBusy guard above does not
-            // block Init while IsRefreshing is set.
+            // During a pull-to-refresh IsBusy stays false; the guard above still blocks further
+            // pages while IsRefreshing is set.
             IsBusy = !IsRefreshing;
+            var list = PropertiesList;
 
             try
             {
@@ -126,6 +127,9 @@ namespace SysaVo.ViewModels.SelectingServices
 
                 JArray response = await ApiRequest.PropertiesRealtorList(User, isPickupsSelected,
                     RealtorPropertiesFilter, SearchText, page, 4, requestsPerPage);
+
+                if (list != PropertiesList)
+                    return;
 
                 if (response != null)
                 {
@@ -260,6 +264,9 @@ namespace SysaVo.ViewModels.SelectingServices
             catch (Exception e)
             {
                 System.Console.WriteLine(e);
+                if (list != PropertiesList)
+                    return;
+                page--;
             }
 
             IsBusy = false;
