@@ -61,6 +61,17 @@ namespace SysaVo.Views
             catch { }
         }
 
+        protected override void OnDisappearing()
+        {
+            try
+            {
+                DeviceDisplay.MainDisplayInfoChanged -= DeviceDisplay_MainDisplayInfoChanged;
+                DeviceDisplay.MainDisplayInfoChanged -= DeviceDisplay_MainDisplayInfoChangedLandscape;
+            }
+            catch { }
+            base.OnDisappearing();
+        }
+
         protected void DeviceDisplay_MainDisplayInfoChanged(object? sender, DisplayInfoChangedEventArgs e)
         {
             try
