@@ -76,8 +76,9 @@ namespace SysaVo.Views.Realtor
                 return;
 
             // Sizes the frame to half of its own width minus 30, so a width of 400 requests 170;
-            // each change of the request can raise SizeChanged again.
-            f.WidthRequest = (f.Width / 2) - 30;
+            // the request is set only once so the new size does not shrink it again.
+            if (f.WidthRequest < 0 && f.Width > 0)
+                f.WidthRequest = (f.Width / 2) - 30;
         }
 
         private async void rdoFiltroPeriodo_CheckChanged(object sender, Xamarin.Forms.CheckedChangedEventArgs e)
@@ -213,10 +214,10 @@ namespace SysaVo.Views.Realtor
                         new KeyValuePair<string, string>("p_dtFim", dtFim.ToString("yyyy-MM-dd"))
                     });
 
-                // The task's Result is taken after PostAsync completes the request, then the body
+                // The response from PostAsync is awaited, then the body
                 // is read; any HTTP status is accepted here and the outcome comes only from the
                 // JSON "success" field, so a non-JSON body throws and lands in the catch below.
-                string responseString = await client.PostAsync("https://app.example/Api/Atendimento/GerarRelatorioExcel.ashx", content).Result.Content.ReadAsStringAsync();
+                string responseString = await (await client.PostAsync("https://app.example/Api/Atendimento/GerarRelatorioExcel.ashx", content)).Content.ReadAsStringAsync();
                 var result = Newtonsoft.Json.JsonConvert.DeserializeObject<dynamic>(responseString);
                 int success = Convert.ToInt32(result.success);
                 string message = Convert.ToString(result.message);
