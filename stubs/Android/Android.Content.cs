@@ -18,6 +18,8 @@ namespace Android.Content
 
         public virtual Context ApplicationContext => Android.App.Application.Context;
 
+        public virtual Android.Content.PM.ApplicationInfo ApplicationInfo => Android.Content.PM.ApplicationInfo.App;
+
         public virtual Java.Lang.Object GetSystemService(string name)
         {
             switch (name)
@@ -220,6 +222,17 @@ namespace Android.Content
 
 namespace Android.Content.PM
 {
+    /// <summary>The application element of the manifest; the host fills in what the app reads.</summary>
+    public class ApplicationInfo : Java.Lang.Object
+    {
+        public static ApplicationInfo App { get; } = new ApplicationInfo();
+
+        public string PackageName { get; set; }
+
+        /// <summary>The resource id of android:icon; 0 when the manifest names none.</summary>
+        public int Icon { get; set; }
+    }
+
     public enum ScreenOrientation
     {
         Unspecified = -1,

@@ -156,7 +156,7 @@ namespace SysaVo.Droid.Services
             var pendingIntent = PendingIntent.GetActivity(this, requestCode, intent, PendingIntentFlags.Immutable);
 
             var notificationBuilder = new AndroidX.Core.App.NotificationCompat.Builder(this, CHANNEL_ID)
-                .SetSmallIcon(2131492866)
+                .SetSmallIcon(ApplicationInfo.Icon)
                 .SetContentTitle(messageTitle)
                 .SetContentText(messageBody)
                 .SetAutoCancel(true)
