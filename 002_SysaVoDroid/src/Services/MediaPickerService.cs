@@ -113,6 +113,7 @@ namespace SysaVo.Droid.Services
                     case ImageOrientation.FlipHorizontal:
                         break;
                     case ImageOrientation.Rotate180:
+                        matrix.PreRotate(180);
                         break;
                     default:
                         break;
