@@ -20,6 +20,8 @@ namespace Android.Content
 
         public virtual Android.Content.PM.ApplicationInfo ApplicationInfo => Android.Content.PM.ApplicationInfo.App;
 
+        public virtual string PackageName => ApplicationInfo.PackageName;
+
         public virtual Java.Lang.Object GetSystemService(string name)
         {
             switch (name)
@@ -254,8 +256,9 @@ namespace Android.Content.PM
 namespace Android.Content.Res
 {
     /// <summary>
-    /// The resources the app reads by name: the framework ids of SearchView's parts and the
-    /// framework dimensions. Names that are not there give 0, as on a device.
+    /// The resources the app reads by name: the framework ids of SearchView's parts, the
+    /// framework dimensions and the bottom bar's height. Names that are not there give 0, as on a
+    /// device.
     /// </summary>
     public class Resources : Java.Lang.Object
     {
@@ -270,6 +273,8 @@ namespace Android.Content.Res
             ["android:id/search_src_text"] = 0x01020304,
             ["android:dimen/status_bar_height"] = 0x01050011,
             ["android:dimen/navigation_bar_height"] = 0x01050012,
+            // The Material library's resources are merged into the app's own package.
+            ["app:dimen/design_bottom_navigation_height"] = 0x7f060000,
         };
 
         // id -> size in dp
@@ -277,6 +282,7 @@ namespace Android.Content.Res
         {
             [0x01050011] = 24,
             [0x01050012] = 48,
+            [0x7f060000] = 56,
         };
 
         public static Resources System => App;
@@ -300,6 +306,8 @@ namespace Android.Content.Res
                 type = entry.Substring(0, slash);
                 entry = entry.Substring(slash + 1);
             }
+            if (package == Android.Content.PM.ApplicationInfo.App.PackageName)
+                package = "app";
             return ids.TryGetValue($"{package}:{type}/{entry}", out int id) ? id : 0;
         }
 

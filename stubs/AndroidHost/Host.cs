@@ -89,6 +89,7 @@ namespace AndroidHost
         {
             ReadManifest();
             Xamarin.Essentials.Platform.PackageName = PackageName;
+            Android.Content.PM.ApplicationInfo.App.PackageName = PackageName;
             Xamarin.Essentials.Platform.VersionString = VersionName;
             Xamarin.Essentials.Platform.Requested += OnRequested;
             Xamarin.Essentials.Platform.PickFile = title => Task.Run(() =>

@@ -20,9 +20,9 @@ namespace SysaVo.Droid.Services
         public int GetHeight()
         {
             int result = -1;
-            // Looks the dimension up by name in the "android" package; if it is not found, the id
+            // Looks the dimension up by name in the application's package; if it is not found, the id
             // is 0 and -1 is returned.
-            int resourceId = Activity.Resources.GetIdentifier("design_bottom_navigation_height", "dimen", "android");
+            int resourceId = Activity.Resources.GetIdentifier("design_bottom_navigation_height", "dimen", Activity.PackageName);
 
             if (resourceId > 0)
             {
