@@ -102,6 +102,23 @@ namespace SysaVo.Tests
             Assert.Contains("Otávio Vieira", app.Do("alert OK"));
 
             Assert.Contains("== MenuPage ==", app.Login("28401736544", "otavio456"));
+
+            // A sign such as "#" in the new password reaches the server whole.
+            app.Fresh();
+            app.Do("tap Acessar minha conta");
+            app.Do("tap Esqueci minha senha");
+            app.Do("type CPF/CNPJ 28401736544");
+            app.Do("tap Receber senha temporária");
+            app.Do("tap E-MAIL");
+            app.Do("tap Acessar conta");
+            app.Do("type \"Digite aqui o CPF ou CNPJ\" 28401736544");
+            app.Do("tap Entrar");
+            app.Do($"type Senha {LastTemporaryPassword()}");
+            app.Do("tap Entrar");
+            app.Do("type \"NOVA SENHA\" otavio#789");
+            app.Do("type \"CONFIRMAR NOVA SENHA\" otavio#789");
+            Assert.Contains("Sua nova senha foi salva", app.Do("tap Alterar senha e entrar"));
+            Assert.Contains("== MenuPage ==", app.Login("28401736544", "otavio#789"));
         }
 
         [Fact]

@@ -238,6 +238,8 @@ namespace SysaVo.Tests
             var pre = app.Do("select Mariana Lopes");
             Assert.Contains("== PreServiceDetailsPage ==", pre);
             Assert.Contains("Pendente", pre);
+            app.Do("type \"Escreva uma anotação\" Mandei fotos & preços");
+            Assert.Contains("Mandei fotos & preços", app.Do("tap sendocurrence.png"));
             app.Do("type \"Escreva uma anotação\" Liguei e marquei visita");
             app.Do("check Encerrar");
             var closed = app.Do("tap sendocurrence.png");
