@@ -21,7 +21,7 @@ namespace SysaVo.Views.Filter
             // BindingContext when a chip is removed.
             BindingContext = new FilterViewModel(propertiesFilterTypeEnum, propertiesFilter, showCustomTab);
 
-            // Rooms, garage, furnished and exchange share the chip template of FilterPage.3.
+            // Rooms, garage, furnished and exchange share the chip template of FilterPage.ChipTemplate.cs.
             DormsChips.ItemTemplate = new DataTemplate(LoadDataTemplate);
             GarageChips.ItemTemplate = new DataTemplate(LoadDataTemplate);
             FurnitureChips.ItemTemplate = new DataTemplate(LoadDataTemplate);

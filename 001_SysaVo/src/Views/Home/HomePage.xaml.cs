@@ -12,7 +12,7 @@ namespace SysaVo.Views.Home
             // attached.
             InitializeComponent();
             ViewModel = new HomeViewModel();
-            // The listing card is built in code (HomePage.3).
+            // The listing card is built in code (HomePage.PropertyItem.cs).
             PropertiesCollection.ItemTemplate = new DataTemplate(CreatePropertyItemView);
         }
     }
