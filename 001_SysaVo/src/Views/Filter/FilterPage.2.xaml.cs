@@ -5,7 +5,7 @@ using Xamarin.Forms.Xaml;
 
 namespace SysaVo.Views.Filter {
 	public partial class FilterPage : global::SysaVo.Views.BasePage {
-		private sealed partial class dk {
+		private sealed partial class ChipTemplate {
 			/// <summary>
 			/// Builds one filter chip: an outer container Frame that carries the visual states,
 			/// holding the inner "frameBg" pill, which holds the option label bound to "Text".

@@ -7,7 +7,7 @@ namespace SysaVo.Views.Occurrence
 {
     public partial class OccurrenceDetailsPage : BasePage
     {
-        private sealed partial class cm
+        private sealed partial class ReleaseRow
         {
             /// <summary>
             /// Builds one conversation item: a staff row and a client row are both created, and the
@@ -235,7 +235,7 @@ namespace SysaVo.Views.Occurrence
                 userFilesLayout.SetBinding(BindableLayout.ItemsSourceProperty, "[arquivos]");
                 // Each file list gets its own loader with the same root. Its parentValues include
                 // this element chain, so the nested template can reach its ancestors.
-                var userFileLoader = new cn { root = root };
+                var userFileLoader = new StaffFileTemplate { root = root };
                 var userFileTemplate = new DataTemplate(userFileLoader.LoadDataTemplate);
                 // The chain is ordered innermost first and then extended with this template's own
                 // parentValues by WithParents.
@@ -341,7 +341,7 @@ namespace SysaVo.Views.Occurrence
                 clientFilesLayout.SetBinding(BindableLayout.ItemsSourceProperty, "[arquivos]");
                 // Uses a separate loader type from the staff file list, so the client file items
                 // can be templated independently.
-                var clientFileLoader = new co { root = root };
+                var clientFileLoader = new ClientFileTemplate { root = root };
                 var clientFileTemplate = new DataTemplate(clientFileLoader.LoadDataTemplate);
                 clientFileLoader.parentValues = WithParents(clientFileTemplate, clientFilesLayout, clientContent, clientBubble, clientMessageGrid, messageLayout);
                 BindableLayout.SetItemTemplate(clientFilesLayout, clientFileTemplate);

@@ -4,13 +4,13 @@ using Xamarin.Forms;
 namespace SysaVo.Views.Occurrence
 {
     /// <summary>
-    /// The template loaders the code-built page names: a release (cm), the files of a release
-    /// (cn for staff, co for the client, both the file row of DataTemplates.AttachmentTemplate)
-    /// and the files waiting to be sent with the next release.
+    /// The template loaders the code-built page names: a release (ReleaseRow), the files of a
+    /// release (StaffFileTemplate for staff, ClientFileTemplate for the client, both the file row
+    /// of DataTemplates.AttachmentTemplate) and the files waiting to be sent with the next release.
     /// </summary>
     public partial class OccurrenceDetailsPage
     {
-        private sealed partial class cm
+        private sealed partial class ReleaseRow
         {
             internal object[] parentValues;
             internal OccurrenceDetailsPage root;
@@ -23,11 +23,11 @@ namespace SysaVo.Views.Occurrence
 
             internal object LoadDataTemplate()
             {
-                return new cm { root = root, parentValues = parentValues }.LoadDataTemplate();
+                return new ReleaseRow { root = root, parentValues = parentValues }.LoadDataTemplate();
             }
         }
 
-        private sealed class cn
+        private sealed class StaffFileTemplate
         {
             internal object[] parentValues;
             internal OccurrenceDetailsPage root;
@@ -38,7 +38,7 @@ namespace SysaVo.Views.Occurrence
             }
         }
 
-        private sealed class co
+        private sealed class ClientFileTemplate
         {
             internal object[] parentValues;
             internal OccurrenceDetailsPage root;

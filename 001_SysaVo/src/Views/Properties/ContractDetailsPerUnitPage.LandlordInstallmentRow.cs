@@ -7,7 +7,7 @@ namespace SysaVo.Views.Properties
 {
     public partial class ContractDetailsPerUnitPage : BasePage
     {
-        private sealed partial class ca
+        private sealed partial class LandlordInstallmentRow
         {
             /// <summary>
             /// Builds one installment row each time the template is applied; nothing is shared

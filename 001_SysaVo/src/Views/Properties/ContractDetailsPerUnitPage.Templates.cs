@@ -9,7 +9,7 @@ namespace SysaVo.Views.Properties
     /// </summary>
     public partial class ContractDetailsPerUnitPage
     {
-        private sealed partial class ca
+        private sealed partial class LandlordInstallmentRow
         {
             internal object[] parentValues;
             internal ContractDetailsPerUnitPage root;
@@ -19,7 +19,7 @@ namespace SysaVo.Views.Properties
         {
             if (profile is (int)ProfilesEnum.Landlord or (int)ProfilesEnum.Authorized)
             {
-                return new DataTemplate(new ca { root = this, parentValues = new object[] { this } }.LoadDataTemplate);
+                return new DataTemplate(new LandlordInstallmentRow { root = this, parentValues = new object[] { this } }.LoadDataTemplate);
             }
 
             return CreateInstallmentTemplate();

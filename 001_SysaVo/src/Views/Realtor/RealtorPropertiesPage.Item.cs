@@ -11,7 +11,7 @@ namespace SysaVo.Views.Realtor
         /// Loader of one property card of the list: its photos, type, code, address, area,
         /// values and rooms.
         /// </summary>
-        private sealed class bf
+        private sealed class PropertyCardTemplate
         {
             internal object[] parentValues;
             internal RealtorPropertiesPage root;

@@ -217,7 +217,7 @@ namespace SysaVo.Views.Realtor {
             propertiesView.SetBinding(ItemsView.RemainingItemsThresholdReachedCommandProperty, new Binding("LoadMoreCommand"));
 
             var itemTemplate = new DataTemplate();
-            var templateLoader = new bf {
+            var templateLoader = new PropertyCardTemplate {
                 parentValues = new object[] { itemTemplate, propertiesView, rootGrid, this },
                 root = this
             };

@@ -5,7 +5,7 @@ namespace SysaVo.Views.Realtor
 {
     public partial class SearchClientsPage : BasePage
     {
-        private sealed partial class bk
+        private sealed partial class ClientCardTemplate
         {
             internal object[] parentValues;
             internal SearchClientsPage root;

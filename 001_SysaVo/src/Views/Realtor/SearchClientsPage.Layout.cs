@@ -147,7 +147,7 @@ namespace SysaVo.Views.Realtor
             clientsView.SetBinding(ItemsView.RemainingItemsThresholdReachedCommandProperty, "LoadMoreCommand");
 
             var itemTemplate = new DataTemplate();
-            var itemTemplateLoader = new bk
+            var itemTemplateLoader = new ClientCardTemplate
             {
                 parentValues = new object[] { itemTemplate, clientsView, layout, this },
                 root = this
