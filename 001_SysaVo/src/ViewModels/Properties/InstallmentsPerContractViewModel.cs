@@ -241,7 +241,7 @@ namespace SysaVo.ViewModels.Properties
         {
             await RunNavTaskAsync(async () =>
             {
-                var modalPage = new CustomDialogNavigation(3, (ProfilesEnum)selectedProfile, true, false);
+                var modalPage = new CustomDialogNavigation((int)DialogListParam.InstallmentReports, (ProfilesEnum)selectedProfile, true, false);
 
                 // PopupId arrives through the PopupResultId query property; 0 opens the statement,
                 // 1 the invoice, and any other value does nothing.

@@ -115,7 +115,7 @@ namespace SysaVo.ViewModels.Properties
 
             await RunNavTaskAsync(async () =>
             {
-                await Shell.Current.Navigation.PushModalAsync(new CustomDialogOptions(11, ParameterProfile));
+                await Shell.Current.Navigation.PushModalAsync(new CustomDialogOptions(DialogListParam.MyProperties, ParameterProfile));
             });
         }
 
@@ -422,7 +422,7 @@ namespace SysaVo.ViewModels.Properties
         {
             await RunNavTaskAsync(async () =>
              {
-                 var modalPage = new CustomDialogNavigation(8, ProfilesEnum.Fiador, true, false);
+                 var modalPage = new CustomDialogNavigation((int)DialogListParam.MyPropertiesSalesItem, ProfilesEnum.Fiador, true, false);
                  // The handler is attached to a new dialog instance on each call, so each choice
                  // is acted on once.
                  modalPage.Disappearing += async (sender, args) =>
@@ -498,7 +498,7 @@ namespace SysaVo.ViewModels.Properties
         {
             await RunNavTaskAsync(async () =>
             {
-                var modalPage = new CustomDialogNavigation(2, (ProfilesEnum)ParameterProfile, true, false);
+                var modalPage = new CustomDialogNavigation((int)DialogListParam.MyPropertiesReports, (ProfilesEnum)ParameterProfile, true, false);
                 modalPage.Disappearing += new EventHandler(async (object sender, System.EventArgs args) =>
                 {
                     await Task.Delay(20);

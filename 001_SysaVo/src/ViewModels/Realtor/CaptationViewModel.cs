@@ -167,7 +167,7 @@ namespace SysaVo.ViewModels.Realtor
         {
             await RunNavTaskAsync(async () =>
             {
-                await Shell.Current.Navigation.PushModalAsync(new CustomDialogOptions(12, IdFilter));
+                await Shell.Current.Navigation.PushModalAsync(new CustomDialogOptions(DialogListParam.Captation, IdFilter));
             });
         }
 

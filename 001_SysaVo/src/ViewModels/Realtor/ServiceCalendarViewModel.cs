@@ -338,7 +338,7 @@ namespace SysaVo.ViewModels.Realtor
         {
             await RunNavTaskAsync(async () =>
             {
-                CustomDialogNavigation modalPage = new CustomDialogNavigation(7, ProfilesEnum.Fiador, true);
+                CustomDialogNavigation modalPage = new CustomDialogNavigation((int)DialogListParam.CustomerServiceSchedule, ProfilesEnum.Fiador, true);
 
                 modalPage.Disappearing += async (sender, args) =>
                 {
