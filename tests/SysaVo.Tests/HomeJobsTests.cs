@@ -103,7 +103,7 @@ namespace SysaVo.Tests
             var details = app.Do("select Horizonte Park");
             Assert.Contains("Avenida Rui Barbosa, 7000 - Cidade Jardim - São José dos Pinhais/PR", details);
             Assert.Contains("30% | Concluído | Terraplenagem", details);
-            Assert.Contains("Data de entrega: 31/05/2029", details);
+            Assert.Contains($"Data de entrega: {DateTime.Today.AddDays(900):dd/MM/yyyy}", details);
             var gallery = app.Do("tap 202_2.png");
             Assert.Contains("Perspectivas 2", gallery);
             app.Do("tap download.png");
