@@ -173,8 +173,10 @@ namespace SysaVo.Tests
         {
             MyProperty();
             app.Do("tap Registrar proposta");
-            Assert.Contains("== SearchClientsPage ==", app.Do("tap filter_options"));
-            app.Do("tap CPF CPF");
+            var search = app.Do("tap filter_options");
+            Assert.Contains("== SearchClientsPage ==", search);
+            Assert.DoesNotContain("CPF CPF", search);
+            app.Do("tap CPF");
             var found = app.Do("type \"Busque aqui\" 276.043.900-30");
             Assert.Contains("Fernanda Rocha", found);
             var form = app.Do("tap Selecionar");

@@ -218,8 +218,7 @@ namespace SysaVo.Views.Realtor
                 (Color)FindResource("GreenLighter"), (Color)FindResource("GreenDarker"));
             option.Children.Add(selectedBackground);
 
-            // Both labels are always visible side by side; only the backgrounds switch with
-            // the chip's status.
+            // The labels switch with the chip's status as the backgrounds do.
             var labels = new StackLayout
             {
                 Spacing = 4,
@@ -235,6 +234,8 @@ namespace SysaVo.Views.Realtor
                 Style = (Style)FindResource("Small"),
                 VerticalOptions = LayoutOptions.Center
             };
+            unselectedLabel.SetBinding(VisualElement.IsVisibleProperty,
+                new Binding(statusPath, converter: (IValueConverter)FindResource("InverterConverter")));
             unselectedLabel.SetAppThemeColor(Label.TextColorProperty,
                 (Color)FindResource("DarkBorder"), (Color)FindResource("Gray600"));
             labels.Children.Add(unselectedLabel);
@@ -246,6 +247,7 @@ namespace SysaVo.Views.Realtor
                 Style = (Style)FindResource("Small"),
                 VerticalOptions = LayoutOptions.Center
             };
+            selectedLabel.SetBinding(VisualElement.IsVisibleProperty, statusPath);
             selectedLabel.SetAppThemeColor(Label.TextColorProperty,
                 (Color)FindResource("GreenDarker"), (Color)FindResource("GreenLighter"));
             labels.Children.Add(selectedLabel);
