@@ -86,6 +86,7 @@ namespace SysaVo.Tests
             var favourites = app.Do("tab Favoritos");
             Assert.Contains("list (1 items)", favourites);
             Assert.Contains("Ref. site SA0106", favourites);
+            Assert.Contains("| 1 | 48 |", favourites);
 
             Assert.Contains("[button] average.png", app.Do("select SA0106"));
             Assert.Contains("[button] average_stroke.png", app.Do("tap average.png"));

@@ -158,10 +158,10 @@ namespace SysaVo.ViewModels.Home
 
 
                             // Later lines override earlier ones, so a_util takes precedence over
-                            // a_terreno, and when neither is visible area ends up null.
+                            // a_terreno, a_construida and a_total.
                             prop["area"] = JObjectHelper.GetVisibility(prop["a_total"]) ? prop["a_total"] : prop["area"];
                             prop["area"] = JObjectHelper.GetVisibility(prop["a_construida"]) ? prop["a_construida"] : prop["area"];
-                            prop["area"] = JObjectHelper.GetVisibility(prop["a_terreno"]) ? prop["a_terreno"] : null;
+                            prop["area"] = JObjectHelper.GetVisibility(prop["a_terreno"]) ? prop["a_terreno"] : prop["area"];
                             prop["area"] = JObjectHelper.GetVisibility(prop["a_util"]) ? prop["a_util"] : prop["area"];
 
                             prop["tem_dormitorios"] = JObjectHelper.GetVisibilityFilterZero(prop["dormitorios"]);
