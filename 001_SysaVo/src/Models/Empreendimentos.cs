@@ -103,12 +103,8 @@ namespace SysaVo.Models
         [JsonProperty("logo_thumb")]
         public string Logo_thumb { get; set; }
 
-        /// <summary>
-        /// Unlike every other member, this one is deserialized into a DateTime rather than kept as
-        /// a string.
-        /// </summary>
         [JsonProperty("url_amigavel")]
-        public DateTime Url_amigavel { get; set; }
+        public string Url_amigavel { get; set; }
 
     }
 }
