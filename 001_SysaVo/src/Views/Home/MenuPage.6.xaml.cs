@@ -137,15 +137,15 @@ namespace SysaVo.Views.Home
         {
             var themeBinding = new AppThemeBindingExtension
             {
-                Light = FindResource(lightKey),
-                Dark = FindResource(darkKey),
+                Light = FindThemeResource(lightKey),
+                Dark = FindThemeResource(darkKey),
             };
             // ProvideValue needs a target that reports a Setter's Value property, so that the
             // theme binding is produced in a form a Setter can hold rather than a plain colour.
             return ((IMarkupExtension<BindingBase>)themeBinding).ProvideValue(new SetterValueTarget(setter));
         }
 
-        private object FindResource(string key)
+        private object FindThemeResource(string key)
         {
             // The page's own resources are looked up first, then the application's; a key found in
             // neither gives null, and that theme then gets no colour.
