@@ -214,7 +214,7 @@ namespace SysaVo.Tests
             Assert.Contains("== NewSchedulePage ==", form);
             app.Do($"pick {Line(form, "Marcador", "[picker]")} Vermelho");
             app.Do($"pick {Line(form, "Data início", "[date]")} {Day(4)}");
-            app.Do($"pick {Line(form, "Data fim", "[date]")} {Day(4)}");
+            app.Do($"pick {Line(form, "Data fim", "[date]")} {Day(5)}");
             app.Do("tap Configurar alerta");
             Assert.Contains("Insira uma descrição.", app.Do("tap Criar lembrete"));
             app.Do("alert Ok");
